@@ -1,0 +1,156 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.UI;
+
+using Ixberex;
+
+namespace SydaTia.Game
+{
+    /// <summary>
+    /// Buy-ship button on the bottom bar. It shows the price of the current gold-buy ship and dims
+    /// when gold is short.
+    /// </summary>
+    public class BottomBtnCtrl : MonoBehaviour
+    {
+        [SerializeField]
+        private MainGamePanel m_MainGamePanel;
+
+        public Image m_ShipIcon;
+        public Image m_GoldIcon;
+        [SerializeField]
+        private Text m_AddBoatBtnText;
+        [SerializeField]
+        private Button m_AddBoatBtn;
+        private string m_ShipIsonName= string.Empty;
+        /// <summary>
+        /// Placeholder price until Start loads the real ship cost.
+        /// </summary>
+        private long m_CurAddBoatBtnGoldSum = 20;//default value
+        private bool m_bIsAlph;
+        private int m_CurShipId = 1001;
+        
+        private float m_AlphaValue= 0.5f;
+
+        public void Awake()
+        {
+            m_AddBoatBtn.onClick.AddListener(OnClickAddBoatBtn);
+            TSingleton<EventSystem>.S.Register(EventID.OnAddGoldCount, EventHandle);
+            TSingleton<EventSystem>.S.Register(EventID.OnNewShipBought, EventHandle);
+            TSingleton<EventSystem>.S.Register(EventID.OnNewWorldUnlocked, EventHandle);
+        }
+
+        private void Start()
+        {
+            // Runs the world-unlock path, which after one frame sets the ship to the table's
+            // initial id. That outcome overwrites the LastGoldBuyID set just below, because the
+            // coroutine finishes later.
+            EventHandle((int)EventID.OnNewWorldUnlocked, null);
+            m_CurShipId= TMonoSingleton<BuyShipDataHandler>.S.LastGoldBuyID;
+            SetAddBoatGoldSumShow(m_CurShipId);
+        }
+
+        private void EventHandle(int eventId, params object[] param)
+        {
+            switch ((EventID)eventId)
+            {
+                // Gold is read one frame later so the balance already includes the added gold.
+                case EventID.OnAddGoldCount:
+                    StartCoroutine(IESetAlpha());
+                    break;
+                case EventID.OnNewShipBought:
+                    // param[4] marks whether the button should follow this purchase, and param[1]
+                    // is the new ship id. Both casts throw on other layouts.
+                    if ((bool)param[4])
+                    {
+                        m_CurShipId = (int)param[1];
+                        SetAddBoatGoldSumShow(m_CurShipId);
+                    }
+                    break;
+                case EventID.OnNewWorldUnlocked:
+                    StartCoroutine(IEOnNewWorldUnlocked());
+                   break;
+                default:
+                    Debug.Log("eventId  =" + eventId);
+                    break;
+            }
+        }
+
+        private IEnumerator IEOnNewWorldUnlocked()
+        {
+            yield return new WaitForEndOfFrame();
+            m_CurShipId = TDShipTable.GetInitShipId();
+            SetAddBoatGoldSumShow(m_CurShipId);
+        }
+
+        private IEnumerator IESetAlpha()
+        {
+            yield return new WaitForEndOfFrame();
+            long _Cur = GameDataMgr.S.GetPlayerInfoData().GetGoldCount();
+
+            // Strict comparisons: when gold equals the price exactly, the current dim state is
+            // kept unchanged.
+            if (m_CurAddBoatBtnGoldSum < _Cur && m_bIsAlph == true)
+            {
+                SetAlpha(false);
+            }
+            else if (m_bIsAlph == false && m_CurAddBoatBtnGoldSum > _Cur)
+            {
+                SetAlpha(true);
+            }
+        }
+
+        public void SetAddBoatGoldSumShow(int shipId)
+        {
+            BuyShipDataHandler.BuyShipItem BuyShipItem = TMonoSingleton<BuyShipDataHandler>.S.GetShipItemByID(shipId);
+            if (BuyShipItem != null)
+            {
+                // Looks up m_CurShipId rather than shipId. Every caller passes m_CurShipId, so the
+                // two match.
+                m_CurAddBoatBtnGoldSum = TMonoSingleton<BuyShipDataHandler>.S.GetShipItemByID(m_CurShipId).GoldCost;
+                m_AddBoatBtnText.text = TSingleton<DigitMgr>.S.GetShowFormatDigitSumSign(m_CurAddBoatBtnGoldSum);
+                string _ShipImgName = TDShipTable.GetShipImgNameById(m_CurShipId);
+                UpdateShipIcon(_ShipImgName);
+                StartCoroutine(IESetAlpha());
+            }
+        }
+
+        public void UpdateShipIcon(string _ShipIconName)
+        {
+            if (_ShipIconName != m_ShipIsonName)
+            {
+                m_ShipIsonName = _ShipIconName;
+                m_ShipIcon.sprite = SpriteLoader.S.GetSpriteByName(m_ShipIsonName);
+                m_ShipIcon.SetNativeSize();
+                // Native sprite size scaled to 35% to fit the button.
+                m_ShipIcon.rectTransform.sizeDelta = m_ShipIcon.rectTransform.sizeDelta * 0.35f;
+            }   
+        }
+
+        /// <summary>
+        /// Dimming also disables the Button component, so the dimmed button cannot be clicked.
+        /// </summary>
+        public void SetAlpha(bool _isAlpha)
+        {
+            m_bIsAlph = _isAlpha;
+            Color color = new Color(1f, 1f, 1f, _isAlpha ? m_AlphaValue : 1f);
+            m_ShipIcon.color = color;
+            m_GoldIcon.color = color;
+            m_AddBoatBtnText.color = color;
+            m_AddBoatBtn.enabled = !_isAlpha;
+        }
+
+        private void OnDestroy()
+        {
+            m_AddBoatBtn.onClick.RemoveAllListeners();
+            TSingleton<EventSystem>.S.UnRegister(EventID.OnAddGoldCount, EventHandle);
+            TSingleton<EventSystem>.S.UnRegister(EventID.OnNewShipBought, EventHandle);
+            TSingleton<EventSystem>.S.UnRegister(EventID.OnNewWorldUnlocked, EventHandle);
+        }
+
+        public void OnClickAddBoatBtn()
+        {
+            TMonoSingleton<AudioMgr>.S.PlaySound(TDConstTable.QueryString(ConstType.SOUND_BUTTONCLICK), false);
+            TMonoSingleton<BuyShipDataHandler>.S.OnGoldBuyClick(m_CurShipId);
+        }
+    }
+}

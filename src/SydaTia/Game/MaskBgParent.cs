@@ -1,0 +1,32 @@
+using UnityEngine;
+using System.Collections;
+namespace SydaTia.Game
+{
+    /// <summary>
+    /// 处理renderhue2d下的物件
+    /// </summary>
+    public class MaskBgParent : MonoBehaviour
+    {
+        // Use this for initialization
+        private IEnumerator Start()
+        {
+            // Waits until the end of the first frame so the Canvas is set after other setup has
+            // run in that frame.
+            yield return new WaitForEndOfFrame();
+            SetOrder();
+        }
+
+        /// <summary>
+        /// 设置minbgparent的order
+        /// </summary>
+        public void SetOrder()
+        {
+            GetComponent<Canvas>().overrideSorting = true;
+            GetComponent<Canvas>().pixelPerfect = false;
+            // A sort order of 20000001 puts this canvas above canvases using ordinary orders.
+            GetComponent<Canvas>().sortingOrder = 1 + 20000000;
+            // Disabled afterwards since the order only needs setting once.
+            enabled = false;
+        }
+    }
+}

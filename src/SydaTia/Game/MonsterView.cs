@@ -1,0 +1,45 @@
+using UnityEngine;
+using DG.Tweening;
+using Ixberex;
+
+namespace SydaTia.Game
+{
+    public class MonsterView : EntityView
+    {
+        private Animator m_Animator;
+
+        public void Init()
+        {
+            m_Animator = GetComponentInChildren<Animator>();
+        }
+
+        public void PlayerIdleAnim()
+        {
+
+        }
+
+        public void PlayDeadAnim(System.Action callback)
+        {
+            m_Animator.SetTrigger("IsDead");
+
+            Vector3 center = WorldController.S.transform.position;
+            Vector3 dis = center - transform.position;
+            // Local move to a fixed offset 3 units toward the center, not relative to the current
+            // spot; the callback runs when the tween completes.
+            transform.DOLocalMove(dis.normalized * 3, 1f).OnComplete(() => {
+                callback();
+            });
+        }
+
+        public void PlayMoveAnim(System.Action callback)
+        {
+            Vector3 center = WorldController.S.transform.position;
+            Vector3 dis = center - transform.position;
+            // Relative move of 2 units toward the world center; the callback runs when the tween
+            // completes.
+            transform.DOMove(dis.normalized * 2, 1f).SetRelative().OnComplete(() => {
+                callback();
+            });
+        }
+    }
+}
