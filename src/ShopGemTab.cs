@@ -165,7 +165,7 @@ public class ShopGemTab : TabBase
             m_ItemButton.onClick.AddListener(() => {
                 TMonoSingleton<AudioMgr>.S.PlaySoundShoot(TDConstTable.QueryString(ConstType.SOUND_BUTTONCLICK));
                 Log.w(" 买钻石 =  " + string.Format("p{0}", index + 1));
-                TMonoSingleton<PurchaseMgr>.S.DoPurchase(TDPurchaseTable.GetData(string.Format("p{0}", index + 1)));
+                TMonoSingleton<PurchaseMgr>.S.DoPurchase(TDPurchaseTable.GetData(string.Format("p{0}", index + 1)), AddDiamondCount);
             });
             ReadData(index);
 

@@ -1,4 +1,5 @@
 using System;
+using Ixberex;
 using SydaTia.Game;
 using UnityEngine;
 

@@ -14,7 +14,7 @@ namespace SydaTia.Game
 		public GameDataHandler ()
 		{
 			// Load must come before auto-save and the boost timer, because both work on m_Data.
-			Load ();
+			if (!Load ()) m_Data.SetDefaultValue (); // no save yet: a new game starts from the defaults
 			EnableAutoSave ();
 
             Timer.S.Post2Really(CountDownBoost, 1, -1);

@@ -98,7 +98,7 @@ namespace SydaTia.Game
 
         private void StartSpawnMonster()
         {
-            TMonoSingleton<Timer>.S.Post2Really(SpawnMonster, 1.0f);
+            TMonoSingleton<Timer>.S.Post2Really(SpawnMonster, 1.0f, -1);
         }
 
         private bool IsGuideDone()

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Ixberex;
-using Ixberex.Extension;
 
 namespace SydaTia.Game
 {
@@ -200,7 +199,7 @@ namespace SydaTia.Game
         public ShipMergeBtnContainer GetHoverMergeBtnContainer(Vector2 pos)
         {
             //1.检测当前的UGUI上是否是有杯子
-            EventSystem eventSystem = EventSystem.current;
+            UnityEngine.EventSystems.EventSystem eventSystem = UnityEngine.EventSystems.EventSystem.current;
             PointerEventData eventData = new PointerEventData(eventSystem);
 
             eventData.position = pos;
@@ -224,7 +223,7 @@ namespace SydaTia.Game
         public bool IsInGarbageContent(Vector2 pos)
         {
             //1.检测当前的UGUI上是否是有杯子
-            EventSystem eventSystem = EventSystem.current;
+            UnityEngine.EventSystems.EventSystem eventSystem = UnityEngine.EventSystems.EventSystem.current;
             PointerEventData eventData = new PointerEventData(eventSystem);
 
             eventData.position = pos;

@@ -18,14 +18,14 @@ namespace SydaTia.Game
 
         protected override void SetInterestEvent()
         {
-            m_InteresetEvents = new int[] { EventID.OnTalentUnlocked };
+            m_InteresetEvents = new int[] { (int)EventID.OnTalentUnlocked };
         }
 
         public override void HandleEvent(int eventId, params object[] param)
         {
             base.HandleEvent(eventId, param);
 
-            if(eventId == EventID.OnTalentUnlocked)
+            if(eventId == (int)EventID.OnTalentUnlocked)
             {
                 // The event must carry exactly one argument, the unlocked talent's id as a boxed
                 // int.

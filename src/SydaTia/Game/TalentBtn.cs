@@ -138,13 +138,13 @@ namespace SydaTia.Game
 
         protected override void SetInterestEvent()
         {
-            m_InteresetEvents = new int[] { EventID.OnAddTalentLevel };
+            m_InteresetEvents = new int[] { (int)EventID.OnAddTalentLevel };
         }
 
         public override void HandleEvent(int eventId, params object[] param)
         {
             base.HandleEvent(eventId, param);
-            if (eventId.Equals(EventID.OnAddTalentLevel))
+            if (eventId.Equals((int)EventID.OnAddTalentLevel))
             {
                 if(param ==null || param.Length != 2)
                 {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Ixberex;
 using UnityEngine;
 
 namespace SydaTia.Game

@@ -118,6 +118,7 @@ namespace SydaTia.Game
 			TMonoSingleton<GameObjectPoolMgr>.S.AddPool("ShipTrail", m_WorldResLoader.LoadSync("ShipTrail") as GameObject, 30, 10);
 			TMonoSingleton<GameObjectPoolMgr>.S.AddPool("CoinEffect", m_WorldResLoader.LoadSync("CoinEffect") as GameObject, 20, 5);
 			TMonoSingleton<GameObjectPoolMgr>.S.AddPool("ShipDotTrail", m_WorldResLoader.LoadSync("ShipDotTrail") as GameObject, 60, 10);
+			TMonoSingleton<GameObjectPoolMgr>.S.AddPool("WindEffect", m_WorldResLoader.LoadSync("WindEffect") as GameObject, 30, 0);
 		}
 
 		public List<GravityBody> SpawnGravityBodiesInWorld()

@@ -1,0 +1,51 @@
+using UnityEngine;
+
+namespace Ixberex
+{
+    /// <summary>
+    /// An object that hears the event ids it lists in SetInterestEvent. Awake asks for the list
+    /// once and registers each id to HandleEvent; OnDestroy unregisters them.
+    /// </summary>
+    public abstract class EventObj : MonoBehaviour
+    {
+        protected int[] m_InteresetEvents;
+
+        protected virtual void Awake()
+        {
+            SetInterestEvent();
+            if (m_InteresetEvents == null)
+            {
+                return;
+            }
+            for (int i = 0; i < m_InteresetEvents.Length; ++i)
+            {
+                TSingleton<EventSystem>.S.Register(m_InteresetEvents[i], HandleEvent);
+            }
+        }
+
+        protected virtual void SetInterestEvent()
+        {
+        }
+
+        public virtual void HandleEvent(int eventId, params object[] param)
+        {
+        }
+
+        protected virtual void OnDestroy()
+        {
+            if (m_InteresetEvents == null)
+            {
+                return;
+            }
+            for (int i = 0; i < m_InteresetEvents.Length; ++i)
+            {
+                TSingleton<EventSystem>.S.UnRegister(m_InteresetEvents[i], HandleEvent);
+            }
+        }
+
+        public void SendEvent<T>(T key, params object[] args)
+        {
+            TSingleton<EventSystem>.S.Send(key, args);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace SydaTia.Game
+{
+    public enum ButtonType
+    {
+        Gold,
+        Diamond,
+        Ad,
+        Locked,
+    }
+}

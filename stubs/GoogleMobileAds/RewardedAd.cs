@@ -1,0 +1,114 @@
+// Stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api): start-up, ad requests and rewarded video ads.
+// The ad network and the user are played by AdNetworkStandIn. (AdFailedToLoadEventArgs is defined in the
+// game's own source, which this assembly cannot see; load failures carry AdErrorEventArgs.)
+using System;
+
+namespace GoogleMobileAds.Api
+{
+    /// <summary>Starts the SDK.</summary>
+    public static class MobileAds
+    {
+        public static string AppId { get; private set; }
+
+        public static void Initialize(string appId)
+        {
+            AppId = appId;
+        }
+    }
+
+    /// <summary>Targeting data sent with a load; made by <see cref="Builder"/>.</summary>
+    public class AdRequest
+    {
+        private AdRequest()
+        {
+        }
+
+        public class Builder
+        {
+            public AdRequest Build()
+            {
+                return new AdRequest();
+            }
+        }
+    }
+
+    /// <summary>The reward the user earned by watching an ad to the end.</summary>
+    public class Reward : EventArgs
+    {
+        public string Type { get; set; }
+        public double Amount { get; set; }
+    }
+
+    /// <summary>Why an ad did not load.</summary>
+    public class AdErrorEventArgs : EventArgs
+    {
+        public string Message { get; set; }
+    }
+
+    /// <summary>
+    /// A rewarded video ad unit: Load, wait for OnAdLoaded (or OnAdFailedToLoad), then Show once:
+    /// OnAdOpening, OnAdRewarded when watched to the end, OnAdClosed. Every callback comes in a later frame.
+    /// </summary>
+    public class RewardedAd
+    {
+        #region Fields
+        private bool m_IsLoaded;
+        #endregion
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdErrorEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdOpening;
+        public event EventHandler<Reward> OnAdRewarded;
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        public string AdUnitId { get; private set; }
+
+        public void Load(AdRequest request, string adUnitId)
+        {
+            AdUnitId = adUnitId;
+            AdNetworkStandIn.Post(() =>
+            {
+                if (AdNetworkStandIn.Answer == AdAnswer.Failed)
+                {
+                    m_IsLoaded = false;
+                    Raise(OnAdFailedToLoad, new AdErrorEventArgs { Message = "No fill" });
+                    return;
+                }
+                m_IsLoaded = true;
+                Raise(OnAdLoaded, EventArgs.Empty);
+            });
+        }
+
+        public bool IsLoaded()
+        {
+            return m_IsLoaded;
+        }
+
+        /// <summary>Shows the loaded ad; does nothing when none is loaded. A shown ad is used up.</summary>
+        public void Show()
+        {
+            if (!m_IsLoaded)
+            {
+                return;
+            }
+            m_IsLoaded = false;
+            AdNetworkStandIn.Post(() =>
+            {
+                Raise(OnAdOpening, EventArgs.Empty);
+                if (AdNetworkStandIn.Answer == AdAnswer.Rewarded)
+                {
+                    Raise(OnAdRewarded, new Reward { Type = "Reward", Amount = 1 });
+                }
+                Raise(OnAdClosed, EventArgs.Empty);
+            });
+        }
+
+        private void Raise<T>(EventHandler<T> handler, T args)
+        {
+            if (handler != null)
+            {
+                handler(this, args);
+            }
+        }
+    }
+}

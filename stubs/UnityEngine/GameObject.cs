@@ -1,0 +1,405 @@
+// Stand-in for part of Unity (UnityEngine): GameObject, Component, Behaviour, LayerMask.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> m_Components = new List<Component>();
+        internal Transform m_Transform;
+        internal bool m_ActiveSelf = true;
+        /// <summary>False for templates loaded by Resources (not part of the scene: no messages, not found).</summary>
+        internal bool m_InScene;
+        string m_Tag = "Untagged";
+
+        public GameObject() : this("New Game Object") { }
+
+        public GameObject(string name) : this(name, false, EngineLoop.s_TemplateDepth == 0, true) { }
+
+        public GameObject(string name, params Type[] components) : this(name)
+        {
+            foreach (Type t in components) AddComponent(t);
+        }
+
+        internal GameObject(string name, bool rectTransform, bool inScene, bool register)
+        {
+            m_Name = name ?? "";
+            m_InScene = inScene;
+            m_Transform = rectTransform ? new RectTransform() : new Transform();
+            m_Transform.m_GameObject = this;
+            m_Components.Add(m_Transform);
+            if (register) EngineLoop.RegisterObject(this);
+        }
+
+        public Transform transform { get { return m_Transform; } }
+        public GameObject gameObject { get { return this; } }
+        public int layer { get; set; }
+        public bool isStatic { get; set; }
+        public string tag { get { return m_Tag; } set { m_Tag = value ?? "Untagged"; } }
+        public SceneManagement.Scene scene { get { return SceneManagement.SceneManager.GetActiveScene(); } }
+
+        public bool activeSelf { get { return m_ActiveSelf; } }
+
+        public bool activeInHierarchy
+        {
+            get
+            {
+                for (Transform t = m_Transform; t != null; t = t.m_Parent)
+                    if (!t.m_GameObject.m_ActiveSelf) return false;
+                return true;
+            }
+        }
+
+        public bool CompareTag(string tag) { return m_Tag == tag; }
+
+        /// <summary>Activates/deactivates the object; OnEnable/OnDisable (and a first Awake) follow as in Unity.</summary>
+        public void SetActive(bool value)
+        {
+            if (m_ActiveSelf == value || m_Destroyed) return;
+            bool before = activeInHierarchy;
+            m_ActiveSelf = value;
+            bool after = activeInHierarchy;
+            if (before != after && m_InScene)
+            {
+                if (after) EngineLoop.ActivateTree(this);
+                else EngineLoop.DeactivateTree(this);
+            }
+        }
+
+        #region Components
+
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+
+        public Component AddComponent(Type componentType)
+        {
+            if (m_Destroyed) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
+            if (componentType == null || !typeof(Component).IsAssignableFrom(componentType) || componentType.IsAbstract)
+            {
+                Debug.LogError("AddComponent asking for invalid type " + componentType);
+                return null;
+            }
+            if (typeof(Transform).IsAssignableFrom(componentType))
+            {
+                if (componentType == typeof(RectTransform) && !(m_Transform is RectTransform)) ReplaceTransformWithRect();
+                return m_Transform;
+            }
+            foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+            {
+                foreach (Type rt in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                {
+                    if (rt == null || rt.IsAbstract || GetComponent(rt) != null) continue;
+                    AddComponent(rt);
+                }
+            }
+            var c = (Component)Cloner.CreateInstance(componentType);
+            c.m_GameObject = this;
+            m_Components.Add(c);
+            if (m_InScene)
+            {
+                EngineLoop.RegisterComponent(c);
+                var mb = c as MonoBehaviour;
+                if (mb != null && activeInHierarchy) EngineLoop.WakeAndEnable(mb);
+            }
+            return c;
+        }
+
+        internal void ReplaceTransformWithRect()
+        {
+            Transform old = m_Transform;
+            var rt = new RectTransform();
+            rt.m_GameObject = this;
+            rt.CopyLocalFrom(old);
+            rt.m_Parent = old.m_Parent;
+            if (old.m_Parent != null)
+            {
+                int i = old.m_Parent.m_Children.IndexOf(old);
+                old.m_Parent.m_Children[i] = rt;
+            }
+            foreach (Transform ch in old.m_Children) { ch.m_Parent = rt; rt.m_Children.Add(ch); }
+            old.m_Children.Clear();
+            old.m_Parent = null;
+            old.m_Destroyed = true;
+            m_Components[m_Components.IndexOf(old)] = rt;
+            m_Transform = rt;
+        }
+
+        public T GetComponent<T>() { Component c = GetComponent(typeof(T)); return c == null ? default(T) : (T)(object)c; }
+
+        public Component GetComponent(Type type)
+        {
+            foreach (Component c in m_Components)
+                if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
+            return null;
+        }
+
+        public Component GetComponent(string type)
+        {
+            foreach (Component c in m_Components)
+                if (!c.m_Destroyed && (c.GetType().Name == type || c.GetType().FullName == type)) return c;
+            return null;
+        }
+
+        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
+
+        public T[] GetComponents<T>() { var l = new List<T>(); GetComponents(l); return l.ToArray(); }
+
+        public void GetComponents<T>(List<T> results)
+        {
+            results.Clear();
+            foreach (Component c in m_Components)
+                if (!c.m_Destroyed && c is T t) results.Add(t);
+        }
+
+        public Component[] GetComponents(Type type)
+        {
+            var l = new List<Component>();
+            foreach (Component c in m_Components)
+                if (!c.m_Destroyed && type.IsInstanceOfType(c)) l.Add(c);
+            return l.ToArray();
+        }
+
+        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            Component c = GetComponentInChildren(typeof(T), includeInactive);
+            return c == null ? default(T) : (T)(object)c;
+        }
+
+        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
+
+        public Component GetComponentInChildren(Type type, bool includeInactive)
+        {
+            if (!includeInactive && !activeInHierarchy) return null;
+            Component c = GetComponent(type);
+            if (c != null) return c;
+            foreach (Transform ch in m_Transform.m_Children)
+            {
+                if (ch.m_Destroyed || (!includeInactive && !ch.m_GameObject.m_ActiveSelf)) continue;
+                c = ch.m_GameObject.GetComponentInChildren(type, includeInactive);
+                if (c != null) return c;
+            }
+            return null;
+        }
+
+        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            var l = new List<T>();
+            GetComponentsInChildren(includeInactive, l);
+            return l.ToArray();
+        }
+
+        public void GetComponentsInChildren<T>(List<T> results) { results.Clear(); GetComponentsInChildren(false, results); }
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
+        {
+            if (!includeInactive && !activeInHierarchy) return;
+            CollectInChildren(includeInactive, results);
+        }
+
+        void CollectInChildren<T>(bool includeInactive, List<T> results)
+        {
+            foreach (Component c in m_Components)
+                if (!c.m_Destroyed && c is T t) results.Add(t);
+            foreach (Transform ch in m_Transform.m_Children)
+            {
+                if (ch.m_Destroyed || (!includeInactive && !ch.m_GameObject.m_ActiveSelf)) continue;
+                ch.m_GameObject.CollectInChildren(includeInactive, results);
+            }
+        }
+
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+        {
+            var l = new List<Component>();
+            GetComponentsInChildren(includeInactive, l);
+            return l.FindAll(type.IsInstanceOfType).ToArray();
+        }
+
+        public T GetComponentInParent<T>() { return GetComponentInParent<T>(false); }
+
+        public T GetComponentInParent<T>(bool includeInactive)
+        {
+            for (Transform t = m_Transform; t != null; t = t.m_Parent)
+            {
+                if (!includeInactive && !t.m_GameObject.activeInHierarchy) continue;
+                T c = t.m_GameObject.GetComponent<T>();
+                if (c != null) return c;
+            }
+            return default(T);
+        }
+
+        public Component GetComponentInParent(Type type)
+        {
+            for (Transform t = m_Transform; t != null; t = t.m_Parent)
+            {
+                Component c = t.m_GameObject.GetComponent(type);
+                if (c != null) return c;
+            }
+            return null;
+        }
+
+        public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
+
+        public T[] GetComponentsInParent<T>(bool includeInactive)
+        {
+            var l = new List<T>();
+            for (Transform t = m_Transform; t != null; t = t.m_Parent)
+            {
+                if (!includeInactive && !t.m_GameObject.activeInHierarchy) continue;
+                l.AddRange(t.m_GameObject.GetComponents<T>());
+            }
+            return l.ToArray();
+        }
+
+        #endregion
+
+        #region Messages
+
+        /// <summary>Calls the named method (any visibility) on every MonoBehaviour of this object.</summary>
+        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            bool any = false;
+            foreach (Component c in m_Components.ToArray())
+                if (c is MonoBehaviour mb && !mb.m_Destroyed)
+                    any |= EngineLoop.CallByName(mb, methodName, value);
+            if (!any && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+        }
+
+        #endregion
+
+        #region Find
+
+        /// <summary>Active scene object by name, or by path ("Root/Child").</summary>
+        public static GameObject Find(string name)
+        {
+            if (name == null) return null;
+            if (name.IndexOf('/') < 0)
+            {
+                foreach (GameObject go in EngineLoop.SceneObjects())
+                    if (go.m_Name == name && go.activeInHierarchy) return go;
+                return null;
+            }
+            string path = name.TrimStart('/');
+            int slash = path.IndexOf('/');
+            string rootName = slash < 0 ? path : path.Substring(0, slash);
+            string rest = slash < 0 ? "" : path.Substring(slash + 1);
+            foreach (GameObject go in EngineLoop.SceneObjects())
+            {
+                if (go.m_Transform.m_Parent != null || go.m_Name != rootName) continue;
+                Transform t = rest.Length == 0 ? go.m_Transform : go.m_Transform.Find(rest);
+                if (t != null && t.m_GameObject.activeInHierarchy) return t.m_GameObject;
+            }
+            return null;
+        }
+
+        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
+
+        public static GameObject FindGameObjectWithTag(string tag)
+        {
+            foreach (GameObject go in EngineLoop.SceneObjects())
+                if (go.m_Tag == tag && go.activeInHierarchy) return go;
+            return null;
+        }
+
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            var l = new List<GameObject>();
+            foreach (GameObject go in EngineLoop.SceneObjects())
+                if (go.m_Tag == tag && go.activeInHierarchy) l.Add(go);
+            return l.ToArray();
+        }
+
+        #endregion
+    }
+
+    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+
+    public class Component : Object
+    {
+        internal GameObject m_GameObject;
+
+        public GameObject gameObject { get { return m_GameObject; } }
+        public Transform transform { get { return m_GameObject != null ? m_GameObject.m_Transform : null; } }
+        public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
+
+        public override string name
+        {
+            get { return m_GameObject != null ? m_GameObject.name : ""; }
+            set { if (m_GameObject != null) m_GameObject.name = value; }
+        }
+
+        public bool CompareTag(string tag) { return m_GameObject.CompareTag(tag); }
+
+        public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
+        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
+        public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
+        public bool TryGetComponent<T>(out T component) { return m_GameObject.TryGetComponent(out component); }
+        public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
+        public void GetComponents<T>(List<T> results) { m_GameObject.GetComponents(results); }
+        public Component[] GetComponents(Type type) { return m_GameObject.GetComponents(type); }
+        public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(false); }
+        public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
+        public Component GetComponentInChildren(Type t) { return m_GameObject.GetComponentInChildren(t, false); }
+        public Component GetComponentInChildren(Type t, bool includeInactive) { return m_GameObject.GetComponentInChildren(t, includeInactive); }
+        public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
+        public void GetComponentsInChildren<T>(List<T> results) { m_GameObject.GetComponentsInChildren(results); }
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { result.Clear(); m_GameObject.GetComponentsInChildren(includeInactive, result); }
+        public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) { return m_GameObject.GetComponentsInChildren(t, includeInactive); }
+        public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
+        public T GetComponentInParent<T>(bool includeInactive) { return m_GameObject.GetComponentInParent<T>(includeInactive); }
+        public Component GetComponentInParent(Type t) { return m_GameObject.GetComponentInParent(t); }
+        public T[] GetComponentsInParent<T>() { return m_GameObject.GetComponentsInParent<T>(); }
+        public T[] GetComponentsInParent<T>(bool includeInactive) { return m_GameObject.GetComponentsInParent<T>(includeInactive); }
+
+        public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
+        public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
+        public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
+    }
+
+    public class Behaviour : Component
+    {
+        internal bool m_Enabled = true;
+
+        /// <summary>Enabling/disabling calls OnEnable/OnDisable on an active, awoken script.</summary>
+        public bool enabled
+        {
+            get { return m_Enabled; }
+            set
+            {
+                if (m_Enabled == value) return;
+                m_Enabled = value;
+                EngineLoop.OnEnabledChanged(this);
+            }
+        }
+
+        public bool isActiveAndEnabled { get { return m_Enabled && m_GameObject != null && !m_Destroyed && m_GameObject.activeInHierarchy; } }
+    }
+
+    public struct LayerMask
+    {
+        int m_Mask;
+
+        public int value { get { return m_Mask; } set { m_Mask = value; } }
+
+        public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
+        public static implicit operator LayerMask(int intVal) { LayerMask m; m.m_Mask = intVal; return m; }
+
+        static readonly string[] s_Names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+
+        public static int NameToLayer(string layerName) { return Array.IndexOf(s_Names, layerName); }
+        public static string LayerToName(int layer) { return layer >= 0 && layer < s_Names.Length ? s_Names[layer] : ""; }
+
+        public static int GetMask(params string[] layerNames)
+        {
+            int mask = 0;
+            foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) mask |= 1 << l; }
+            return mask;
+        }
+    }
+}

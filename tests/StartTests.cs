@@ -1,0 +1,110 @@
+using System.Collections.Generic;
+using Ixberex;
+using SydaTia.Game;
+using UnityEngine;
+using Xunit;
+
+public class StartTests
+{
+    [Fact]
+    public void StartRunsItsNodesInOrderThenStartsTheGameplay()
+    {
+        List<string> log = new List<string>();
+        Application.LogCallback hook = (text, stack, type) => log.Add(text);
+        Application.logMessageReceived += hook;
+        try
+        {
+            GameBoot.Start();
+        }
+        finally
+        {
+            Application.logMessageReceived -= hook;
+        }
+
+        List<string> nodes = log.FindAll(l => l.StartsWith("ExecuteNode:"));
+        Assert.Equal(new[] { "ExecuteNode:InitEnvironmentNode", "ExecuteNode:LoadTableNode",
+            "ExecuteNode:InitModuleNode", "ExecuteNode:LoginNode" }, nodes);
+        // Modules in the order the nodes add them, after the start process itself.
+        List<string> modules = new List<string>();
+        foreach (AbstractModule module in GameMgr.S.GetComponents<AbstractModule>())
+        {
+            modules.Add(module.GetType().Name);
+        }
+        Assert.Equal(new[] { "StartProcessModule", "TableModule", "UIDataModule", "InputModule",
+            "CommonResModule", "GuideModule" }, modules);
+
+        // Then the gameplay: the world under the entity root, the main screen open, and the
+        // first time check has started the play time record.
+        Assert.NotNull(GameplayMgr.S.GetComponentInChildren<WorldController>());
+        Assert.NotNull(UIMgr.S.FindPanel(UIID.MainPanel));
+        Assert.NotNull(UIMgr.S.FindPanel(UIID.TopPanal));
+        Assert.False(string.IsNullOrEmpty(GameData.LastPlayTimeString));
+    }
+
+    [Fact]
+    public void GameDataMgrHearsAnEventSentOnTheBus()
+    {
+        GameBoot.Start();
+        long gold = GameDataMgr.S.GetPlayerInfoData().GetGoldCount();
+
+        EventSystem.S.Send(EventID.OnAddGoldCount, 250L);
+
+        Assert.Equal(gold + 250, GameDataMgr.S.GetPlayerInfoData().GetGoldCount());
+    }
+
+    [Fact]
+    public void BackgroundIsTintedForTheNewWorldOnTheFrameAfterItIsInPlace()
+    {
+        GameBoot.Start();
+        SpriteRenderer bg = WorldBgController.S.GetComponent<SpriteRenderer>();
+        GameDataMgr.S.GetAreaUnlockedData().m_NewGameIndex = 2;
+
+        // WorldLoader's event for a new world, heard under the int name EventId.InitFinishWhenSceneShow.
+        EventSystem.S.Send(EventID.OnWorldInstantiated);
+        Assert.Equal(Color.white, bg.color);
+        EngineLoop.Step();
+
+        Assert.Equal(new Color(148f / 255, 214f / 255, 192f / 255), bg.color);
+    }
+
+    [Fact]
+    public void BoostCountsDownEachRealSecondEvenWhileTheGameIsPaused()
+    {
+        GameBoot.Start();
+        GameDataMgr.S.GetPlayerInfoData().BoostSeconds = 5;
+        Time.timeScale = 0;
+        try
+        {
+            while (GameDataMgr.S.GetPlayerInfoData().BoostSeconds == 5)
+            {
+                EngineLoop.Step();
+            }
+            EngineLoop.Run(2.02f);
+        }
+        finally
+        {
+            Time.timeScale = 1;
+        }
+
+        Assert.Equal(2, GameDataMgr.S.GetPlayerInfoData().BoostSeconds);
+    }
+
+    [Fact]
+    public void TimerFiresOnceByDefaultCountsRepeatsAndScaledTimeStopsWithTheScale()
+    {
+        GameBoot.Fresh();
+        List<string> fired = new List<string>();
+        Timer.S.Post2Scale(i => fired.Add("once" + i), 0.3f);
+        Timer.S.Post2Really(i => fired.Add("real" + i), 1f, 2);
+        int forever = 0;
+        forever = Timer.S.Post2Scale(i => { fired.Add("scaled" + i); if (i == 3) Timer.S.Cancel(forever); }, 1f, -1);
+
+        EngineLoop.Run(1.5f);
+        Time.timeScale = 0;
+        EngineLoop.Run(2f);
+        Time.timeScale = 1;
+        EngineLoop.Run(5f);
+
+        Assert.Equal(new[] { "once1", "real1", "scaled1", "real2", "scaled2", "scaled3" }, fired);
+    }
+}

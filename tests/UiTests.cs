@@ -1,0 +1,253 @@
+using System.Linq;
+using System.Reflection;
+using HedgehogTeam.EasyTouch;
+using Ixberex;
+using SydaTia.Game;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using UEventSystem = UnityEngine.EventSystems.EventSystem;
+
+/// <summary>
+/// The main screen after the start: panels open by id, ships are bought from the bottom button
+/// and the ship list, merged, moved and discarded on the slots, and each result is saved.
+/// </summary>
+public class UiTests
+{
+    #region Helpers
+    static PlayerInfoData Player { get { return GameDataMgr.S.GetPlayerInfoData(); } }
+
+    static ShipMergeBtnContainer Slot(int index)
+    {
+        return ShipMergeBtnContainerMgr.S.GetContainerByIndex(index);
+    }
+
+    static int ShipIn(int slot)
+    {
+        return Slot(slot).IsFilled ? Slot(slot).ShipMergeBtn.ShipID : 0;
+    }
+
+    static Transform Find(UIID id, string path)
+    {
+        return UIMgr.S.FindPanel(id).transform.Find(path);
+    }
+
+    static void Click(Transform button)
+    {
+        ExecuteEvents.Execute(button.gameObject, new PointerEventData(UEventSystem.current), ExecuteEvents.pointerClickHandler);
+    }
+
+    static void ClickAddBoat()
+    {
+        Click(Find(UIID.MainPanel, "BottomBtn/AddBoatBtn"));
+    }
+
+    /// <summary>
+    /// Presses the ship on a slot and lets go over the screen point of target.
+    /// </summary>
+    static void Drag(int fromSlot, Transform target)
+    {
+        ShipMergeBtn btn = Slot(fromSlot).ShipMergeBtn;
+        ExecuteEvents.Execute(btn.gameObject, new PointerEventData(UEventSystem.current), ExecuteEvents.pointerDownHandler);
+        EasyTouch.FireTouchUp(new Gesture { position = target.position });
+    }
+
+    static int SavedBestShip()
+    {
+        GameDataMgr.S.Save();
+        return new GameDataHandler().GetShipBoughtData().GetUnlockedShipIdInWorld();
+    }
+    #endregion
+
+    [Fact]
+    public void Start_OpensMainScreenAndTopBar()
+    {
+        GameBoot.Start();
+
+        Assert.IsType<MainGamePanel>(UIMgr.S.FindPanel(UIID.MainPanel));
+        Assert.IsType<TopUIPanel>(UIMgr.S.FindPanel(UIID.TopPanal));
+        Assert.True(UIMgr.S.IsOnlyExistMainUI());
+        Assert.Equal(Player.GetGoldCount().ToString(), Find(UIID.TopPanal, "GoldBtn/GoldText").GetComponent<Text>().text);
+    }
+
+    [Fact]
+    public void BottomButton_BuysCurrentShipWithGold()
+    {
+        GameBoot.Start();
+        long gold = Player.GetGoldCount();
+        Text price = Find(UIID.MainPanel, "BottomBtn/AddBoatBtn/PriceText").GetComponent<Text>();
+        Assert.Equal("50", price.text);
+
+        ClickAddBoat();
+        EngineLoop.Run(1f);
+
+        Assert.Equal(1001, ShipIn(1));
+        Assert.True(Slot(1).ShipMergeBtn.gameObject.activeSelf);
+        Assert.Equal(gold - 50, Player.GetGoldCount());
+        Assert.Equal("54", price.text);
+        Assert.Equal((gold - 50).ToString(), Find(UIID.TopPanal, "GoldBtn/GoldText").GetComponent<Text>().text);
+        var saved = GameDataMgr.S.GetShipInUseData().m_ShipInMergeContainerList.Single();
+        Assert.Equal(1001, saved.m_ShipId);
+        Assert.Equal(1, saved.m_ContainerIndex);
+    }
+
+    [Fact]
+    public void ShipList_BuysWithGoldAndWithDiamonds()
+    {
+        GameBoot.Start();
+        long gold = Player.GetGoldCount();
+        int diamonds = Player.m_DiamondCount;
+
+        Click(Find(UIID.MainPanel, "BoatListBtn"));
+        Assert.IsType<BuyShipPanel>(UIMgr.S.FindPanel(UIID.ShipListPanel));
+        Click(Find(UIID.ShipListPanel, "List/Content/item0/BuyBtn"));
+        Assert.Equal(1001, ShipIn(1));
+        Assert.Equal(gold - 50, Player.GetGoldCount());
+        Click(Find(UIID.ShipListPanel, "QuitBtn"));
+        Assert.Null(UIMgr.S.FindPanel(UIID.ShipListPanel));
+
+        // With ship 1004 reached, ship 1002 is sold for diamonds (7).
+        GameDataMgr.S.SendEvent(EventID.OnMergeShip, 1004);
+        Click(Find(UIID.MainPanel, "BoatListBtn"));
+        Click(Find(UIID.ShipListPanel, "List/Content/item1/BuyBtn"));
+
+        Assert.Equal(1002, ShipIn(2));
+        Assert.Equal(diamonds - 7, Player.m_DiamondCount);
+        Assert.Equal(gold - 50, Player.GetGoldCount());
+    }
+
+    [Fact]
+    public void ShipList_RefusesWhenShort()
+    {
+        GameBoot.Start();
+        GameDataMgr.S.SendEvent(EventID.OnAddGoldCount, -Player.GetGoldCount());
+        GameDataMgr.S.SendEvent(EventID.OnAddDiamondCount, -Player.m_DiamondCount);
+        GameDataMgr.S.SendEvent(EventID.OnMergeShip, 1004);
+
+        Click(Find(UIID.MainPanel, "BoatListBtn"));
+        Click(Find(UIID.ShipListPanel, "List/Content/item0/BuyBtn"));
+        Click(Find(UIID.ShipListPanel, "List/Content/item1/BuyBtn"));
+        EngineLoop.Run(1f);
+
+        Assert.Null(ShipMergeBtnContainerMgr.S.m_ShipMergeBtnContainerDic.Values.FirstOrDefault(c => c.IsFilled));
+        Assert.Equal(0, Player.GetGoldCount());
+        Assert.Equal(0, Player.m_DiamondCount);
+    }
+
+    [Fact]
+    public void Buying_RefusedWhenSlotsAreFull()
+    {
+        GameBoot.Start();
+        GameDataMgr.S.SendEvent(EventID.OnAddGoldCount, 100000L);
+        int slotCount = ShipMergeBtnContainerMgr.S.m_ShipMergeBtnContainerDic.Count;
+        for (int i = 0; i < slotCount; i++)
+        {
+            ClickAddBoat();
+        }
+        EngineLoop.Run(1f);
+        long gold = Player.GetGoldCount();
+
+        Click(Find(UIID.MainPanel, "BoatListBtn"));
+        Click(Find(UIID.ShipListPanel, "List/Content/item0/BuyBtn"));
+
+        Assert.Equal(12, slotCount);
+        Assert.Equal(gold, Player.GetGoldCount());
+        Assert.Equal(slotCount, GameDataMgr.S.GetShipInUseData().m_ShipInMergeContainerList.Count);
+        Assert.Equal("The Checker is full", Find(UIID.ShipTipsPanel, "Tip/Content").GetComponent<Text>().text);
+    }
+
+    [Fact]
+    public void TwoEqualShips_MergeIntoTheNext_AndTheRevealGivesExp()
+    {
+        GameBoot.Start();
+        ClickAddBoat();
+        ClickAddBoat();
+        EngineLoop.Run(1f);
+
+        Drag(2, Slot(1).transform);
+        EngineLoop.Run(1f);
+
+        Assert.Equal(1002, ShipIn(1));
+        Assert.False(Slot(2).IsFilled);
+        Assert.Equal(1002, SavedBestShip());
+
+        // The first ship of its kind is revealed; closing the reveal sends its merge exp.
+        Assert.IsType<ShipFirstMerge>(UIMgr.S.FindPanel(UIID.ShipFirstMergePanel));
+        EngineLoop.Run(3f);
+        int exp = (int)Player.m_CurExp;
+        Click(Find(UIID.ShipFirstMergePanel, "CloseBtn"));
+        EngineLoop.Run(1.5f);
+        Assert.Null(UIMgr.S.FindPanel(UIID.ShipFirstMergePanel));
+        Assert.Equal(exp + TDShipTable.GetData(1002).mergeExp, (int)Player.m_CurExp);
+    }
+
+    [Fact]
+    public void Ship_MovesToAnEmptySlot()
+    {
+        GameBoot.Start();
+        ClickAddBoat();
+        EngineLoop.Run(1f);
+
+        Drag(1, Slot(5).transform);
+
+        Assert.False(Slot(1).IsFilled);
+        Assert.Equal(1001, ShipIn(5));
+        Assert.Equal(5, GameDataMgr.S.GetShipInUseData().m_ShipInMergeContainerList.Single().m_ContainerIndex);
+    }
+
+    [Fact]
+    public void Ship_DroppedOnTheBag_IsGone()
+    {
+        GameBoot.Start();
+        ClickAddBoat();
+        EngineLoop.Run(1f);
+
+        Drag(1, Find(UIID.MainPanel, "GarbageSkeleton"));
+
+        Assert.False(Slot(1).IsFilled);
+        Assert.Empty(GameDataMgr.S.GetShipInUseData().m_ShipInMergeContainerList);
+    }
+
+    [Fact]
+    public void ClosedPanel_IsRebuiltOnTheNextOpen()
+    {
+        GameBoot.Start();
+        Click(Find(UIID.MainPanel, "BoatListBtn"));
+        AbstractPanel first = UIMgr.S.FindPanel(UIID.ShipListPanel);
+        int updates = 0;
+        Ixberex.EventSystem.S.Register(EngineEventID.OnPanelUpdate, (key, args) => updates++);
+
+        first.CloseSelfPanel();
+        EngineLoop.Step();
+        Click(Find(UIID.MainPanel, "BoatListBtn"));
+
+        Assert.True(first == null);
+        Assert.NotSame(first, UIMgr.S.FindPanel(UIID.ShipListPanel));
+        Assert.Equal(2, updates);
+        Assert.False(UIMgr.S.IsOnlyExistMainUI());
+        Assert.True(UIMgr.S.IsExistFullScreenUI());
+    }
+
+    [Theory]
+    [InlineData(1234567L, 1234567, "")]
+    [InlineData(98765432L, 98765, "K")]
+    [InlineData(1234567890L, 1234567, "K")]
+    [InlineData(12345678901L, 12345, "M")]
+    public void DigitMgr_CutsLongNumbersByThousands(long value, int shown, string sign)
+    {
+        Assert.Equal(shown, DigitMgr.S.GetShowDigitSum(value));
+        Assert.Equal(sign, DigitMgr.S.GetShowDigitSignByLength(value.ToString().Length));
+        Assert.Equal(string.Format("{0:N0}{1}", shown, sign), DigitMgr.S.GetShowFormatDigitSumSign(value));
+    }
+
+    [Fact]
+    public void DigitMgr_TimeTexts()
+    {
+        Assert.Equal("01:15", DigitMgr.S.GetCountDownBySum(75));
+        Assert.Equal("1:02:05", DigitMgr.S.GetCountDownBySum(3725));
+        Assert.Equal("00:00", DigitMgr.S.GetCountDownBySum(-3));
+        Assert.Equal("25:01:01", DigitMgr.S.GetGameTimeByS(90061));
+        Assert.Equal("x1.5", DigitMgr.S.GetInComeByFloatValue(1.5f));
+    }
+}
