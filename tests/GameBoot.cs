@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Reflection;
 using Ixberex;
 using SydaTia.Game;
@@ -21,8 +20,8 @@ public static class GameBoot
     {
         EngineLoop.Reset();
         ClearSingletons();
-        string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(dir);
+        string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        System.IO.Directory.CreateDirectory(dir);
         Application.persistentDataPath = dir;
         return dir;
     }

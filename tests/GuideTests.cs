@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using HedgehogTeam.EasyTouch;
 using Ixberex;
@@ -10,16 +12,65 @@ using Xunit;
 /// <summary>
 /// The tutorial: GuideMgr runs the guides of Guide.txt / GuideStep.txt through the game's own
 /// triggers and commands as the player acts, keeps finished guides across a restart, and the
-/// rules that wait on guides open once their guide is done.
+/// rules that wait on guides open once their guide is done. The level layout is not written, so
+/// the world is a small one: harbour 1003, the guide island, still locked.
 /// </summary>
-public class GuideTests
+public class GuideTests : IDisposable
 {
+    private const string LAYOUT = @"
+- WorldStone
+  + WorldController
+  + WorldView
+  + GravityAttractor
+  + WorldInputHandler
+  + HarborMgr
+    m_HarborList = [@H3]
+  + PathMgr
+  - Water_plan_b
+    + SphereCollider
+      radius = 150
+  - HarborUnlockTip
+    + HarborUnlockTip
+    + BoxCollider
+      size = (20,20,20)
+  - H3
+    + Transform
+      localPosition = (-20.3,5.6,-148.5)
+    + WayPoint
+      m_Type = MainPoint
+    + Harbor
+      m_HarborId = 1003
+      m_UnlockBtnPos = @H3/TipPos
+    - TipPos
+      + Transform
+        localPosition = (-3.4,0.9,-24.7)
+";
+
+    private static string s_ResDir;
+    private readonly string m_OldRoot = Resources.Root;
+
+    public void Dispose()
+    {
+        Resources.Root = m_OldRoot;
+    }
+
     #region Helpers
     /// <summary>
     /// Starts the game on the saved data in dir, as a restart of the app does.
     /// </summary>
     private static void Boot(string dir)
     {
+        if (s_ResDir == null)
+        {
+            s_ResDir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "guide-test-res-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(s_ResDir);
+            foreach (string file in Directory.GetFiles(Resources.Root))
+            {
+                File.Copy(file, System.IO.Path.Combine(s_ResDir, System.IO.Path.GetFileName(file)), true);
+            }
+            File.WriteAllText(System.IO.Path.Combine(s_ResDir, "WorldStone.prefab"), LAYOUT);
+        }
+        Resources.Root = s_ResDir;
         GameBoot.Fresh();
         Application.persistentDataPath = dir;
         GameScene.Create();
@@ -49,6 +100,24 @@ public class GuideTests
         {
             EngineLoop.Step();
         }
+    }
+
+    /// <summary>
+    /// The main screen's guide pointer and its panel watch, with the references the editor sets.
+    /// </summary>
+    private static GuideButton AddGuidePointer()
+    {
+        GameObject pointerObj = new GameObject("GuideButton");
+        GuideButton pointer = pointerObj.AddComponent<GuideButton>();
+        SetField(pointer, "m_RectTransform", pointerObj.AddComponent<RectTransform>());
+        SetField(pointer, "m_Canvas", pointerObj.AddComponent<Canvas>());
+        SetField(new GameObject("CheckPanelAbove").AddComponent<CheckPanelAbove>(), "m_TipObj", new GameObject("Tip"));
+        return pointer;
+    }
+
+    private static void SetField(object target, string name, object value)
+    {
+        target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
     }
 
     private static Transform MainNode(string path)
@@ -126,6 +195,7 @@ public class GuideTests
     {
         string dir = SaveWithGuidesDone(2);
         Boot(dir);
+        GuideButton pointer = AddGuidePointer();
         // A ship at sea and an hour away: still no offline reward while guide 3 runs.
         GameDataMgr.S.GetShipInUseData().GetShipListInWorld().Add(new ShipInUseData.ShipInUseItem(1001, 0, 1));
         string hourAgo = (DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - 3600000).ToString();
@@ -143,17 +213,66 @@ public class GuideTests
         Assert.NotNull(UIMgr.S.FindPanel(UIID.OfflineEarnPanel));
         UIMgr.S.ClosePanelAsUIID(UIID.OfflineEarnPanel);
 
-        // Guide 4 starts once the gold covers harbour 1003, and ends when an island is unlocked.
+        // Guide 4 starts once the gold covers harbour 1003: the pointer goes to its tip, which
+        // takes taps through the UI while the step runs.
+        Transform tip = HarborUnlockTip.S.transform;
         long cost = TDHarborTable.GetHarborUnlockCost(1003);
         EventSystem.S.Send(EventID.OnAddGoldCount, cost - GameDataMgr.S.GetPlayerInfoData().GetGoldCount());
-        Frames(15);
-        EventSystem.S.Send(EventID.OnHarborUnlocked, 1003);
+        Assert.Equal(tip, Field<Transform>(pointer, "m_Target"));
+        Frames(10);
+        Assert.False(Field<bool>(HarborUnlockTip.S, "m_IgnoreTouchFromUI"));
+        EasyTouch.FireTouchUp(new Gesture { position = Camera.main.WorldToScreenPoint(tip.position) });
+        object body = Field<UnlockHarborPanelBody>(UIMgr.S.FindPanel(UIID.UnlockHarborPanel), "m_UnlockHarborPanelBody");
+        Field<Button>(body, "m_BtnUpgrade").onClick.Invoke();
         Assert.True(GuideMgr.S.IsGuideFinish(4));
+        Assert.True(Field<bool>(HarborUnlockTip.S, "m_IgnoreTouchFromUI"));
         Assert.False(GuideMgr.S.IsGuideFinish(7));
 
         Boot(dir);
         Assert.True(GuideMgr.S.IsGuideFinish(2) && GuideMgr.S.IsGuideFinish(3) && GuideMgr.S.IsGuideFinish(4));
         Assert.True(GameDataMgr.S.GetAreaUnlockedData().IsHarborInGuideUnlocked());
         Assert.False(GuideMgr.S.IsGuideFinish(7));
+    }
+
+    [Fact]
+    public void TalentGuideLetsMonstersComeAndTheMonsterGuideStopsTheGuidePointer()
+    {
+        Boot(SaveWithGuidesDone(2, 3, 4));
+        GuideButton pointer = AddGuidePointer();
+        // A ship at sea for a monster to go for; the monster timer's tick runs past the interval.
+        EventSystem.S.Send(EventID.OnSpawnShipInWorld, 1001, 1, new Vector3(0, 0, -150));
+        MethodInfo spawnTick = typeof(MonstersMgr).GetMethod("SpawnMonster", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(int) }, null);
+        MonstersMgr.S.SpawnMonsterTime = 10000;
+        spawnTick.Invoke(MonstersMgr.S, new object[] { 1 });
+        Assert.Null(Field<MonsterController>(MonstersMgr.S, "m_CurMonster"));
+
+        // Guide 7 waits for the guide island and enough talent points, then clips the talent button.
+        GameDataMgr.S.GetAreaUnlockedData().OnHarborUnlocked(1003);
+        EventSystem.S.Send(EventID.OnAddTPCount, TDTalentTable.GetTalentData(TalentData.TalentType.FindTresureBox).talentCost[0]);
+        Frames(2);
+        TapButton(MainNode("TalentBtn"));
+        Frames(2);
+        Assert.NotNull(UIMgr.S.FindPanel(UIID.TalentPanel));
+        EventSystem.S.Send(EventID.OnAddTalentLevel, 10001, 1);
+        Assert.True(GuideMgr.S.IsGuideFinish((int)GuideID.GuideSevenFingerBreak));
+
+        spawnTick.Invoke(MonstersMgr.S, new object[] { 1 });
+        MonsterController monster = Field<MonsterController>(MonstersMgr.S, "m_CurMonster");
+        Assert.NotNull(monster);
+        Frames(1);
+        Assert.Equal(monster.transform, Field<Transform>(pointer, "m_Target"));
+
+        // Guide 50001 starts back on the main screen, and ends when the monster the player
+        // fought leaves.
+        UIMgr.S.ClosePanelAsUIID(UIID.TalentPanel);
+        Frames(2);
+        // The first tap on a monster marks the monster guide as shown (MonsterController.FocusMonster).
+        PlayerPrefs.SetString("MonsterGuideShowed", "true");
+        Frames(2);
+        monster.Leave();
+        Frames(120);
+        Assert.True(GuideMgr.S.IsGuideFinish(50001));
+        Frames(2);
+        Assert.False(pointer.enabled);
     }
 }

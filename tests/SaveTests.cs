@@ -158,6 +158,33 @@ public class SaveTests
     }
 
     /// <summary>
+    /// Job 55, drag events: each records where the ships in the merge slots are now, as the
+    /// slots on the main screen hold them.
+    /// </summary>
+    [Fact]
+    public void DragEvents_SaveTheShipsInTheMergeSlots()
+    {
+        GameBoot.Start();
+        SortedDictionary<int, ShipMergeBtnContainer> slots = TMonoSingleton<ShipMergeBtnContainerMgr>.S.m_ShipMergeBtnContainerDic;
+        slots[1].CreatShip(1002);
+        ShipMergeBtn ship = slots[1].ShipMergeBtn;
+
+        slots[1].Release(false);
+        slots[3].Fill(ship);
+        Send(EventID.OnDragShipFromWorldToMergeContainer);
+        GameDataMgr.S.Save();
+        ShipInUseData.ShipInUseItem saved = Assert.Single(Reload().m_ShipInUseData.m_ShipInMergeContainerList);
+        Assert.Equal(1002, saved.m_ShipId);
+        Assert.Equal(3, saved.m_ContainerIndex);
+
+        slots[3].Release(false);
+        slots[5].Fill(ship);
+        Send(EventID.OnDragShipFromMergeContainerToAnother);
+        GameDataMgr.S.Save();
+        Assert.Equal(5, Assert.Single(Reload().m_ShipInUseData.m_ShipInMergeContainerList).m_ContainerIndex);
+    }
+
+    /// <summary>
     /// Job 56: the start records the last play time and saves; a resume measures the time away
     /// from it and records again; then it is recorded every real minute.
     /// </summary>

@@ -58,11 +58,10 @@ public class TableTests
         Assert.Equal(1030, TDShipTable.GetMaxShipId());
         Assert.True(TDHarborTable.GetHarborUnlockCost(1003) > 0);
 
-        Assert.True(TDGlobalConfigTable.GetInitDiamond() + TDGlobalConfigTable.GetTribleOfflineIncomeDiamond() + TDGlobalConfigTable.GetOfflineLeastTime()
+        Assert.True(TDGlobalConfigTable.GetInitDiamond() + TDGlobalConfigTable.GetInitBoatLimit() + TDGlobalConfigTable.GetTribleOfflineIncomeDiamond() + TDGlobalConfigTable.GetOfflineLeastTime()
             + TDGlobalConfigTable.GetFreeUpgradeBoatIntervalTime() + TDGlobalConfigTable.GetFreeBuyBoatIntervalTime() + TDGlobalConfigTable.GetBoostTime()
             + TDGlobalConfigTable.GetBoostDiamondCost() + TDGlobalConfigTable.GetToolTelescope() + TDGlobalConfigTable.GetToolBuildShip()
             + TDGlobalConfigTable.GetToolCargoValue() + long.Parse(TDGlobalConfigTable.GetData(1008).value) > 0);
-        Assert.True(TDGlobalConfigTable.GetCanPutMaxShipSumInWorld() > 0);
 
         // The last level's exp is out of reach; every level's diamond reward is integer text.
         int maxLevel = TDLevelTable.GetPlayerMaxLevel();

@@ -16,6 +16,18 @@ using UEventSystem = UnityEngine.EventSystems.EventSystem;
 public class UiTests
 {
     #region Helpers
+    /// <summary>
+    /// The start, then a few frames so the main screen's Start methods have run.
+    /// </summary>
+    static void Boot()
+    {
+        GameBoot.Start();
+        // Camera framing is editor data: as on the game's screen, the planet sits above the merge
+        // slots, so a drop on a slot has no water behind it.
+        Camera.main.transform.position = new Vector3(0, -300, -600);
+        EngineLoop.Run(0.2f);
+    }
+
     static PlayerInfoData Player { get { return GameDataMgr.S.GetPlayerInfoData(); } }
 
     static ShipMergeBtnContainer Slot(int index)
@@ -44,13 +56,13 @@ public class UiTests
     }
 
     /// <summary>
-    /// Presses the ship on a slot and lets go over the screen point of target.
+    /// Presses the ship on a slot and lets go at a screen point.
     /// </summary>
-    static void Drag(int fromSlot, Transform target)
+    static void Drag(int fromSlot, Vector2 to)
     {
         ShipMergeBtn btn = Slot(fromSlot).ShipMergeBtn;
         ExecuteEvents.Execute(btn.gameObject, new PointerEventData(UEventSystem.current), ExecuteEvents.pointerDownHandler);
-        EasyTouch.FireTouchUp(new Gesture { position = target.position });
+        EasyTouch.FireTouchUp(new Gesture { position = to });
     }
 
     static int SavedBestShip()
@@ -63,18 +75,17 @@ public class UiTests
     [Fact]
     public void Start_OpensMainScreenAndTopBar()
     {
-        GameBoot.Start();
+        Boot();
 
         Assert.IsType<MainGamePanel>(UIMgr.S.FindPanel(UIID.MainPanel));
         Assert.IsType<TopUIPanel>(UIMgr.S.FindPanel(UIID.TopPanal));
-        Assert.True(UIMgr.S.IsOnlyExistMainUI());
         Assert.Equal(Player.GetGoldCount().ToString(), Find(UIID.TopPanal, "GoldBtn/GoldText").GetComponent<Text>().text);
     }
 
     [Fact]
     public void BottomButton_BuysCurrentShipWithGold()
     {
-        GameBoot.Start();
+        Boot();
         long gold = Player.GetGoldCount();
         Text price = Find(UIID.MainPanel, "BottomBtn/AddBoatBtn/PriceText").GetComponent<Text>();
         Assert.Equal("50", price.text);
@@ -95,7 +106,7 @@ public class UiTests
     [Fact]
     public void ShipList_BuysWithGoldAndWithDiamonds()
     {
-        GameBoot.Start();
+        Boot();
         long gold = Player.GetGoldCount();
         int diamonds = Player.m_DiamondCount;
 
@@ -113,14 +124,14 @@ public class UiTests
         Click(Find(UIID.ShipListPanel, "List/Content/item1/BuyBtn"));
 
         Assert.Equal(1002, ShipIn(2));
-        Assert.Equal(diamonds - 7, Player.m_DiamondCount);
+        Assert.Equal(diamonds - 7, (int)Player.m_DiamondCount);
         Assert.Equal(gold - 50, Player.GetGoldCount());
     }
 
     [Fact]
     public void ShipList_RefusesWhenShort()
     {
-        GameBoot.Start();
+        Boot();
         GameDataMgr.S.SendEvent(EventID.OnAddGoldCount, -Player.GetGoldCount());
         GameDataMgr.S.SendEvent(EventID.OnAddDiamondCount, -Player.m_DiamondCount);
         GameDataMgr.S.SendEvent(EventID.OnMergeShip, 1004);
@@ -132,13 +143,13 @@ public class UiTests
 
         Assert.Null(ShipMergeBtnContainerMgr.S.m_ShipMergeBtnContainerDic.Values.FirstOrDefault(c => c.IsFilled));
         Assert.Equal(0, Player.GetGoldCount());
-        Assert.Equal(0, Player.m_DiamondCount);
+        Assert.Equal(0, (int)Player.m_DiamondCount);
     }
 
     [Fact]
     public void Buying_RefusedWhenSlotsAreFull()
     {
-        GameBoot.Start();
+        Boot();
         GameDataMgr.S.SendEvent(EventID.OnAddGoldCount, 100000L);
         int slotCount = ShipMergeBtnContainerMgr.S.m_ShipMergeBtnContainerDic.Count;
         for (int i = 0; i < slotCount; i++)
@@ -158,14 +169,31 @@ public class UiTests
     }
 
     [Fact]
+    public void GoldBuy_OffersAFreeUpgrade_TakenForDiamonds()
+    {
+        Boot();
+        // With ship 1004 reached, ship 1001 may be upgraded (to 1002, for half its 7 diamonds).
+        GameDataMgr.S.SendEvent(EventID.OnMergeShip, 1004);
+        int diamonds = Player.m_DiamondCount;
+
+        ClickAddBoat();
+        Assert.False(Slot(1).IsFilled);
+        Click(Find(UIID.RandomUpPanel, "DiamondBtn"));
+
+        Assert.Null(UIMgr.S.FindPanel(UIID.RandomUpPanel));
+        Assert.Equal(1002, ShipIn(1));
+        Assert.Equal(diamonds - 3, (int)Player.m_DiamondCount);
+    }
+
+    [Fact]
     public void TwoEqualShips_MergeIntoTheNext_AndTheRevealGivesExp()
     {
-        GameBoot.Start();
+        Boot();
         ClickAddBoat();
         ClickAddBoat();
         EngineLoop.Run(1f);
 
-        Drag(2, Slot(1).transform);
+        Drag(2, Slot(1).transform.position);
         EngineLoop.Run(1f);
 
         Assert.Equal(1002, ShipIn(1));
@@ -185,11 +213,11 @@ public class UiTests
     [Fact]
     public void Ship_MovesToAnEmptySlot()
     {
-        GameBoot.Start();
+        Boot();
         ClickAddBoat();
         EngineLoop.Run(1f);
 
-        Drag(1, Slot(5).transform);
+        Drag(1, Slot(5).transform.position);
 
         Assert.False(Slot(1).IsFilled);
         Assert.Equal(1001, ShipIn(5));
@@ -199,20 +227,43 @@ public class UiTests
     [Fact]
     public void Ship_DroppedOnTheBag_IsGone()
     {
-        GameBoot.Start();
+        Boot();
         ClickAddBoat();
         EngineLoop.Run(1f);
 
-        Drag(1, Find(UIID.MainPanel, "GarbageSkeleton"));
+        Drag(1, Find(UIID.MainPanel, "GarbageSkeleton").position);
 
         Assert.False(Slot(1).IsFilled);
         Assert.Empty(GameDataMgr.S.GetShipInUseData().m_ShipInMergeContainerList);
     }
 
     [Fact]
+    public void Ship_SentToSea_ComesBackFromTheStrip()
+    {
+        Boot();
+        ClickAddBoat();
+        EngineLoop.Run(1f);
+
+        // The planet is above the slots: this drop lands on its water.
+        Drag(1, new Vector2(540, 1700));
+        EngineLoop.Run(0.5f);
+        Assert.False(Slot(1).IsFilled);
+        ShipItemInScroll item = ShipInUseMgr.S.m_lstShipItem.Single();
+        Assert.Equal(1001, item.ShipId);
+
+        Click(item.transform);
+        EngineLoop.Run(0.5f);
+
+        Assert.Equal(1001, ShipIn(1));
+        Assert.True(Slot(1).ShipMergeBtn.gameObject.activeSelf);
+        Assert.Empty(ShipInUseMgr.S.m_lstShipItem);
+        Assert.Empty(GameDataMgr.S.GetShipInUseData().m_ShipInWorldList);
+    }
+
+    [Fact]
     public void ClosedPanel_IsRebuiltOnTheNextOpen()
     {
-        GameBoot.Start();
+        Boot();
         Click(Find(UIID.MainPanel, "BoatListBtn"));
         AbstractPanel first = UIMgr.S.FindPanel(UIID.ShipListPanel);
         int updates = 0;

@@ -27,6 +27,12 @@ namespace Ixberex
                 asset = Resources.Load(assetName);
                 if (asset == null)
                 {
+                    // Neither a view nor a data file: the game loads art by name here, and its
+                    // art is textures.
+                    asset = Resources.Load(assetName, typeof(Texture2D));
+                }
+                if (asset == null)
+                {
                     Log.e(m_Name + " can't load asset: " + assetName);
                     return null;
                 }

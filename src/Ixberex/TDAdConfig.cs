@@ -3,14 +3,13 @@ using System.Collections.Generic;
 namespace Ixberex
 {
     /// <summary>
-    /// One ad network set-up: the SDKAdapterConfig class to create and the app ids it carries.
+    /// One ad network set-up: the SDKAdapterConfig class to create and its app id.
     /// </summary>
     public class TDAdConfig
     {
         private int m_Id;
         private string m_ConfigClass;
         private string m_AppIDAndroid;
-        private string m_AppIDIos;
 
         public int id
         {
@@ -25,11 +24,6 @@ namespace Ixberex
         public string appIDAndroid
         {
             get { return m_AppIDAndroid; }
-        }
-
-        public string appIDIos
-        {
-            get { return m_AppIDIos; }
         }
 
         public void ReadRow(DataStreamReader dataR, int[] filedIndex)
@@ -48,9 +42,6 @@ namespace Ixberex
                     case 2:
                         m_AppIDAndroid = dataR.ReadString();
                         break;
-                    case 3:
-                        m_AppIDIos = dataR.ReadString();
-                        break;
                     default:
                         break;
                 }
@@ -59,11 +50,10 @@ namespace Ixberex
 
         public static Dictionary<string, int> GetFieldHeadIndex()
         {
-            Dictionary<string, int> headFieldIndex = new Dictionary<string, int>(4);
+            Dictionary<string, int> headFieldIndex = new Dictionary<string, int>(3);
             headFieldIndex.Add("Id", 0);
             headFieldIndex.Add("ConfigClass", 1);
             headFieldIndex.Add("AppIDAndroid", 2);
-            headFieldIndex.Add("AppIDIos", 3);
             return headFieldIndex;
         }
     }

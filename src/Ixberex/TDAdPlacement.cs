@@ -3,24 +3,17 @@ using System.Collections.Generic;
 namespace Ixberex
 {
     /// <summary>
-    /// One ad placement: its id ("ShopReward"), the kind of ad, the AdConfig row it uses and the ad unit ids.
+    /// One ad placement: its id ("ShopReward"), the AdConfig row it uses and its ad unit id.
     /// </summary>
     public class TDAdPlacement
     {
         private string m_PlacementID;
-        private string m_AdType;
         private int m_AdConfigId;
         private string m_UnitIDAndroid;
-        private string m_UnitIDIos;
 
         public string placementID
         {
             get { return m_PlacementID; }
-        }
-
-        public string adType
-        {
-            get { return m_AdType; }
         }
 
         public int adConfigId
@@ -31,11 +24,6 @@ namespace Ixberex
         public string unitIDAndroid
         {
             get { return m_UnitIDAndroid; }
-        }
-
-        public string unitIDIos
-        {
-            get { return m_UnitIDIos; }
         }
 
         public void ReadRow(DataStreamReader dataR, int[] filedIndex)
@@ -49,16 +37,10 @@ namespace Ixberex
                         m_PlacementID = dataR.ReadString();
                         break;
                     case 1:
-                        m_AdType = dataR.ReadString();
-                        break;
-                    case 2:
                         m_AdConfigId = dataR.ReadInt();
                         break;
-                    case 3:
+                    case 2:
                         m_UnitIDAndroid = dataR.ReadString();
-                        break;
-                    case 4:
-                        m_UnitIDIos = dataR.ReadString();
                         break;
                     default:
                         break;
@@ -68,12 +50,10 @@ namespace Ixberex
 
         public static Dictionary<string, int> GetFieldHeadIndex()
         {
-            Dictionary<string, int> headFieldIndex = new Dictionary<string, int>(5);
+            Dictionary<string, int> headFieldIndex = new Dictionary<string, int>(3);
             headFieldIndex.Add("PlacementID", 0);
-            headFieldIndex.Add("AdType", 1);
-            headFieldIndex.Add("AdConfigId", 2);
-            headFieldIndex.Add("UnitIDAndroid", 3);
-            headFieldIndex.Add("UnitIDIos", 4);
+            headFieldIndex.Add("AdConfigId", 1);
+            headFieldIndex.Add("UnitIDAndroid", 2);
             return headFieldIndex;
         }
     }

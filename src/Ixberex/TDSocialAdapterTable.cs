@@ -9,22 +9,15 @@ namespace Ixberex
     {
         private static TDTableMetaData m_MetaData = new TDTableMetaData(Parse, "SocialAdapter");
         private static Dictionary<int, TDSocialAdapter> m_DataCache = new Dictionary<int, TDSocialAdapter>();
-        private static List<TDSocialAdapter> m_DataList = new List<TDSocialAdapter>();
 
         public static TDTableMetaData metaData
         {
             get { return m_MetaData; }
         }
 
-        public static List<TDSocialAdapter> dataList
-        {
-            get { return m_DataList; }
-        }
-
         public static void Parse(byte[] fileData)
         {
             m_DataCache.Clear();
-            m_DataList.Clear();
 
             DataStreamReader dataR = new DataStreamReader(fileData);
             int rowCount = dataR.GetRowCount();
@@ -64,7 +57,6 @@ namespace Ixberex
                 return;
             }
             m_DataCache.Add(key, memberInstance);
-            m_DataList.Add(memberInstance);
         }
     }
 }

@@ -611,7 +611,14 @@ namespace UnityEngine
                 if (c.m_Done) return;
                 if (!more) { c.m_Stack.Pop(); continue; }
                 object y = e.Current;
-                if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { c.m_Stack.Push(nested); continue; }
+                if (y is CustomYieldInstruction cy)
+                {
+                    bool wait;
+                    try { wait = cy.keepWaiting; }
+                    catch (Exception ex) { Debug.LogException(ex, c.m_Owner); c.m_Stack.Clear(); break; }
+                    if (!wait) continue;
+                }
+                else if (y is IEnumerator nested) { c.m_Stack.Push(nested); continue; }
                 SetWait(c, y);
                 return;
             }

@@ -396,8 +396,17 @@ namespace UnityEngine
                 }
                 else if (!IsSerializedField(f)) continue;
                 object v = f.GetValue(src);
+                // a stand-in's own runtime helper objects (not serialized data) stay the new instance's own
+                if (stubField && v != null && IsRuntimeOnly(v.GetType())) continue;
                 f.SetValue(dst, CopyValue(v, map, depth, stubField));
             }
+        }
+
+        static bool IsRuntimeOnly(Type t)
+        {
+            if (t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || typeof(Events.UnityEventBase).IsAssignableFrom(t)) return false;
+            if (t.IsArray || typeof(IList).IsAssignableFrom(t) || typeof(IDictionary).IsAssignableFrom(t)) return false;
+            return !(t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly);
         }
 
         static object CopyValue(object v, Dictionary<Object, Object> map, int depth, bool stubField)

@@ -62,38 +62,40 @@ namespace UnityEngine
         {
             if (path == null) return null;
             Type type = systemTypeInstance ?? typeof(Object);
-            string key = type.FullName + "|" + path;
-            Object cached;
-            if (s_Cache.TryGetValue(key, out cached) && Object.IsAlive(cached)) return cached;
-            Object asset = LoadUncached(path, type);
-            if (asset != null) s_Cache[key] = asset;
-            return asset;
-        }
-
-        static Object LoadUncached(string path, Type type)
-        {
             string basePath = Path.Combine(Root, path.Replace('\\', '/'));
             bool any = type == typeof(Object);
             if (any || typeof(GameObject).IsAssignableFrom(type) || typeof(Component).IsAssignableFrom(type))
             {
-                string prefab = basePath + ".prefab";
-                if (File.Exists(prefab))
+                GameObject go = Cached("prefab|" + path, () =>
                 {
-                    GameObject go = ViewLoader.Load(prefab, Path.GetFileName(path));
-                    if (go == null) return null;
-                    if (any || type == typeof(GameObject)) return go;
-                    return go.GetComponent(type);
-                }
+                    string prefab = basePath + ".prefab";
+                    return File.Exists(prefab) ? ViewLoader.Load(prefab, Path.GetFileName(path)) : null;
+                }) as GameObject;
+                if (go != null) return any || type == typeof(GameObject) ? go : go.GetComponent(type);
             }
             if (any || typeof(TextAsset).IsAssignableFrom(type))
             {
-                foreach (string ext in new[] { ".txt", ".bytes", ".json", ".csv", ".xml" })
+                Object text = Cached("text|" + path, () =>
                 {
-                    string file = basePath + ext;
-                    if (File.Exists(file)) return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
-                }
+                    foreach (string ext in new[] { ".txt", ".bytes", ".json", ".csv", ".xml" })
+                    {
+                        string file = basePath + ext;
+                        if (File.Exists(file)) return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
+                    }
+                    return null;
+                });
+                if (text != null) return text;
             }
-            return Placeholder(type, Path.GetFileName(path));
+            return Cached(type.FullName + "|" + path, () => Placeholder(type, Path.GetFileName(path)));
+        }
+
+        static Object Cached(string key, Func<Object> load)
+        {
+            Object o;
+            if (s_Cache.TryGetValue(key, out o) && Object.IsAlive(o)) return o;
+            o = load();
+            if (o != null) s_Cache[key] = o;
+            return o;
         }
 
         /// <summary>Blank stand-in for missing art of the asked type, else null.</summary>
@@ -136,21 +138,25 @@ namespace UnityEngine
 
     /// <summary>
     /// PlayerPrefs kept in the file "PlayerPrefs.txt" in Application.persistentDataPath, read when first needed
-    /// (again when that folder changes) and written on every change.
+    /// (again when that folder or the file changes) and written on every change.
     /// </summary>
     public static class PlayerPrefs
     {
         const string FileName = "PlayerPrefs.txt";
         static readonly Dictionary<string, object> s_Values = new Dictionary<string, object>();
         static string s_LoadedFrom;
+        static DateTime s_LoadedStamp;
 
         static string FilePath { get { return Path.Combine(Application.persistentDataPath, FileName); } }
+
+        static DateTime Stamp(string file) { return File.Exists(file) ? File.GetLastWriteTimeUtc(file) : DateTime.MinValue; }
 
         static void Ensure()
         {
             string file = FilePath;
-            if (s_LoadedFrom == file) return;
+            if (s_LoadedFrom == file && s_LoadedStamp == Stamp(file)) return;
             s_LoadedFrom = file;
+            s_LoadedStamp = Stamp(file);
             s_Values.Clear();
             if (!File.Exists(file)) return;
             foreach (string line in File.ReadAllLines(file, Encoding.UTF8))
@@ -198,6 +204,7 @@ namespace UnityEngine
                 sb.Append(Escape(kv.Key)).Append('\t').Append(kind).Append('\t').Append(Escape(value)).Append('\n');
             }
             File.WriteAllText(file, sb.ToString(), new UTF8Encoding(false));
+            s_LoadedStamp = Stamp(file);
         }
 
         static void Set(string key, object value) { Ensure(); s_Values[key] = value; Write(); }

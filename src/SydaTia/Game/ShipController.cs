@@ -32,6 +32,8 @@ namespace SydaTia.Game
             set
             {
                 m_ShipIndex = value;
+                // The pool wakes a new ship before SpawnShip sets its index, so Init runs again here.
+                Init();
             }
         }
 
@@ -71,6 +73,9 @@ namespace SydaTia.Game
 
         protected override void Init()
         {
+            // The ship data is read by ShipIndex, unknown until SpawnShip sets it.
+            if (m_ShipIndex < 0)
+                return;
             m_ShipData = new ShipData(this);
             m_ShipView = GetComponent<ShipView>();
             

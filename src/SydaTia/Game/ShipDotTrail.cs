@@ -71,6 +71,11 @@ namespace SydaTia.Game
 
         private void OnEnable()
         {
+            // A new dot is enabled before Init has fetched the renderer.
+            if (m_SpriteRenderer == null)
+            {
+                m_SpriteRenderer = GetComponentInChildren<SpriteRenderer>();
+            }
             m_SpriteRenderer.transform.localScale = new Vector3(m_InitScale, m_InitScale, m_InitScale);
             // Grows from m_InitScale to m_MaxScale over m_ScaleChangeTime. This runs on every
             // enable, including reuse from the pool.

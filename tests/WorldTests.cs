@@ -1,0 +1,403 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Path = SydaTia.Game.Path;
+using System.Reflection;
+using HedgehogTeam.EasyTouch;
+using Ixberex;
+using SydaTia.Game;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The world's jobs, run from the start on a small layout the tests build, since the level layout
+/// is not written: harbours 1001 and 1002 (unlocked at the start) joined by a path through a
+/// waypoint, and harbour 1003 (locked, behind a cloud) one path further, all facing the camera.
+/// </summary>
+public class WorldTests : IDisposable
+{
+    private const string LAYOUT = @"
+- WorldStone
+  + WorldController
+  + WorldView
+  + GravityAttractor
+  + WorldInputHandler
+  + HarborMgr
+    m_HarborList = [@H1, @H2, @H3]
+  + PathMgr
+    m_PathList = [@P1, @P2]
+  - Water_plan_b
+    + SphereCollider
+      radius = 150
+  - HarborUnlockTip
+    + HarborUnlockTip
+    + BoxCollider
+      size = (20,20,20)
+  - H1
+    + Transform
+      localPosition = (20.3,36.4,-144.1)
+    + MeshRenderer
+    + WayPoint
+      m_Type = MainPoint
+    + Harbor
+      m_HarborId = 1001
+  - W
+    + Transform
+      localPosition = (0,36.4,-145.5)
+    + MeshRenderer
+    + WayPoint
+      m_Type = SubPoint
+  - H2
+    + Transform
+      localPosition = (-20.3,36.4,-144.1)
+    + MeshRenderer
+    + WayPoint
+      m_Type = MainPoint
+    + Harbor
+      m_HarborId = 1002
+  - H3
+    + Transform
+      localPosition = (-20.3,5.6,-148.5)
+    + MeshRenderer
+    + WayPoint
+      m_Type = MainPoint
+    + Harbor
+      m_HarborId = 1003
+      m_RelatedCloud = @H3/Cloud
+      m_UnlockBtnPos = @H3/TipPos
+    - TipPos
+      + Transform
+        localPosition = (-3.4,0.9,-24.7)
+    - Cloud
+      + MeshRenderer
+      + Cloud_Mat
+  - P1
+    + Path
+      m_WayPointList = [@H1, @W, @H2]
+  - P2
+    + Path
+      m_WayPointList = [@H2, @H3]
+";
+
+    private static string s_ResDir;
+    private readonly string m_OldRoot = Resources.Root;
+    private readonly List<string> m_Errors = new List<string>();
+    private readonly Application.LogCallback m_LogHook;
+
+    public WorldTests()
+    {
+        m_LogHook = (text, stack, type) =>
+        {
+            if (type == LogType.Error || type == LogType.Exception)
+            {
+                m_Errors.Add(text);
+            }
+        };
+        Application.logMessageReceived += m_LogHook;
+    }
+
+    public void Dispose()
+    {
+        Application.logMessageReceived -= m_LogHook;
+        Resources.Root = m_OldRoot;
+    }
+
+    #region Helpers
+    /// <summary>
+    /// Runs the start with every guide finished, on the shipped views or with the test layout as
+    /// WorldStone.
+    /// </summary>
+    private static void Boot(bool layout = true)
+    {
+        if (layout && s_ResDir == null)
+        {
+            s_ResDir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "world-test-res-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(s_ResDir);
+            foreach (string file in Directory.GetFiles(Resources.Root))
+            {
+                File.Copy(file, System.IO.Path.Combine(s_ResDir, System.IO.Path.GetFileName(file)), true);
+            }
+            File.WriteAllText(System.IO.Path.Combine(s_ResDir, "WorldStone.prefab"), LAYOUT);
+        }
+        if (layout)
+        {
+            Resources.Root = s_ResDir;
+        }
+        GameBoot.Fresh();
+        foreach (int guideId in new[] { 2, 3, 4, 7, 50001 })
+        {
+            PlayerPrefs.SetInt("GuideFinish_" + guideId, 1);
+        }
+        GameScene.Create();
+        for (int i = 0; i < 100 && !GameBoot.IsStarted(); i++)
+        {
+            EngineLoop.Step();
+        }
+        // The gameplay starts, and the world runs its first frames.
+        EngineLoop.Run(0.5f);
+    }
+
+    private static T Get<T>(object owner, string field)
+    {
+        return (T)owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(owner);
+    }
+
+    private static void Click(object owner, string button)
+    {
+        Get<Button>(owner, button).onClick.Invoke();
+    }
+
+    /// <summary>
+    /// A touch on the screen point over a world position; the pointer is there too.
+    /// </summary>
+    private static Gesture TouchAt(Vector3 worldPos)
+    {
+        Input.mousePosition = Camera.main.WorldToScreenPoint(worldPos);
+        return new Gesture { position = Input.mousePosition };
+    }
+
+    private static Transform Find(string name)
+    {
+        return WorldController.S.transform.Find(name);
+    }
+
+    private static PlayerInfoData Player
+    {
+        get { return GameDataMgr.S.GetPlayerInfoData(); }
+    }
+
+    private static int Tp
+    {
+        get { return GameDataMgr.S.GetTalentData().m_TPCount; }
+    }
+
+    /// <summary>
+    /// A ship sent to sea at a point, as the merge slot sends it.
+    /// </summary>
+    private static ShipController SendShipToSea(int shipId, Vector3 pos)
+    {
+        EventSystem.S.Send(EventID.OnSpawnShipInWorld, shipId, ShipsMgr.GetShipUid(), pos);
+        List<ShipController> ships = ShipsMgr.S.ShipList;
+        return ships[ships.Count - 1];
+    }
+    #endregion
+
+    [Fact]
+    public void StartLoadsTheWorldWithItsPoolsAndNoError()
+    {
+        Boot(false);
+
+        Assert.StartsWith("WorldStone", WorldController.S.name);
+        Assert.Same(GameplayMgr.S.transform, WorldController.S.transform.parent.parent);
+        Dictionary<string, int> cached = new Dictionary<string, int>();
+        foreach (Transform child in GameObjectPoolMgr.S.transform)
+        {
+            cached[child.name] = cached.TryGetValue(child.name, out int n) ? n + 1 : 1;
+            Assert.False(child.gameObject.activeSelf);
+        }
+        for (int i = 1; i <= 30; i++)
+        {
+            Assert.Equal(1, cached["Ship" + i]);
+        }
+        Assert.Equal(new[] { 1, 1, 1, 1, 10, 5, 10 }, new[] { cached["Monster1"], cached["Monster2"],
+            cached["TreasureBoxBig"], cached["TreasureBoxSmall"], cached["ShipTrail"], cached["CoinEffect"],
+            cached["ShipDotTrail"] });
+        // The boost wind has its pool too, empty until a ship asks.
+        Assert.NotNull(GameObjectPoolMgr.S.Allocate("WindEffect").GetComponent<WindEffect>());
+        Assert.Empty(m_Errors);
+    }
+
+    [Fact]
+    public void ShipSentToSeaSailsTheHarbourPathAndEarnsGoldAtTheNextHarbour()
+    {
+        Boot();
+        long gold = Player.GetGoldCount();
+        Vector3 h1 = Find("H1").position;
+
+        ShipController ship = SendShipToSea(1001, h1);
+
+        Assert.Equal("Ship1", ship.name);
+        Assert.Equal(1001, ship.ShipIndex);
+        Assert.Equal(h1, ship.transform.position);
+        // Sails at the table speed (1 x 5, +-1) along H1 - W - H2, some 40 units: it pays nothing
+        // at H1, where it starts, and about 2 gold a second at H2.
+        // (The planet turns to bring the ship into view, so distances are taken in its frame.)
+        EngineLoop.Run(3f);
+        Assert.InRange(Vector3.Distance(ship.transform.position, Find("H1").position), 8f, 20f);
+        Assert.Equal(gold, Player.GetGoldCount());
+        EngineLoop.Run(12f);
+        Assert.InRange(Player.GetGoldCount() - gold, 10, 40);
+        Assert.Empty(m_Errors);
+    }
+
+    [Fact]
+    public void HarbourUnlocksForItsGoldAndOpensItsPath()
+    {
+        Boot();
+        Harbor h3 = Find("H3").GetComponent<Harbor>();
+        Path p2 = Find("P2").GetComponent<Path>();
+        Assert.False(h3.IsUnlocked);
+        Assert.False(p2.m_IsUnLocked);
+
+        // The tip waits over the first locked harbour; a tap on it opens that harbour's panel.
+        Transform tip = HarborUnlockTip.S.transform;
+        Assert.True(tip.gameObject.activeSelf);
+        EasyTouch.FireTouchUp(TouchAt(tip.position));
+        object body = Get<UnlockHarborPanelBody>(UIMgr.S.FindPanel(UIID.UnlockHarborPanel), "m_UnlockHarborPanelBody");
+        // 200 gold is short of the 500 it costs.
+        Assert.False(Get<Button>(body, "m_BtnUpgrade").enabled);
+
+        EventSystem.S.Send(EventID.OnAddGoldCount, 1000L);
+        Click(body, "m_BtnMask");
+        EngineLoop.Step();
+        EngineLoop.Step();
+        Assert.Null(UIMgr.S.FindPanel(UIID.UnlockHarborPanel));
+        EasyTouch.FireTouchUp(TouchAt(tip.position));
+        body = Get<UnlockHarborPanelBody>(UIMgr.S.FindPanel(UIID.UnlockHarborPanel), "m_UnlockHarborPanelBody");
+        Assert.True(Get<Button>(body, "m_BtnUpgrade").enabled);
+        int tp = Tp;
+        Click(body, "m_BtnUpgrade");
+
+        Assert.Equal(700, Player.GetGoldCount());
+        Assert.True(h3.IsUnlocked);
+        Assert.True(p2.m_IsUnLocked);
+        Assert.Contains(1003, GameDataMgr.S.GetAreaUnlockedData().m_UnlockedHarborList.ConvertAll(x => (int)x));
+        Assert.False(tip.gameObject.activeSelf);
+        // The cloud fades for a second; then the harbour's TP comes in.
+        EngineLoop.Run(1.5f);
+        Assert.Equal(tp + 2, Tp);
+        Assert.Empty(m_Errors);
+    }
+
+    [Fact]
+    public void WorldUnlocksIntoTheNextWorldAndResetsShipsGoldAndLevel()
+    {
+        Boot();
+        SendShipToSea(1001, Find("H1").position);
+        EventSystem.S.Send(EventID.OnAddGoldCount, 5000L);
+        Player.m_Level = 4;
+        int tp = Tp;
+        int diamonds = Player.m_DiamondCount;
+
+        // As the header's new-game button opens it.
+        UIMgr.S.OpenTopPanel(UIID.WorldUnlockPanel);
+        Click(UIMgr.S.FindPanel(UIID.WorldUnlockPanel), "m_BtnUnlock");
+
+        AreaUnlockData area = GameDataMgr.S.GetAreaUnlockedData();
+        Assert.Equal(2, area.m_NewGameIndex);
+        Assert.Contains(2001, area.m_UnlockedHarborList.ConvertAll(x => (int)x));
+        Assert.Equal(tp + 100, Tp);
+        Assert.Equal(200, Player.GetGoldCount());
+        Assert.Equal(1, (int)Player.m_Level);
+        Assert.Equal(diamonds, (int)Player.m_DiamondCount);
+        Assert.Empty(ShipsMgr.S.ShipList);
+        Assert.Empty(GameDataMgr.S.GetShipInUseData().GetShipListInWorld());
+        Assert.Null(UIMgr.S.FindPanel(UIID.WorldUnlockPanel));
+        // The old world goes, and the next frame brings the Bronze one in its place.
+        EngineLoop.Run(0.2f);
+        WorldController[] worlds = GameplayMgr.S.GetComponentsInChildren<WorldController>();
+        Assert.Single(worlds);
+        Assert.StartsWith("WorldBronze", worlds[0].name);
+        Assert.Same(worlds[0], WorldController.S);
+        Assert.Empty(m_Errors);
+    }
+
+    [Fact]
+    public void MonsterTrapsAShipIsFoughtDownByTapsAndPays()
+    {
+        Boot();
+        ShipController ship = SendShipToSea(1001, Find("H1").position);
+        EngineLoop.Run(1f);
+        long gold = Player.GetGoldCount();
+        int diamonds = Player.m_DiamondCount;
+
+        // Once the spawn interval (counted in one-second ticks) has passed, a monster traps a ship.
+        MonstersMgr.S.SpawnMonsterTime = 1000;
+        EngineLoop.Run(1.1f);
+        MonsterController monster = UnityEngine.Object.FindObjectOfType<MonsterController>();
+        Assert.NotNull(monster);
+        Assert.True(ship.GetGravityBody().IsFreezed);
+
+        // 300 HP at 5 a tap (ship 1001's damage).
+        int taps = 0;
+        while (taps < 100 && UIMgr.S.FindPanel(UIID.ADUIPanel) == null)
+        {
+            EasyTouch.FireTouchStart(TouchAt(monster.transform.position));
+            EngineLoop.Step();
+            taps++;
+        }
+        Assert.Equal(60, taps);
+        Assert.Equal(1, Player.GetMonsterKilledCount(1001, 1));
+        Assert.False(ship.GetGravityBody().IsFreezed);
+
+        // The victory view pays 60 s of the fleet's income (2 a second) and 3 to 7 diamonds.
+        Click(UIMgr.S.FindPanel(UIID.ADUIPanel), "m_GetRewardButton");
+        Assert.Equal(gold + 120, Player.GetGoldCount());
+        Assert.InRange(Player.m_DiamondCount - diamonds, 3, 7);
+        EngineLoop.Run(1.5f);
+        Assert.False(monster.gameObject.activeSelf);
+        Assert.Empty(m_Errors);
+    }
+
+    [Fact]
+    public void MonsterLeftAloneLeavesFreesItsShipAndTheNextOneCanCome()
+    {
+        Boot();
+        ShipController ship = SendShipToSea(1001, Find("H1").position);
+        MonstersMgr.S.SpawnMonsterTime = 1000;
+        EngineLoop.Run(1.1f);
+        MonsterController monster = UnityEngine.Object.FindObjectOfType<MonsterController>();
+
+        // It stays 30 s, then moves off for a second.
+        EngineLoop.Run(32f);
+        Assert.False(monster.gameObject.activeSelf);
+        Assert.False(ship.GetGravityBody().IsFreezed);
+        Assert.Equal(0, Player.GetMonsterKilledCount(1001, 1));
+
+        MonstersMgr.S.SpawnMonsterTime = 1000;
+        EngineLoop.Run(1.1f);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<MonsterController>());
+        Assert.Empty(m_Errors);
+    }
+
+    [Fact]
+    public void TreasureBoxComesOnceItsTalentIsLearnedAndATapCollectsIt()
+    {
+        Boot();
+        TreasureBoxesMgr.S.SpawnTreasureBoxTime = 1000;
+        EngineLoop.Run(1.1f);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<TreasureBoxController>());
+
+        EventSystem.S.Send(EventID.OnAddTalentLevel, 10001, 1);
+        TreasureBoxesMgr.S.SpawnTreasureBoxTime = 1000;
+        EngineLoop.Run(1.1f);
+        TreasureBoxController box = UnityEngine.Object.FindObjectOfType<TreasureBoxController>();
+        Assert.NotNull(box);
+        long gold = Player.GetGoldCount();
+        int diamonds = Player.m_DiamondCount;
+
+        EasyTouch.FireTouchStart(TouchAt(box.transform.position));
+        Click(UIMgr.S.FindPanel(UIID.TreasureBoxRewardPanel), "m_BtnClose");
+
+        // A small box: 20 to 59 gold (no fleet income yet) and 1 or 2 diamonds.
+        Assert.InRange(Player.GetGoldCount() - gold, 20, 59);
+        Assert.InRange(Player.m_DiamondCount - diamonds, 1, 2);
+        Assert.Equal(1, Player.m_TreasureBoxCollectedCount);
+        Assert.False(box.gameObject.activeSelf);
+        Assert.Empty(m_Errors);
+    }
+
+    [Fact]
+    public void TalentPointsComeEveryMinuteOnceTheOnlineTalentIsLearned()
+    {
+        Boot(false);
+        int tp = Tp;
+        EngineLoop.Run(61f, 0.25f);
+        Assert.Equal(tp, Tp);
+
+        EventSystem.S.Send(EventID.OnAddTalentLevel, 10002, 1);
+        EngineLoop.Run(60f, 0.25f);
+        Assert.Equal(tp + 1, Tp);
+    }
+}
