@@ -13,5 +13,7 @@ public static class Program
         float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 5f;
         GameScene.Create();
         EngineLoop.Run(seconds);
+        // Quitting the player destroys the scene, so OnDestroy runs as it does in Unity.
+        EngineLoop.Reset();
     }
 }

@@ -73,7 +73,7 @@ public class ShopGemTab : TabBase
                 .SetForceShow(true)
                 .SetPlacementID("ShopReward")
                 .Show("ShopReward");
-                // Sent with true when the ad starts and false after the reward is paid.
+                // Sent with true when the ad starts and false when it ends, rewarded or not.
                 TSingleton<EventSystem>.S.Send(EventID.OnWatchingAD, true);
             }
             else
@@ -106,12 +106,12 @@ public class ShopGemTab : TabBase
             TMonoSingleton<AudioMgr>.S.PlaySoundShoot(TDConstTable.QueryString(ConstType.SOUND_BUTTONCLICK));
             PlayRewardTrailMgr.S.PlayCoinRewDardSumTrail(m_FreeAdDiamondCount, m_AdBtn.transform.GetComponent<RectTransform>().anchoredPosition3D, PlayerCoinRewardTrail.RewardType.Diamond);
             Debug.Log("ad button clicked");
-            TSingleton<EventSystem>.S.Send(EventID.OnWatchingAD, false);
         }
         else
         {
             Log.i("isShowSuccess = " + isShowSuccess + "  isRewardSuccess= " + isRewardSuccess + "  rewardID=" + rewardID);
         }
+        TSingleton<EventSystem>.S.Send(EventID.OnWatchingAD, false);
     }
 
     public override void OnTabOpen()

@@ -66,8 +66,8 @@ public class ShopPropTab : TabBase
                      .SetForceShow(true)
                     .SetPlacementID("ShopReward")
                     .Show("ShopReward");
-                // True marks the ad as in progress; the reward callback sends false once the
-                // reward is granted.
+                // True marks the ad as in progress; the ad callback sends false when it ends,
+                // rewarded or not.
                 TSingleton<EventSystem>.S.Send(EventID.OnWatchingAD, true);
             }
             else
@@ -95,13 +95,12 @@ public class ShopPropTab : TabBase
             int resultGold = income * time;
 
             TSingleton<PlayRewardTrailMgr>.S.PlayCoinRewDardSumTrail(resultGold,m_AdButton.transform.GetComponent<RectTransform>().anchoredPosition3D,PlayerCoinRewardTrail.RewardType.Gold);
-
-            TSingleton<EventSystem>.S.Send(EventID.OnWatchingAD, false);
         }
         else
         {
             Log.i("isShowSuccess = " + isShowSuccess + "  isRewardSuccess= " + isRewardSuccess + "  rewardID=" + rewardID);
         }
+        TSingleton<EventSystem>.S.Send(EventID.OnWatchingAD, false);
     }
 
     /// <summary>

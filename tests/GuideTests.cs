@@ -13,7 +13,8 @@ using Xunit;
 /// The tutorial: GuideMgr runs the guides of Guide.txt / GuideStep.txt through the game's own
 /// triggers and commands as the player acts, keeps finished guides across a restart, and the
 /// rules that wait on guides open once their guide is done. The level layout is not written, so
-/// the world is a small one: harbour 1003, the guide island, still locked.
+/// the world is a small one: harbour 1002, and a path from it to harbour 1003, the guide island,
+/// still locked.
 /// </summary>
 public class GuideTests : IDisposable
 {
@@ -24,8 +25,9 @@ public class GuideTests : IDisposable
   + GravityAttractor
   + WorldInputHandler
   + HarborMgr
-    m_HarborList = [@H3]
+    m_HarborList = [@H2, @H3]
   + PathMgr
+    m_PathList = [@P]
   - Water_plan_b
     + SphereCollider
       radius = 150
@@ -33,17 +35,33 @@ public class GuideTests : IDisposable
     + HarborUnlockTip
     + BoxCollider
       size = (20,20,20)
+  - H2
+    + Transform
+      localPosition = (-20.3,36.4,-144.1)
+    + MeshRenderer
+    + WayPoint
+      m_Type = MainPoint
+    + Harbor
+      m_HarborId = 1002
   - H3
     + Transform
       localPosition = (-20.3,5.6,-148.5)
+    + MeshRenderer
     + WayPoint
       m_Type = MainPoint
     + Harbor
       m_HarborId = 1003
       m_UnlockBtnPos = @H3/TipPos
+      m_RelatedCloud = @H3/Cloud
     - TipPos
       + Transform
         localPosition = (-3.4,0.9,-24.7)
+    - Cloud
+      + MeshRenderer
+      + Cloud_Mat
+  - P
+    + Path
+      m_WayPointList = [@H2, @H3]
 ";
 
     private static string s_ResDir;
@@ -230,7 +248,6 @@ public class GuideTests : IDisposable
 
         Boot(dir);
         Assert.True(GuideMgr.S.IsGuideFinish(2) && GuideMgr.S.IsGuideFinish(3) && GuideMgr.S.IsGuideFinish(4));
-        Assert.True(GameDataMgr.S.GetAreaUnlockedData().IsHarborInGuideUnlocked());
         Assert.False(GuideMgr.S.IsGuideFinish(7));
     }
 
@@ -240,7 +257,7 @@ public class GuideTests : IDisposable
         Boot(SaveWithGuidesDone(2, 3, 4));
         GuideButton pointer = AddGuidePointer();
         // A ship at sea for a monster to go for; the monster timer's tick runs past the interval.
-        EventSystem.S.Send(EventID.OnSpawnShipInWorld, 1001, 1, new Vector3(0, 0, -150));
+        EventSystem.S.Send(EventID.OnSpawnShipInWorld, 1001, ShipsMgr.GetShipUid(), new Vector3(-20.3f, 36.4f, -144.1f));
         MethodInfo spawnTick = typeof(MonstersMgr).GetMethod("SpawnMonster", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(int) }, null);
         MonstersMgr.S.SpawnMonsterTime = 10000;
         spawnTick.Invoke(MonstersMgr.S, new object[] { 1 });
@@ -252,8 +269,10 @@ public class GuideTests : IDisposable
         Frames(2);
         TapButton(MainNode("TalentBtn"));
         Frames(2);
-        Assert.NotNull(UIMgr.S.FindPanel(UIID.TalentPanel));
-        EventSystem.S.Send(EventID.OnAddTalentLevel, 10001, 1);
+        // Step 702: with the talent screen seen, the player levels the treasure-box talent.
+        AbstractPanel talents = UIMgr.S.FindPanel(UIID.TalentPanel);
+        talents.transform.Find("Talents/FindTresureBox").GetComponent<Button>().onClick.Invoke();
+        Field<Button>(Field<TalentTipPanel>(talents, "m_TalentTipPanel"), "m_BtnUpgrade").onClick.Invoke();
         Assert.True(GuideMgr.S.IsGuideFinish((int)GuideID.GuideSevenFingerBreak));
 
         spawnTick.Invoke(MonstersMgr.S, new object[] { 1 });

@@ -185,16 +185,22 @@ public class SaveTests
     }
 
     /// <summary>
-    /// Job 56: the start records the last play time and saves; a resume measures the time away
-    /// from it and records again; then it is recorded every real minute.
+    /// Job 56: the start records the last play time (kept with the PlayerPrefs of the save folder)
+    /// and saves; a resume measures the time away from it and records again; then it is recorded
+    /// every real minute.
     /// </summary>
     [Fact]
     public void LastPlayTime_IsRecordedEveryMinute_AndCheckedOnResume()
     {
         GameBoot.Start();
         Assert.True(File.Exists(GameDataHandler.s_path));
-        long ms;
-        Assert.True(long.TryParse(GameData.LastPlayTimeString, out ms));
+        string recorded = GameData.LastPlayTimeString;
+        string dir = Application.persistentDataPath;
+        Application.persistentDataPath = dir + "-other";
+        Assert.Equal(string.Empty, GameData.LastPlayTimeString);
+        Application.persistentDataPath = dir;
+        Assert.Equal(recorded, GameData.LastPlayTimeString);
+        Assert.True(long.Parse(recorded) >= long.Parse(UnityExtensions.GetTimeStamp()) - 10000);
 
         GameData.LastPlayTimeString = (long.Parse(UnityExtensions.GetTimeStamp()) - 90500).ToString();
         List<string> log = Logged(() => EventSystem.S.Send(EngineEventID.OnApplicationPauseChange, false));

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using HedgehogTeam.EasyTouch;
 using Ixberex;
 using SydaTia.Game;
@@ -258,6 +257,29 @@ public class UiTests
         Assert.True(Slot(1).ShipMergeBtn.gameObject.activeSelf);
         Assert.Empty(ShipInUseMgr.S.m_lstShipItem);
         Assert.Empty(GameDataMgr.S.GetShipInUseData().m_ShipInWorldList);
+    }
+
+    [Fact]
+    public void Strip_MoreShipsButton_ScrollsToTheEnd()
+    {
+        Boot();
+        GameDataMgr.S.SendEvent(EventID.OnAddGoldCount, 100000L);
+        for (int i = 0; i < 6; i++)
+        {
+            ClickAddBoat();
+            EngineLoop.Run(1f);
+            Drag(1, new Vector2(540, 1700));
+        }
+        Transform more = Find(UIID.MainPanel, "ShipStrip/MoreShipBtn");
+        RectTransform content = (RectTransform)Find(UIID.MainPanel, "ShipStrip/ShipList/Content");
+        Assert.Equal(6, ShipInUseMgr.S.m_lstShipItem.Count);
+        Assert.True(more.gameObject.activeSelf);
+
+        Click(more);
+
+        // Six 150 cells with 10 between are 50 wider than the 900 view.
+        Assert.Equal(-50f, content.anchoredPosition.x, 3);
+        Assert.Equal(0.4f, more.GetComponent<Image>().color.a, 3);
     }
 
     [Fact]

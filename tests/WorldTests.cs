@@ -19,6 +19,8 @@ public class WorldTests : IDisposable
 {
     private const string LAYOUT = @"
 - WorldStone
+  + Transform
+    localPosition = (0,0,200)
   + WorldController
   + WorldView
   + GravityAttractor
@@ -36,7 +38,7 @@ public class WorldTests : IDisposable
       size = (20,20,20)
   - H1
     + Transform
-      localPosition = (20.3,36.4,-144.1)
+      localPosition = (20.7,18.6,-147.4)
     + MeshRenderer
     + WayPoint
       m_Type = MainPoint
@@ -44,13 +46,13 @@ public class WorldTests : IDisposable
       m_HarborId = 1001
   - W
     + Transform
-      localPosition = (0,36.4,-145.5)
+      localPosition = (0,18.6,-148.8)
     + MeshRenderer
     + WayPoint
       m_Type = SubPoint
   - H2
     + Transform
-      localPosition = (-20.3,36.4,-144.1)
+      localPosition = (-20.7,18.6,-147.4)
     + MeshRenderer
     + WayPoint
       m_Type = MainPoint
@@ -58,7 +60,7 @@ public class WorldTests : IDisposable
       m_HarborId = 1002
   - H3
     + Transform
-      localPosition = (-20.3,5.6,-148.5)
+      localPosition = (-20.7,-12.4,-148)
     + MeshRenderer
     + WayPoint
       m_Type = MainPoint
@@ -68,7 +70,7 @@ public class WorldTests : IDisposable
       m_UnlockBtnPos = @H3/TipPos
     - TipPos
       + Transform
-        localPosition = (-3.4,0.9,-24.7)
+        localPosition = (-3.5,-2.1,-24.7)
     - Cloud
       + MeshRenderer
       + Cloud_Mat
@@ -149,12 +151,26 @@ public class WorldTests : IDisposable
     }
 
     /// <summary>
-    /// A touch on the screen point over a world position; the pointer is there too.
+    /// A finger on the object where the screen shows it and no UI covers it (the pointer too).
     /// </summary>
-    private static Gesture TouchAt(Vector3 worldPos)
+    private static Gesture TouchOn(Transform target)
     {
-        Input.mousePosition = Camera.main.WorldToScreenPoint(worldPos);
-        return new Gesture { position = Input.mousePosition };
+        Camera cam = Camera.main;
+        Vector3 centre = cam.WorldToScreenPoint(target.position);
+        for (int r = 0; r <= 200; r += 10)
+        {
+            for (int a = 0; a < 360; a += 45)
+            {
+                Input.mousePosition = centre + new Vector3(Mathf.Cos(a * Mathf.Deg2Rad), Mathf.Sin(a * Mathf.Deg2Rad), 0) * r;
+                RaycastHit hit;
+                if (!UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject()
+                    && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit) && hit.transform == target)
+                {
+                    return new Gesture { position = Input.mousePosition };
+                }
+            }
+        }
+        throw new Exception(target.name + " cannot be touched");
     }
 
     private static Transform Find(string name)
@@ -209,6 +225,25 @@ public class WorldTests : IDisposable
     }
 
     [Fact]
+    public void SwipeTurnsThePlanetUnlessDraggingIsHeldBack()
+    {
+        Boot(false);
+        Quaternion rotation = WorldController.S.transform.rotation;
+        Gesture swipe = new Gesture { position = new Vector2(540, 1650), deltaPosition = new Vector2(54, 0),
+            swipeVector = new Vector2(54, 0), deltaTime = 0.02f };
+
+        // As while a harbour's cloud fades or a monster is in focus.
+        InputMgr.S.IsDragEnabled = false;
+        EasyTouch.FireTouchStart(swipe);
+        EasyTouch.FireDrag(swipe);
+        Assert.Equal(rotation, WorldController.S.transform.rotation);
+
+        InputMgr.S.IsDragEnabled = true;
+        EasyTouch.FireDrag(swipe);
+        Assert.NotEqual(rotation, WorldController.S.transform.rotation);
+    }
+
+    [Fact]
     public void ShipSentToSeaSailsTheHarbourPathAndEarnsGoldAtTheNextHarbour()
     {
         Boot();
@@ -226,8 +261,14 @@ public class WorldTests : IDisposable
         EngineLoop.Run(3f);
         Assert.InRange(Vector3.Distance(ship.transform.position, Find("H1").position), 8f, 20f);
         Assert.Equal(gold, Player.GetGoldCount());
+        Assert.NotEqual(h1, Find("H1").position);
         EngineLoop.Run(12f);
         Assert.InRange(Player.GetGoldCount() - gold, 10, 40);
+
+        // Called back from the strip, it leaves the sea for the pool.
+        EventSystem.S.Send(EventID.OnRemoveShipFromWorld, 1001, ship.Uid);
+        Assert.Empty(ShipsMgr.S.ShipList);
+        Assert.False(ship.gameObject.activeSelf);
         Assert.Empty(m_Errors);
     }
 
@@ -243,7 +284,7 @@ public class WorldTests : IDisposable
         // The tip waits over the first locked harbour; a tap on it opens that harbour's panel.
         Transform tip = HarborUnlockTip.S.transform;
         Assert.True(tip.gameObject.activeSelf);
-        EasyTouch.FireTouchUp(TouchAt(tip.position));
+        EasyTouch.FireTouchUp(TouchOn(tip));
         object body = Get<UnlockHarborPanelBody>(UIMgr.S.FindPanel(UIID.UnlockHarborPanel), "m_UnlockHarborPanelBody");
         // 200 gold is short of the 500 it costs.
         Assert.False(Get<Button>(body, "m_BtnUpgrade").enabled);
@@ -253,7 +294,7 @@ public class WorldTests : IDisposable
         EngineLoop.Step();
         EngineLoop.Step();
         Assert.Null(UIMgr.S.FindPanel(UIID.UnlockHarborPanel));
-        EasyTouch.FireTouchUp(TouchAt(tip.position));
+        EasyTouch.FireTouchUp(TouchOn(tip));
         body = Get<UnlockHarborPanelBody>(UIMgr.S.FindPanel(UIID.UnlockHarborPanel), "m_UnlockHarborPanelBody");
         Assert.True(Get<Button>(body, "m_BtnUpgrade").enabled);
         int tp = Tp;
@@ -277,11 +318,21 @@ public class WorldTests : IDisposable
         SendShipToSea(1001, Find("H1").position);
         EventSystem.S.Send(EventID.OnAddGoldCount, 5000L);
         Player.m_Level = 4;
-        int tp = Tp;
         int diamonds = Player.m_DiamondCount;
 
-        // As the header's new-game button opens it.
-        UIMgr.S.OpenTopPanel(UIID.WorldUnlockPanel);
+        // The island list lets the world go only once all its harbours are unlocked.
+        UIMgr.S.OpenPanel(UIID.VacantIslandPanel);
+        object list = Get<HarborUnlockedInfoPanelBody>(UIMgr.S.FindPanel(UIID.HarborUnlockedInfoPanel), "m_HarborUnlockedInfoPanel");
+        Assert.Equal("2/3", Get<Text>(list, "m_UnlockCount").text);
+        Assert.False(Get<Button>(list, "m_BtnOpenUnlockPanel").interactable);
+        UIMgr.S.ClosePanelAsUIID(UIID.HarborUnlockedInfoPanel);
+        EventSystem.S.Send(EventID.OnHarborUnlocked, 1003);
+        UIMgr.S.OpenPanel(UIID.VacantIslandPanel);
+        list = Get<HarborUnlockedInfoPanelBody>(UIMgr.S.FindPanel(UIID.HarborUnlockedInfoPanel), "m_HarborUnlockedInfoPanel");
+        Assert.True(Get<Button>(list, "m_BtnOpenUnlockPanel").interactable);
+        Click(list, "m_BtnOpenUnlockPanel");
+        Assert.Null(UIMgr.S.FindPanel(UIID.HarborUnlockedInfoPanel));
+        int tp = Tp;
         Click(UIMgr.S.FindPanel(UIID.WorldUnlockPanel), "m_BtnUnlock");
 
         AreaUnlockData area = GameDataMgr.S.GetAreaUnlockedData();
@@ -323,7 +374,7 @@ public class WorldTests : IDisposable
         int taps = 0;
         while (taps < 100 && UIMgr.S.FindPanel(UIID.ADUIPanel) == null)
         {
-            EasyTouch.FireTouchStart(TouchAt(monster.transform.position));
+            EasyTouch.FireTouchStart(TouchOn(monster.transform));
             EngineLoop.Step();
             taps++;
         }
@@ -377,7 +428,7 @@ public class WorldTests : IDisposable
         long gold = Player.GetGoldCount();
         int diamonds = Player.m_DiamondCount;
 
-        EasyTouch.FireTouchStart(TouchAt(box.transform.position));
+        EasyTouch.FireTouchStart(TouchOn(box.transform));
         Click(UIMgr.S.FindPanel(UIID.TreasureBoxRewardPanel), "m_BtnClose");
 
         // A small box: 20 to 59 gold (no fleet income yet) and 1 or 2 diamonds.

@@ -17,7 +17,7 @@ namespace Ixberex
         /// Name of the scene object that holds the panels; made with a Canvas if the scene has
         /// none.
         /// </summary>
-        public const string UI_ROOT_NAME = "UIRoot";
+        private const string UI_ROOT_NAME = "UIRoot";
 
         private class PanelInfo
         {

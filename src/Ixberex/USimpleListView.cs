@@ -141,31 +141,26 @@ namespace Ixberex
         }
 
         /// <summary>
-        /// Scrolls to a normalised position: 0 is the start of the list, 1 its end.
+        /// Scrolls to a normalised position: 0 is the start of the list, 1 its end. The scroll
+        /// rect's listeners hear the move, as they would a drag.
         /// </summary>
         public void MoveToTarget(float target)
         {
             Vector2 overflow = content.sizeDelta - scrollRectSize;
             Vector2 pos = content.anchoredPosition;
+            Vector2 normalized;
             if (layout == Layout.Horizontal)
             {
                 pos.x = -Mathf.Max(overflow.x, 0) * target;
+                normalized = new Vector2(target, 0);
             }
             else
             {
                 pos.y = Mathf.Max(overflow.y, 0) * target;
+                normalized = new Vector2(0, 1 - target);
             }
             content.anchoredPosition = pos;
-            // The scroll rect reports the new position to its listeners, as a drag would.
-            if (layout == Layout.Horizontal)
-            {
-                m_ScrollRect.horizontalNormalizedPosition = target;
-            }
-            else
-            {
-                m_ScrollRect.verticalNormalizedPosition = 1 - target;
-            }
-            RefreshCells();
+            m_ScrollRect.onValueChanged.Invoke(normalized);
         }
         #endregion
 

@@ -60,7 +60,7 @@ namespace UnityEngine
 
     /// <summary>
     /// The frame loop of the player. Step runs one frame: time advances, Start for scripts not started yet,
-    /// Update, coroutines (yield null / WaitForSeconds / custom waits) and Invoke calls that are due, LateUpdate,
+    /// Update, coroutines (yield null / WaitForSeconds / a Coroutine) and Invoke calls that are due, LateUpdate,
     /// deferred Destroy, WaitForEndOfFrame coroutines, deferred Destroy again. An exception in a script is logged
     /// (Debug.LogException) and the frame goes on.
     /// </summary>
@@ -88,7 +88,6 @@ namespace UnityEngine
             public MonoBehaviour Owner;
             public string Name;
             public double Time;
-            public float Repeat;
             public int Frame;
             public bool Cancelled;
         }
@@ -101,6 +100,7 @@ namespace UnityEngine
         public static void Step(float deltaTime = 1f / 30f)
         {
             Time.Advance(deltaTime);
+            Input.BeginFrame();
             s_InFrame = true;
             try
             {
@@ -155,7 +155,6 @@ namespace UnityEngine
             Resources.ClearCache();
             SceneManagement.SceneManager.Reset();
             EventSystems.EventSystem.s_Systems.Clear();
-            Handheld.s_Movies.Clear();
         }
 
         #endregion
@@ -201,7 +200,7 @@ namespace UnityEngine
         internal static IEnumerable<Object> FindSceneObjects(Type type, bool includeInactive)
         {
             bool wantGo = type == typeof(GameObject);
-            foreach (GameObject go in SceneObjects().ToArrayList())
+            foreach (GameObject go in new List<GameObject>(SceneObjects()))
             {
                 if (go.m_Destroyed || (!includeInactive && !go.activeInHierarchy)) continue;
                 if (wantGo) { yield return go; continue; }
@@ -210,8 +209,6 @@ namespace UnityEngine
                     if (!c.m_Destroyed && type.IsInstanceOfType(c)) yield return c;
             }
         }
-
-        static List<GameObject> ToArrayList(this IEnumerable<GameObject> e) { return new List<GameObject>(e); }
 
         internal static int RootIndex(GameObject go)
         {
@@ -332,14 +329,6 @@ namespace UnityEngine
             return null;
         }
 
-        internal static bool CallByName(MonoBehaviour mb, string name, object value)
-        {
-            MethodInfo mi = FindMethodByName(mb.GetType(), name, 1);
-            if (mi == null) return false;
-            Call(mb, mi, mi.GetParameters().Length == 1 ? new[] { value } : null);
-            return true;
-        }
-
         static bool IsLive(MonoBehaviour mb)
         {
             return !mb.m_Destroyed && mb.m_GameObject != null && !mb.m_GameObject.m_Destroyed;
@@ -353,7 +342,6 @@ namespace UnityEngine
             if (!mb.m_Awoken)
             {
                 mb.m_Awoken = true;
-                mb.m_PendingStart = true;
                 s_PendingStart.Add(mb);
                 Call(mb, Messages(mb.GetType()).Awake);
             }
@@ -424,7 +412,6 @@ namespace UnityEngine
                     if (!IsLive(mb) || mb.m_Started) continue;
                     if (!mb.isActiveAndEnabled) { waiting.Add(mb); continue; }
                     mb.m_Started = true;
-                    mb.m_PendingStart = false;
                     object r = Call(mb, Messages(mb.GetType()).Start);
                     if (r is IEnumerator e && IsLive(mb) && mb.m_GameObject.activeInHierarchy) StartCoroutine(mb, e, "Start");
                 }
@@ -574,7 +561,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { m_Owner = owner, m_Routine = routine, m_MethodName = methodName };
+            var c = new Coroutine { m_Owner = owner, m_MethodName = methodName };
             c.m_Stack.Push(routine);
             s_Coroutines.Add(c);
             Advance(c);
@@ -611,14 +598,7 @@ namespace UnityEngine
                 if (c.m_Done) return;
                 if (!more) { c.m_Stack.Pop(); continue; }
                 object y = e.Current;
-                if (y is CustomYieldInstruction cy)
-                {
-                    bool wait;
-                    try { wait = cy.keepWaiting; }
-                    catch (Exception ex) { Debug.LogException(ex, c.m_Owner); c.m_Stack.Clear(); break; }
-                    if (!wait) continue;
-                }
-                else if (y is IEnumerator nested) { c.m_Stack.Push(nested); continue; }
+                if (y is IEnumerator nested) { c.m_Stack.Push(nested); continue; }
                 SetWait(c, y);
                 return;
             }
@@ -635,11 +615,10 @@ namespace UnityEngine
                 if (!w.m_Done && w.m_WaitKind == 4) Advance(w);
         }
 
-        // wait kinds: 0 next frame, 1 scaled seconds, 3 end of frame, 4 another coroutine, 5 custom instruction
+        // wait kinds: 0 next frame, 1 scaled seconds, 3 end of frame, 4 another coroutine
         static void SetWait(Coroutine c, object y)
         {
             int f = Time.frameCount;
-            c.m_Custom = null;
             c.m_ResumeFrame = f + 1;
             if (y is WaitForSeconds w)
             {
@@ -655,11 +634,6 @@ namespace UnityEngine
             {
                 c.m_WaitKind = 4;
                 (other.m_Waiters ?? (other.m_Waiters = new List<Coroutine>())).Add(c);
-            }
-            else if (y is CustomYieldInstruction cy)
-            {
-                c.m_WaitKind = 5;
-                c.m_Custom = cy;
             }
             else c.m_WaitKind = 0;
         }
@@ -679,11 +653,6 @@ namespace UnityEngine
                     case 0: go = !endOfFrame; break;
                     case 1: go = !endOfFrame && Time.s_Time + 1e-6 >= c.m_ResumeTime; break;
                     case 3: go = endOfFrame; break;
-                    case 5:
-                        if (endOfFrame) { go = false; break; }
-                        try { go = !c.m_Custom.keepWaiting; }
-                        catch (Exception ex) { Debug.LogException(ex, o); c.m_Done = true; go = false; }
-                        break;
                     default: go = false; break;
                 }
                 if (go) Advance(c);
@@ -695,9 +664,9 @@ namespace UnityEngine
 
         #region Invoke
 
-        internal static void AddInvoke(MonoBehaviour mb, string name, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour mb, string name, float time)
         {
-            s_Invokes.Add(new InvokeEntry { Owner = mb, Name = name, Time = Time.s_Time + Math.Max(0f, time), Repeat = repeat, Frame = Time.frameCount });
+            s_Invokes.Add(new InvokeEntry { Owner = mb, Name = name, Time = Time.s_Time + Math.Max(0f, time), Frame = Time.frameCount });
         }
 
         internal static void CancelInvokes(MonoBehaviour mb, string name)
@@ -705,13 +674,6 @@ namespace UnityEngine
             foreach (InvokeEntry e in s_Invokes)
                 if (e.Owner == (object)mb && (name == null || e.Name == name)) e.Cancelled = true;
             s_Invokes.RemoveAll(e => e.Cancelled);
-        }
-
-        internal static bool IsInvoking(MonoBehaviour mb, string name)
-        {
-            foreach (InvokeEntry e in s_Invokes)
-                if (!e.Cancelled && e.Owner == (object)mb && (name == null || e.Name == name)) return true;
-            return false;
         }
 
         static void RunInvokes()
@@ -722,8 +684,7 @@ namespace UnityEngine
                 if (e.Cancelled) continue;
                 if (!IsLive(e.Owner)) { e.Cancelled = true; continue; }
                 if (e.Frame >= f || Time.s_Time + 1e-6 < e.Time) continue;
-                if (e.Repeat > 0f) e.Time += e.Repeat;
-                else e.Cancelled = true;
+                e.Cancelled = true;
                 MethodInfo mi = FindMethodByName(e.Owner.GetType(), e.Name, 0);
                 if (mi == null)
                 {

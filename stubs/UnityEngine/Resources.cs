@@ -13,9 +13,6 @@ namespace UnityEngine
         readonly byte[] m_Bytes;
         readonly string m_Text;
 
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { m_Text = text ?? ""; m_Bytes = Encoding.UTF8.GetBytes(m_Text); }
-
         internal TextAsset(byte[] bytes)
         {
             m_Bytes = bytes;
@@ -28,17 +25,11 @@ namespace UnityEngine
         public override string ToString() { return m_Text; }
     }
 
-    public sealed class ResourceRequest : AsyncOperation
-    {
-        internal Object m_Asset;
-        public Object asset { get { return m_Asset; } }
-    }
-
     /// <summary>
     /// Loads from the folder Resources.Root (settable; default &lt;AppContext.BaseDirectory&gt;/Resources):
     /// "&lt;path&gt;.prefab" → a GameObject template (not in the scene, no messages; Instantiate makes live copies),
     /// "&lt;path&gt;.txt" (or .bytes/.json) → TextAsset; art types (Texture, Texture2D, Sprite, AudioClip, Material,
-    /// Font, Mesh) not found → a blank placeholder of the asked type; anything else not found → null.
+    /// Mesh) not found → a blank placeholder of the asked type; anything else not found → null.
     /// Loaded assets are cached per path and type.
     /// </summary>
     public static class Resources
@@ -106,34 +97,10 @@ namespace UnityEngine
             else if (type == typeof(Sprite)) o = Sprite.Create(new Texture2D(4, 4) { name = name }, new Rect(0f, 0f, 4f, 4f), new Vector2(0.5f, 0.5f));
             else if (type == typeof(AudioClip)) o = new AudioClip();
             else if (type == typeof(Material)) o = new Material(Shader.Find("Standard"));
-            else if (type == typeof(Font)) o = new Font();
             else if (type == typeof(Mesh)) o = new Mesh();
             if (o != null) o.name = name;
             return o;
         }
-
-        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
-        public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest { m_Asset = Load(path, type) }; }
-
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            var list = new List<T>();
-            string dir = Path.Combine(Root, path ?? "");
-            if (!Directory.Exists(dir)) return list.ToArray();
-            var seen = new HashSet<string>();
-            foreach (string file in Directory.GetFiles(dir))
-            {
-                string name = Path.GetFileNameWithoutExtension(file);
-                if (!seen.Add(name)) continue;
-                string rel = string.IsNullOrEmpty(path) ? name : path.TrimEnd('/') + "/" + name;
-                if (Load(rel, typeof(T)) is T t && (typeof(T) != typeof(Object) || File.Exists(file))) list.Add(t);
-            }
-            return list.ToArray();
-        }
-
-        public static void UnloadAsset(Object assetToUnload) { }
-        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
     }
 
     /// <summary>

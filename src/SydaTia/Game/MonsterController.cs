@@ -320,6 +320,8 @@ namespace SydaTia.Game
                 SendEvent(EventID.OnMonsterLeave);
                 TMonoSingleton<MainCamera>.S.ZoomOut();
                 TMonoSingleton<GameObjectPoolMgr>.S.Recycle(gameObject);
+                // Gone, so the next monster can spawn.
+                TSingleton<MonstersMgr>.S.MonsterGone();
             });
 
             TMonoSingleton<AudioMgr>.S.Stop(AudioUnitID.MUSIC_MONSTERBATTLE);

@@ -38,6 +38,7 @@ namespace SydaTia.Game
         Text m_TxtLevel;
 
         int m_NewPlayerLevel = -1;
+        bool m_IsLevelUp;
         TDLevel m_TDLevel;
         int m_ActiveSum;
         /// <summary>
@@ -70,6 +71,9 @@ namespace SydaTia.Game
             StopAllCoroutines();
             // args[0] must be the new level as a boxed int. Any other type makes the cast throw.
             m_NewPlayerLevel = (int)args[0];
+            // args[1] false: the top bar's level button shows the level, whose rewards were paid
+            // at the level-up.
+            m_IsLevelUp = args.Length < 2 || (bool)args[1];
             //设置 属性
             SetPanelInfo();
             //播放动画
@@ -294,8 +298,8 @@ namespace SydaTia.Game
         }
 
         /// <summary>
-        /// Rewards are paid only when the player closes the panel, using the level data loaded at
-        /// open.
+        /// Rewards of a level-up are paid only when the player closes the panel, using the level
+        /// data loaded at open.
         /// </summary>
         void CloseSelfBtn()
         {
@@ -303,8 +307,11 @@ namespace SydaTia.Game
             TMonoSingleton<AudioMgr>.S.PlaySound(TDConstTable.QueryString(ConstType.SOUND_BUTTONCLICK), false, null);
             //== 升级推送完成派发消息 
             TMonoSingleton<ShipInUseMgr>.S.DealWithBoatSumRetio();
-            TSingleton<EventSystem>.S.Send(EventID.OnAddGoldCount, (long)m_TDLevel.goldReward);
-            TSingleton<EventSystem>.S.Send(EventID.OnAddDiamondCount, int.Parse(m_TDLevel.diamondReward));
+            if (m_IsLevelUp)
+            {
+                TSingleton<EventSystem>.S.Send(EventID.OnAddGoldCount, (long)m_TDLevel.goldReward);
+                TSingleton<EventSystem>.S.Send(EventID.OnAddDiamondCount, int.Parse(m_TDLevel.diamondReward));
+            }
             CloseSelfPanel();
         }
 

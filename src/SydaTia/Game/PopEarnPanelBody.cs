@@ -119,10 +119,10 @@ namespace SydaTia.Game
             m_DisableBtnImage.enabled = false;
             m_BtnDiamond.GetComponent<PopButton>().enabled = true;
             m_TextReward.text = TSingleton<DigitMgr>.S.GetShowFormatDigitSumSign(m_Reward);
+            // Each show adds the listener for its own check, so the earlier show's one goes first.
+            m_BtnDiamond.onClick.RemoveAllListeners();
             if (CheckButtonEnable())
             {
-                // Listeners are added on each show and never removed in this class, so calls from
-                // earlier shows also fire on a later click.
                 m_BtnDiamond.onClick.AddListener(() => 
                 {
                     TMonoSingleton<AudioMgr>.S.PlaySoundShoot(TDConstTable.QueryString(ConstType.SOUND_BUTTONCLICK));

@@ -166,8 +166,8 @@ namespace SydaTia.Game
                     int dependedTalentId = TMonoSingleton<TalentBtnMgr>.S.GetDependedTalentId(m_TalentType);
                     int dependedTalentNeedLevel = TMonoSingleton<TalentBtnMgr>.S.GetDependedTalentNeedLevel(m_TalentType);
                     // Compares the updated level plus one with the requirement, e.g. requirement 3
-                    // unlocks when the sent level is 2.
-                    beingUnlocked = talentId.Equals(dependedTalentId) &&updatedTalentLevel+1 >= dependedTalentNeedLevel;
+                    // unlocks when the sent level is 2. Only a locked talent unlocks.
+                    beingUnlocked = m_BtnState == BtnState.Locked && talentId.Equals(dependedTalentId) &&updatedTalentLevel+1 >= dependedTalentNeedLevel;
                     if (beingUnlocked)
                     {
                         SetState(BtnState.Unlocked);

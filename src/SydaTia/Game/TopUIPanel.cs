@@ -235,7 +235,7 @@ namespace SydaTia.Game
         {
             TMonoSingleton<AudioMgr>.S.PlaySound(TDConstTable.QueryString(ConstType.SOUND_BUTTONCLICK, string.Empty));
 
-            TMonoSingleton<UIMgr>.S.OpenDependPanel(UIID.OncePanel, UIID.PlayerUpLvPanel, null, 1, null);
+            TMonoSingleton<UIMgr>.S.OpenDependPanel(UIID.OncePanel, UIID.PlayerUpLvPanel, null, m_CurPlayerLevel, false);
         }
 
         private void OnClickDiamond()
