@@ -169,6 +169,8 @@ public class GuideTests : IDisposable
     [Fact]
     public void FirstGuideRunsAsThePlayerBuysMergesAndSendsAShipToSea()
     {
+        // A new app process: no new-ship panel has been closed in it yet.
+        typeof(ShipFirstMerge).GetField("m_HasTriggered", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         GameBoot.Start();
         Frames(2);
         // Until guide 2 is done the ad offers count as ready without the ad network.
@@ -256,12 +258,12 @@ public class GuideTests : IDisposable
     {
         Boot(SaveWithGuidesDone(2, 3, 4));
         GuideButton pointer = AddGuidePointer();
-        // A ship at sea for a monster to go for; the monster timer's tick runs past the interval.
+        // A ship at sea for a monster to go for, and the spawn interval (one-second ticks) long
+        // past: still no monster before guide 7.
         EventSystem.S.Send(EventID.OnSpawnShipInWorld, 1001, ShipsMgr.GetShipUid(), new Vector3(-20.3f, 36.4f, -144.1f));
-        MethodInfo spawnTick = typeof(MonstersMgr).GetMethod("SpawnMonster", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(int) }, null);
-        MonstersMgr.S.SpawnMonsterTime = 10000;
-        spawnTick.Invoke(MonstersMgr.S, new object[] { 1 });
-        Assert.Null(Field<MonsterController>(MonstersMgr.S, "m_CurMonster"));
+        MonstersMgr.S.SpawnMonsterTime = 1000;
+        EngineLoop.Run(1.1f);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<MonsterController>());
 
         // Guide 7 waits for the guide island and enough talent points, then clips the talent button.
         GameDataMgr.S.GetAreaUnlockedData().OnHarborUnlocked(1003);
@@ -270,15 +272,14 @@ public class GuideTests : IDisposable
         TapButton(MainNode("TalentBtn"));
         Frames(2);
         // Step 702: with the talent screen seen, the player levels the treasure-box talent.
-        AbstractPanel talents = UIMgr.S.FindPanel(UIID.TalentPanel);
+        TalentPanel talents = (TalentPanel)UIMgr.S.FindPanel(UIID.TalentPanel);
         talents.transform.Find("Talents/FindTresureBox").GetComponent<Button>().onClick.Invoke();
-        Field<Button>(Field<TalentTipPanel>(talents, "m_TalentTipPanel"), "m_BtnUpgrade").onClick.Invoke();
+        talents.m_TalentTipPanel.m_BtnUpgrade.onClick.Invoke();
         Assert.True(GuideMgr.S.IsGuideFinish((int)GuideID.GuideSevenFingerBreak));
 
-        spawnTick.Invoke(MonstersMgr.S, new object[] { 1 });
-        MonsterController monster = Field<MonsterController>(MonstersMgr.S, "m_CurMonster");
+        EngineLoop.Run(1.1f);
+        MonsterController monster = UnityEngine.Object.FindObjectOfType<MonsterController>();
         Assert.NotNull(monster);
-        Frames(1);
         Assert.Equal(monster.transform, Field<Transform>(pointer, "m_Target"));
 
         // Guide 50001 starts back on the main screen, and ends when the monster the player
