@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using GoogleMobileAds.Api;
 using HedgehogTeam.EasyTouch;
 using Ixberex;
 using SydaTia.Game;
@@ -70,6 +71,7 @@ public class GuideTests : IDisposable
     public void Dispose()
     {
         Resources.Root = m_OldRoot;
+        AdNetworkStandIn.Answer = AdAnswer.Rewarded;
     }
 
     #region Helpers
@@ -120,24 +122,6 @@ public class GuideTests : IDisposable
         }
     }
 
-    /// <summary>
-    /// The main screen's guide pointer and its panel watch, with the references the editor sets.
-    /// </summary>
-    private static GuideButton AddGuidePointer()
-    {
-        GameObject pointerObj = new GameObject("GuideButton");
-        GuideButton pointer = pointerObj.AddComponent<GuideButton>();
-        SetField(pointer, "m_RectTransform", pointerObj.AddComponent<RectTransform>());
-        SetField(pointer, "m_Canvas", pointerObj.AddComponent<Canvas>());
-        SetField(new GameObject("CheckPanelAbove").AddComponent<CheckPanelAbove>(), "m_TipObj", new GameObject("Tip"));
-        return pointer;
-    }
-
-    private static void SetField(object target, string name, object value)
-    {
-        target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
-    }
-
     private static Transform MainNode(string path)
     {
         return UIMgr.S.FindPanel(UIID.MainPanel).transform.Find(path);
@@ -169,11 +153,13 @@ public class GuideTests : IDisposable
     [Fact]
     public void FirstGuideRunsAsThePlayerBuysMergesAndSendsAShipToSea()
     {
-        // A new app process: no new-ship panel has been closed in it yet.
+        // No ad can be had. A new app process: no new-ship panel has been closed in it yet.
+        AdNetworkStandIn.Answer = AdAnswer.Failed;
         typeof(ShipFirstMerge).GetField("m_HasTriggered", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-        GameBoot.Start();
-        Frames(2);
+        Boot(GameBoot.Fresh());
         // Until guide 2 is done the ad offers count as ready without the ad network.
+        Frames(2);
+        Assert.False(AdsMgrExtend.S.CheckAdsIsReady());
         Assert.True(BuyShipDataHandler.S.IsAdReady);
         Assert.NotNull(UIMgr.S.FindPanel(UIID.UIClipPanel));
 
@@ -201,13 +187,14 @@ public class GuideTests : IDisposable
 
         // Step 205: the ship of slot 1 dragged out to the sea.
         Assert.NotNull(UIMgr.S.FindPanel(UIID.UIClipPanel));
-        Touch(slot1.position, new Vector2(Screen.width / 2, Screen.height / 2));
+        Touch(slot1.position, Camera.main.WorldToScreenPoint(GameplayMgr.S.GetComponentInChildren<WorldController>().transform.position));
         Frames(2);
 
+        Assert.Single(ShipsMgr.S.ShipList);
         Assert.Single(GameDataMgr.S.GetShipInUseData().GetShipListInWorld());
         Assert.True(GuideMgr.S.IsGuideFinish(2));
         Assert.Null(UIMgr.S.FindPanel(UIID.UIClipPanel));
-        Assert.Equal(AdsMgrExtend.S.CheckAdsIsReady(), BuyShipDataHandler.S.IsAdReady);
+        Assert.False(BuyShipDataHandler.S.IsAdReady);
     }
 
     [Fact]
@@ -215,7 +202,7 @@ public class GuideTests : IDisposable
     {
         string dir = SaveWithGuidesDone(2);
         Boot(dir);
-        GuideButton pointer = AddGuidePointer();
+        GuideButton pointer = GuideButton.S;
         // A ship at sea and an hour away: still no offline reward while guide 3 runs.
         GameDataMgr.S.GetShipInUseData().GetShipListInWorld().Add(new ShipInUseData.ShipInUseItem(1001, 0, 1));
         string hourAgo = (DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - 3600000).ToString();
@@ -257,7 +244,7 @@ public class GuideTests : IDisposable
     public void TalentGuideLetsMonstersComeAndTheMonsterGuideStopsTheGuidePointer()
     {
         Boot(SaveWithGuidesDone(2, 3, 4));
-        GuideButton pointer = AddGuidePointer();
+        GuideButton pointer = GuideButton.S;
         // A ship at sea for a monster to go for, and the spawn interval (one-second ticks) long
         // past: still no monster before guide 7.
         EventSystem.S.Send(EventID.OnSpawnShipInWorld, 1001, ShipsMgr.GetShipUid(), new Vector3(-20.3f, 36.4f, -144.1f));

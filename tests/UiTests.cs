@@ -21,9 +21,6 @@ public class UiTests
     static void Boot()
     {
         GameBoot.Start();
-        // Camera framing is editor data: as on the game's screen, the planet sits above the merge
-        // slots, so a drop on a slot has no water behind it.
-        Camera.main.transform.position = new Vector3(0, -300, -600);
         EngineLoop.Run(0.2f);
     }
 
