@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using System.IO;
 using Ixberex;
 using SydaTia.Game;
 using UnityEngine;
@@ -12,6 +13,9 @@ using UnityEngine;
 /// </summary>
 public static class GameBoot
 {
+    private static readonly System.Collections.Generic.Dictionary<string, string> s_LayoutDirs =
+        new System.Collections.Generic.Dictionary<string, string>();
+
     /// <summary>
     /// Empties the engine and every singleton; PlayerPrefs and saves go to a new temp folder,
     /// which is returned.
@@ -33,12 +37,42 @@ public static class GameBoot
     public static void Start()
     {
         Fresh();
+        Run();
+    }
+
+    /// <summary>
+    /// The Game scene on what is set up now, then frames until the start has finished and the
+    /// frame after it has run.
+    /// </summary>
+    public static void Run()
+    {
         GameScene.Create();
         for (int i = 0; i < 100 && !IsStarted(); i++)
         {
             EngineLoop.Step();
         }
         EngineLoop.Step();
+    }
+
+    /// <summary>
+    /// The shipped resources, but with layout as the WorldStone view: the small level layout a
+    /// test builds, since the level design is not written.
+    /// </summary>
+    public static void UseWorldLayout(string layout)
+    {
+        string dir;
+        if (!s_LayoutDirs.TryGetValue(layout, out dir))
+        {
+            dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-res-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            foreach (string file in Directory.GetFiles(Resources.Root))
+            {
+                File.Copy(file, System.IO.Path.Combine(dir, System.IO.Path.GetFileName(file)));
+            }
+            File.WriteAllText(System.IO.Path.Combine(dir, "WorldStone.prefab"), layout);
+            s_LayoutDirs[layout] = dir;
+        }
+        Resources.Root = dir;
     }
 
     public static bool IsStarted()

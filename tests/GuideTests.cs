@@ -65,7 +65,6 @@ public class GuideTests : IDisposable
       m_WayPointList = [@H2, @H3]
 ";
 
-    private static string s_ResDir;
     private readonly string m_OldRoot = Resources.Root;
 
     public void Dispose()
@@ -80,25 +79,11 @@ public class GuideTests : IDisposable
     /// </summary>
     private static void Boot(string dir)
     {
-        if (s_ResDir == null)
-        {
-            s_ResDir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "guide-test-res-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(s_ResDir);
-            foreach (string file in Directory.GetFiles(Resources.Root))
-            {
-                File.Copy(file, System.IO.Path.Combine(s_ResDir, System.IO.Path.GetFileName(file)), true);
-            }
-            File.WriteAllText(System.IO.Path.Combine(s_ResDir, "WorldStone.prefab"), LAYOUT);
-        }
-        Resources.Root = s_ResDir;
+        GameBoot.UseWorldLayout(LAYOUT);
         GameBoot.Fresh();
         Application.persistentDataPath = dir;
-        GameScene.Create();
-        for (int i = 0; i < 100 && !GameBoot.IsStarted(); i++)
-        {
-            EngineLoop.Step();
-        }
-        Frames(2);
+        GameBoot.Run();
+        Frames(1);
     }
 
     /// <summary>

@@ -82,7 +82,6 @@ public class WorldTests : IDisposable
       m_WayPointList = [@H2, @H3]
 ";
 
-    private static string s_ResDir;
     private readonly string m_OldRoot = Resources.Root;
     private readonly List<string> m_Errors = new List<string>();
     private readonly Application.LogCallback m_LogHook;
@@ -112,30 +111,16 @@ public class WorldTests : IDisposable
     /// </summary>
     private static void Boot(bool layout = true)
     {
-        if (layout && s_ResDir == null)
-        {
-            s_ResDir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "world-test-res-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(s_ResDir);
-            foreach (string file in Directory.GetFiles(Resources.Root))
-            {
-                File.Copy(file, System.IO.Path.Combine(s_ResDir, System.IO.Path.GetFileName(file)), true);
-            }
-            File.WriteAllText(System.IO.Path.Combine(s_ResDir, "WorldStone.prefab"), LAYOUT);
-        }
         if (layout)
         {
-            Resources.Root = s_ResDir;
+            GameBoot.UseWorldLayout(LAYOUT);
         }
         GameBoot.Fresh();
         foreach (int guideId in new[] { 2, 3, 4, 7, 50001 })
         {
             PlayerPrefs.SetInt("GuideFinish_" + guideId, 1);
         }
-        GameScene.Create();
-        for (int i = 0; i < 100 && !GameBoot.IsStarted(); i++)
-        {
-            EngineLoop.Step();
-        }
+        GameBoot.Run();
         // The gameplay starts, and the world runs its first frames.
         EngineLoop.Run(0.5f);
     }
