@@ -109,7 +109,7 @@ public class WorldTests : IDisposable
     /// Runs the start with every guide finished, on the shipped views or with the test layout as
     /// WorldStone.
     /// </summary>
-    private static void Boot(bool layout = true)
+    internal static void Boot(bool layout = true)
     {
         if (layout)
         {
@@ -138,7 +138,7 @@ public class WorldTests : IDisposable
     /// <summary>
     /// A finger on the object where the screen shows it and no UI covers it (the pointer too).
     /// </summary>
-    private static Gesture TouchOn(Transform target)
+    internal static Gesture TouchOn(Transform target)
     {
         Camera cam = Camera.main;
         Vector3 centre = cam.WorldToScreenPoint(target.position);
