@@ -13,7 +13,6 @@ namespace Ixberex
     public abstract class AbstractPanel : MonoBehaviour
     {
         #region Private Variable
-        private int m_UIID = -1;
         private bool m_HasInitUI;
         /// <summary>
         /// Handlers added through RegisterEvent, as (event id, handler); they are removed when the
@@ -23,14 +22,6 @@ namespace Ixberex
         #endregion
 
         #region Public
-        /// <summary>
-        /// The id the panel was opened under; -1 until UIMgr opens it.
-        /// </summary>
-        public int uiID
-        {
-            get { return m_UIID; }
-        }
-
         /// <summary>
         /// Closes this panel through UIMgr, as ClosePanelAsUIID does for its id.
         /// </summary>
@@ -44,10 +35,7 @@ namespace Ixberex
         /// </summary>
         public void ShowSelfPanel()
         {
-            if (!gameObject.activeSelf)
-            {
-                gameObject.SetActive(true);
-            }
+            gameObject.SetActive(true);
         }
 
         public void SendEvent<T>(T key, params object[] args) where T : IConvertible
@@ -122,11 +110,6 @@ namespace Ixberex
         #endregion
 
         #region UIMgr
-        internal void SetUIID(int uiID)
-        {
-            m_UIID = uiID;
-        }
-
         /// <summary>
         /// Runs OnUIInit on the first open only, then OnPanelOpen and OnOpen.
         /// </summary>

@@ -23,12 +23,9 @@ namespace Ixberex
             InitPreLoadTableMetaData();
 
             TDTableMetaData[] tables = TableConfig.preLoadTableArray;
-            if (tables != null)
+            for (int i = 0; i < tables.Length; i++)
             {
-                for (int i = 0; i < tables.Length; i++)
-                {
-                    LoadTable(tables[i]);
-                }
+                LoadTable(tables[i]);
             }
 
             m_IsTableLoadFinish = true;
@@ -46,18 +43,9 @@ namespace Ixberex
         /// </summary>
         protected abstract void OnTableLoadFinish();
 
-        /// <summary>
-        /// A missing file is logged and the table stays empty; the other tables still load.
-        /// </summary>
         private void LoadTable(TDTableMetaData metaData)
         {
             TextAsset textAsset = Resources.Load(metaData.tableName, typeof(TextAsset)) as TextAsset;
-            if (textAsset == null)
-            {
-                Log.e("Table file not found: " + metaData.tableName);
-                return;
-            }
-
             byte[] fileData = textAsset.bytes;
             metaData.onParse(fileData);
             Log.i(string.Format("Table {0} loaded: {1} rows", metaData.tableName, new DataStreamReader(fileData).GetRowCount()));

@@ -9,8 +9,6 @@ namespace Ixberex
     public class AdDisplayer
     {
         private Action<bool, bool, string> m_OnAdShowResult;
-        private bool m_ForceShow;
-        private string m_PlacementID;
 
         public static AdDisplayer Builder()
         {
@@ -23,15 +21,19 @@ namespace Ixberex
             return this;
         }
 
+        /// <summary>
+        /// Every show here is forced: no rule holds an ad back.
+        /// </summary>
         public AdDisplayer SetForceShow(bool forceShow)
         {
-            m_ForceShow = forceShow;
             return this;
         }
 
+        /// <summary>
+        /// Show names the placement again, so this keeps nothing.
+        /// </summary>
         public AdDisplayer SetPlacementID(string placementID)
         {
-            m_PlacementID = placementID;
             return this;
         }
 
@@ -40,8 +42,7 @@ namespace Ixberex
         /// </summary>
         public void Show(string placementID)
         {
-            m_PlacementID = placementID;
-            AdsMgr.S.ShowPlacement(m_PlacementID, m_OnAdShowResult ?? ((show, reward, id) => { }));
+            AdsMgr.S.ShowPlacement(placementID, m_OnAdShowResult);
         }
     }
 }

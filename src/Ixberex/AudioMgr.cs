@@ -113,7 +113,7 @@ namespace Ixberex
             unit.source = go.AddComponent<AudioSource>();
             unit.source.clip = LoadClip(clipName);
             unit.source.loop = loop;
-            unit.source.mute = isMusic ? !m_IsMusicEnable : !m_IsSoundEnable;
+            unit.source.mute = IsMuted(isMusic);
             unit.source.Play();
             m_UnitMap.Add(unit.id, unit);
 
@@ -150,8 +150,13 @@ namespace Ixberex
         {
             foreach (AudioUnit unit in m_UnitMap.Values)
             {
-                unit.source.mute = unit.isMusic ? !m_IsMusicEnable : !m_IsSoundEnable;
+                unit.source.mute = IsMuted(unit.isMusic);
             }
+        }
+
+        private bool IsMuted(bool isMusic)
+        {
+            return isMusic ? !m_IsMusicEnable : !m_IsSoundEnable;
         }
         #endregion
     }

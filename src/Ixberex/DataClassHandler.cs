@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Text.Json;
@@ -39,11 +40,8 @@ namespace Ixberex
             if (File.Exists(path))
             {
                 m_Data = JsonSerializer.Deserialize<T>(File.ReadAllText(path), GetJsonOptions());
-                if (m_Data != null)
-                {
-                    Log.i("Load data from: " + path);
-                    return true;
-                }
+                Log.i("Load data from: " + path);
+                return true;
             }
 
             Log.i("No saved data, create new: " + path);
@@ -56,11 +54,6 @@ namespace Ixberex
         /// </summary>
         public void Save(bool force)
         {
-            if (m_Data == null)
-            {
-                return;
-            }
-
             if (!force && !IsDataDirty())
             {
                 return;
@@ -104,10 +97,9 @@ namespace Ixberex
 
         private bool IsDataDirty()
         {
-            foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
+            foreach (DataDirtyHandler part in GetDataParts())
             {
-                DataDirtyHandler part = field.GetValue(m_Data) as DataDirtyHandler;
-                if (part != null && part.isDataDirty)
+                if (part.isDataDirty)
                 {
                     return true;
                 }
@@ -118,12 +110,23 @@ namespace Ixberex
 
         private void ClearDataDirty()
         {
+            foreach (DataDirtyHandler part in GetDataParts())
+            {
+                part.ClearDataDirty();
+            }
+        }
+
+        /// <summary>
+        /// The public fields of m_Data that are saved data parts.
+        /// </summary>
+        private IEnumerable<DataDirtyHandler> GetDataParts()
+        {
             foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
             {
                 DataDirtyHandler part = field.GetValue(m_Data) as DataDirtyHandler;
                 if (part != null)
                 {
-                    part.ClearDataDirty();
+                    yield return part;
                 }
             }
         }

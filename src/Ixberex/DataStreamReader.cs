@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
@@ -43,11 +42,6 @@ namespace Ixberex
                     m_Rows.Add(fields);
                 }
             }
-
-            if (m_Header == null)
-            {
-                m_Header = new string[0];
-            }
         }
 
         /// <summary>
@@ -75,8 +69,7 @@ namespace Ixberex
 
         /// <summary>
         /// The position of the next column on the current row, or -1 after the last one, which
-        /// also moves the reader to the next row. Every row has as many columns as the header; a
-        /// short line reads its missing fields as empty.
+        /// also moves the reader to the next row.
         /// </summary>
         public int MoreFieldOnRow()
         {
@@ -108,19 +101,14 @@ namespace Ixberex
             return CurrentField();
         }
 
-        /// <summary>
-        /// "true" in any case or "1" reads as true; anything else, an empty field too, as false.
-        /// </summary>
         public bool ReadBool()
         {
-            string field = CurrentField().Trim();
-            return field == "1" || string.Equals(field, "true", StringComparison.OrdinalIgnoreCase);
+            return bool.Parse(CurrentField());
         }
 
         private string CurrentField()
         {
-            string[] row = m_Rows[m_RowIndex];
-            return m_FieldIndex < row.Length ? row[m_FieldIndex] : string.Empty;
+            return m_Rows[m_RowIndex][m_FieldIndex];
         }
     }
 }

@@ -10,19 +10,14 @@ namespace Ixberex
     /// </summary>
     public class EventCommand : AbstractGuideCommand
     {
-        private string m_TypeName;
-        private string m_EnumName;
         private List<int> m_EventList = new List<int>();
 
         public override void SetParam(object[] param)
         {
-            m_TypeName = (string)param[0];
-            Type enumType = GuideMgr.GetTypeByName(m_TypeName);
-            m_EventList.Clear();
+            Type enumType = GuideMgr.GetTypeByName((string)param[0]);
             for (int i = 1; i < param.Length; i++)
             {
-                m_EnumName = (string)param[i];
-                m_EventList.Add((int)Enum.Parse(enumType, m_EnumName));
+                m_EventList.Add((int)Enum.Parse(enumType, (string)param[i]));
             }
         }
 

@@ -39,7 +39,7 @@ namespace Ixberex
         {
             int id = ToId(key);
             List<OnEvent> handlers;
-            if (!m_HandlerMap.TryGetValue(id, out handlers) || handlers.Count == 0)
+            if (!m_HandlerMap.TryGetValue(id, out handlers))
             {
                 return;
             }

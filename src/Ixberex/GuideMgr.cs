@@ -52,29 +52,23 @@ namespace Ixberex
         }
 
         /// <summary>
-        /// A type of the game's assembly by simple or full name; null, with an error, if none.
+        /// A type of the game's assembly by simple or full name.
         /// </summary>
         public static Type GetTypeByName(string typeName)
         {
             Type type;
-            if (s_TypeCache.TryGetValue(typeName, out type))
+            if (!s_TypeCache.TryGetValue(typeName, out type))
             {
-                return type;
-            }
-            foreach (Type t in typeof(GuideMgr).Assembly.GetTypes())
-            {
-                if (t.Name == typeName || t.FullName == typeName)
+                foreach (Type t in typeof(GuideMgr).Assembly.GetTypes())
                 {
-                    type = t;
-                    break;
+                    if (t.Name == typeName || t.FullName == typeName)
+                    {
+                        type = t;
+                        break;
+                    }
                 }
+                s_TypeCache.Add(typeName, type);
             }
-            if (type == null)
-            {
-                Log.e("GuideMgr: no type named " + typeName);
-                return null;
-            }
-            s_TypeCache.Add(typeName, type);
             return type;
         }
         #endregion
@@ -132,19 +126,9 @@ namespace Ixberex
             Log.i("GuideMgr: run step " + step.id);
             foreach (KeyValuePair<string, object[]> entry in ParseCell(step.command))
             {
-                AbstractGuideCommand command = CreateByName(entry.Key) as AbstractGuideCommand;
-                if (command == null)
-                {
-                    continue;
-                }
+                AbstractGuideCommand command = (AbstractGuideCommand)CreateByName(entry.Key);
                 command.SetParam(entry.Value);
                 m_CommandList.Add(command);
-            }
-
-            if (m_CommandList.Count == 0)
-            {
-                StartStep(m_StepIndex + 1);
-                return;
             }
 
             List<AbstractGuideCommand> commandList = new List<AbstractGuideCommand>(m_CommandList);
@@ -164,10 +148,6 @@ namespace Ixberex
         /// </summary>
         private void OnCommandFinishStep(AbstractGuideCommand command)
         {
-            if (!m_CommandList.Contains(command))
-            {
-                return;
-            }
             List<AbstractGuideCommand> commandList = new List<AbstractGuideCommand>(m_CommandList);
             m_CommandList.Clear();
             for (int i = 0; i < commandList.Count; i++)
@@ -186,11 +166,7 @@ namespace Ixberex
             m_IsStartingTrigger = true;
             foreach (KeyValuePair<string, object[]> entry in ParseCell(cell))
             {
-                ITrigger trigger = CreateByName(entry.Key) as ITrigger;
-                if (trigger == null)
-                {
-                    continue;
-                }
+                ITrigger trigger = (ITrigger)CreateByName(entry.Key);
                 trigger.SetParam(entry.Value);
                 m_TriggerList.Add(trigger);
                 trigger.Start(OnTriggerStateChange);
@@ -268,13 +244,8 @@ namespace Ixberex
             {
                 return result;
             }
-            foreach (string entry in cell.Split(';'))
+            foreach (string text in cell.Split(';'))
             {
-                string text = entry.Trim();
-                if (text.Length == 0)
-                {
-                    continue;
-                }
                 int colon = text.IndexOf(':');
                 if (colon < 0)
                 {
@@ -285,21 +256,16 @@ namespace Ixberex
                 object[] param = new object[parts.Length];
                 for (int i = 0; i < parts.Length; i++)
                 {
-                    param[i] = parts[i].Trim();
+                    param[i] = parts[i];
                 }
-                result.Add(new KeyValuePair<string, object[]>(text.Substring(0, colon).Trim(), param));
+                result.Add(new KeyValuePair<string, object[]>(text.Substring(0, colon), param));
             }
             return result;
         }
 
         private static object CreateByName(string typeName)
         {
-            Type type = GetTypeByName(typeName);
-            if (type == null)
-            {
-                return null;
-            }
-            return Activator.CreateInstance(type, true);
+            return Activator.CreateInstance(GetTypeByName(typeName), true);
         }
         #endregion
     }

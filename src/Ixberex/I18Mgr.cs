@@ -8,12 +8,9 @@ namespace Ixberex
     /// </summary>
     public class I18Mgr : TSingleton<I18Mgr>
     {
-        private SystemLanguage m_Language = SystemLanguage.English;
-
         public void SwitchLanguage(SystemLanguage language)
         {
-            m_Language = language;
-            Log.i("Switch language: " + m_Language);
+            Log.i("Switch language: " + language);
         }
     }
 }

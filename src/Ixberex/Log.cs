@@ -22,14 +22,9 @@ namespace Ixberex
             Debug.LogError(Format(msg, args));
         }
 
-        private static string Format(object msg, object[] args)
+        private static object Format(object msg, object[] args)
         {
-            string text = msg == null ? "null" : msg.ToString();
-            if (args == null || args.Length == 0)
-            {
-                return text;
-            }
-            return string.Format(text, args);
+            return args.Length == 0 ? msg : string.Format(msg.ToString(), args);
         }
     }
 }

@@ -8,12 +8,12 @@ namespace Ixberex
     /// </summary>
     public class PurchaseMgr : TMonoSingleton<PurchaseMgr>
     {
-        public void DoPurchase(TDPurchase product, Action onPaid = null)
+        public void DoPurchase(TDPurchase product, Action onPaid)
         {
             StoreStandIn.Purchase(product.productId, (productId, paid) =>
             {
                 Log.i("Purchase " + productId + (paid ? " paid" : " not paid"));
-                if (paid && onPaid != null)
+                if (paid)
                 {
                     onPaid();
                 }

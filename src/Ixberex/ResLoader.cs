@@ -22,7 +22,7 @@ namespace Ixberex
         public Object LoadSync(string assetName)
         {
             Object asset;
-            if (!m_AssetMap.TryGetValue(assetName, out asset) || asset == null)
+            if (!m_AssetMap.TryGetValue(assetName, out asset))
             {
                 asset = Resources.Load(assetName);
                 if (asset == null)

@@ -44,7 +44,7 @@ namespace Ixberex
         public static TDAdPlacement GetData(string key)
         {
             TDAdPlacement data;
-            if (key != null && m_DataCache.TryGetValue(key, out data))
+            if (m_DataCache.TryGetValue(key, out data))
             {
                 return data;
             }
@@ -57,7 +57,7 @@ namespace Ixberex
         /// </summary>
         private static void OnAddRow(TDAdPlacement memberInstance)
         {
-            string key = memberInstance.placementID ?? string.Empty;
+            string key = memberInstance.placementID;
             if (m_DataCache.ContainsKey(key))
             {
                 Log.e(string.Format("Invalid, TDAdPlacementTable Id already exists {0}", key));

@@ -44,7 +44,7 @@ namespace Ixberex
         public static TDPurchase GetData(string key)
         {
             TDPurchase data;
-            if (key != null && m_DataCache.TryGetValue(key, out data))
+            if (m_DataCache.TryGetValue(key, out data))
             {
                 return data;
             }
@@ -57,7 +57,7 @@ namespace Ixberex
         /// </summary>
         private static void OnAddRow(TDPurchase memberInstance)
         {
-            string key = memberInstance.key ?? string.Empty;
+            string key = memberInstance.key;
             if (m_DataCache.ContainsKey(key))
             {
                 Log.e(string.Format("Invalid, TDPurchaseTable Key already exists {0}", key));

@@ -113,7 +113,6 @@ namespace Ixberex
 
         private void OnTouchStart(Gesture gesture)
         {
-            m_HasDown = false;
             m_TouchPos = gesture.position;
             m_HasDown = CheckIsTouchInTarget();
         }

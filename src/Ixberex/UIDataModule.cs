@@ -49,7 +49,6 @@ namespace Ixberex
             AddUIData(UIID.UnlockHarborPanel, "UnlockHarborPanel");
             AddUIData(UIID.HarborUnlockedInfoPanel, "HarborUnlockedInfoPanel");
             AddUIData(UIID.UIClipPanel, "UIClipPanel");
-            AddUIData(UIID.GuideWordsPanel, "GuideWordsPanel");
             AddUIData(UIID.GuideSpineHandPanel, "GuideSpineHandPanel");
         }
 

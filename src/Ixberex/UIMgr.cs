@@ -104,13 +104,10 @@ namespace Ixberex
                 return;
             }
             PanelInfo info = GetPanelInfo(panel);
-            if (info != null)
+            info.dependUIID = dependId;
+            if (dependOpened)
             {
-                info.dependUIID = dependId;
-                if (dependOpened)
-                {
-                    info.dependList.Add(dependId);
-                }
+                info.dependList.Add(dependId);
             }
             if (callback != null)
             {
@@ -197,10 +194,9 @@ namespace Ixberex
 
         internal void AddDependPanel(AbstractPanel panel, int dependId)
         {
-            PanelInfo info = GetPanelInfo(panel);
-            if (info != null && OpenDependency(dependId))
+            if (OpenDependency(dependId))
             {
-                info.dependList.Add(dependId);
+                GetPanelInfo(panel).dependList.Add(dependId);
             }
         }
         #endregion
@@ -236,10 +232,6 @@ namespace Ixberex
             }
             for (int i = 0; i < order.Count; i++)
             {
-                if (order[i].panel == null)
-                {
-                    continue;
-                }
                 if (order[i].panel.OnBackKeyDown() == BackKeyCodeResult.PROCESS_AND_BLOCK)
                 {
                     return;
@@ -295,7 +287,6 @@ namespace Ixberex
             info.isTopPanel = isTopPanel;
             m_PanelList.Add(info);
 
-            panel.SetUIID(uiID);
             panel.OpenByMgr(args);
             if (callback != null)
             {

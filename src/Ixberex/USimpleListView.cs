@@ -179,10 +179,7 @@ namespace Ixberex
             {
                 RectTransform cell = GetCell(cellIndex++);
                 cell.anchoredPosition = GetItemPos(i);
-                if (m_CellRenderer != null)
-                {
-                    m_CellRenderer(cell, i);
-                }
+                m_CellRenderer(cell, i);
             }
             for (; cellIndex < m_CellList.Count; cellIndex++)
             {

@@ -9,9 +9,9 @@ namespace DG.Tweening
     public static class ShortcutExtensions
     {
         #region Transform
-        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
-            return TweenVector3(target, () => target.position, v => target.position = Snap(v, snapping), endValue, duration);
+            return TweenVector3(target, () => target.position, v => target.position = v, endValue, duration);
         }
 
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
@@ -19,22 +19,22 @@ namespace DG.Tweening
             return TweenVector3(target, () => target.localPosition, v => target.localPosition = Snap(v, snapping), endValue, duration);
         }
 
-        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
             return TweenFloat(target, () => target.localPosition.x, x =>
             {
                 Vector3 position = target.localPosition;
-                position.x = snapping ? Mathf.Round(x) : x;
+                position.x = x;
                 target.localPosition = position;
             }, endValue, duration);
         }
 
-        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
             return TweenFloat(target, () => target.localPosition.y, y =>
             {
                 Vector3 position = target.localPosition;
-                position.y = snapping ? Mathf.Round(y) : y;
+                position.y = y;
                 target.localPosition = position;
             }, endValue, duration);
         }

@@ -41,30 +41,12 @@ namespace HedgehogTeam.EasyTouch
             }
         }
 
-        public static void FireTouchDown(Gesture gesture)
-        {
-            Input.mousePosition = gesture.position;
-            if (On_TouchDown != null)
-            {
-                On_TouchDown(gesture);
-            }
-        }
-
         public static void FireTouchUp(Gesture gesture)
         {
             Input.mousePosition = gesture.position;
             if (On_TouchUp != null)
             {
                 On_TouchUp(gesture);
-            }
-        }
-
-        public static void FireLongTap(Gesture gesture)
-        {
-            Input.mousePosition = gesture.position;
-            if (On_LongTap != null)
-            {
-                On_LongTap(gesture);
             }
         }
 

@@ -8,11 +8,8 @@ namespace GoogleMobileAds.Api
     /// <summary>Starts the SDK.</summary>
     public static class MobileAds
     {
-        public static string AppId { get; private set; }
-
         public static void Initialize(string appId)
         {
-            AppId = appId;
         }
     }
 
@@ -35,8 +32,6 @@ namespace GoogleMobileAds.Api
     /// <summary>The reward the user earned by watching an ad to the end.</summary>
     public class Reward : EventArgs
     {
-        public string Type { get; set; }
-        public double Amount { get; set; }
     }
 
     /// <summary>Why an ad did not load.</summary>
@@ -61,11 +56,8 @@ namespace GoogleMobileAds.Api
         public event EventHandler<Reward> OnAdRewarded;
         public event EventHandler<EventArgs> OnAdClosed;
 
-        public string AdUnitId { get; private set; }
-
         public void Load(AdRequest request, string adUnitId)
         {
-            AdUnitId = adUnitId;
             AdNetworkStandIn.Post(() =>
             {
                 if (AdNetworkStandIn.Answer == AdAnswer.Failed)
@@ -97,7 +89,7 @@ namespace GoogleMobileAds.Api
                 Raise(OnAdOpening, EventArgs.Empty);
                 if (AdNetworkStandIn.Answer == AdAnswer.Rewarded)
                 {
-                    Raise(OnAdRewarded, new Reward { Type = "Reward", Amount = 1 });
+                    Raise(OnAdRewarded, new Reward());
                 }
                 Raise(OnAdClosed, EventArgs.Empty);
             });

@@ -10,28 +10,13 @@ namespace UnityEngine
     public static class Time
     {
         internal static double s_Time;
-        internal static double s_Unscaled;
-        internal static double s_Realtime;
         static float s_TimeScale = 1f;
 
         /// <summary>Scaled seconds since the start (advances with EngineLoop.Step).</summary>
         public static float time { get { return (float)s_Time; } }
-        public static double timeAsDouble { get { return s_Time; } }
         public static float deltaTime { get; internal set; }
-        public static float unscaledTime { get { return (float)s_Unscaled; } }
-        public static double unscaledTimeAsDouble { get { return s_Unscaled; } }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float smoothDeltaTime { get { return deltaTime; } }
-        /// <summary>Simulated real time: advances by the unscaled step of each frame.</summary>
-        public static float realtimeSinceStartup { get { return (float)s_Realtime; } }
-        public static double realtimeSinceStartupAsDouble { get { return s_Realtime; } }
-        public static float timeSinceLevelLoad { get { return (float)s_Time; } }
-        public static float fixedTime { get { return (float)s_Time; } }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static int frameCount { get; internal set; }
-        public static int captureFramerate { get; set; }
 
         public static float timeScale
         {
@@ -44,14 +29,12 @@ namespace UnityEngine
             frameCount++;
             unscaledDeltaTime = dt;
             deltaTime = dt * s_TimeScale;
-            s_Unscaled += dt;
-            s_Realtime += dt;
             s_Time += deltaTime;
         }
 
         internal static void Reset()
         {
-            s_Time = s_Unscaled = s_Realtime = 0;
+            s_Time = 0;
             deltaTime = unscaledDeltaTime = 0f;
             frameCount = 0;
             s_TimeScale = 1f;
@@ -153,7 +136,6 @@ namespace UnityEngine
             Input.Reset();
             Application.ResetRecords();
             Resources.ClearCache();
-            SceneManagement.SceneManager.Reset();
             EventSystems.EventSystem.s_Systems.Clear();
         }
 
@@ -302,12 +284,12 @@ namespace UnityEngine
             return null;
         }
 
-        static object Call(MonoBehaviour mb, MethodInfo mi, object[] args = null)
+        static object Call(MonoBehaviour mb, MethodInfo mi)
         {
             if (mi == null) return null;
             try
             {
-                return mi.Invoke(mb, args);
+                return mi.Invoke(mb, null);
             }
             catch (TargetInvocationException e)
             {

@@ -8,13 +8,13 @@ using UnityEngine.Rendering;
 
 namespace UnityEngine.Rendering
 {
-    public enum ShadowCastingMode { Off = 0, On = 1, TwoSided = 2, ShadowsOnly = 3 }
+    public enum ShadowCastingMode { Off = 0, On = 1 }
 }
 
 namespace UnityEngine
 {
-    public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
-    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+    public enum DepthTextureMode { Depth = 1 }
+    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1 }
 
     public sealed class Shader : Object
     {
@@ -27,15 +27,12 @@ namespace UnityEngine
             if (!s_Shaders.TryGetValue(name ?? "", out s)) { s = new Shader { name = name ?? "" }; s_Shaders[s.name] = s; }
             return s;
         }
-
     }
 
-    /// <summary>Keeps the properties set on it.</summary>
+    /// <summary>Keeps the colours and texture offsets set on it.</summary>
     public class Material : Object
     {
         readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
-        readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-        readonly Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
         readonly Dictionary<string, Vector2> m_Offsets = new Dictionary<string, Vector2>();
 
         public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
@@ -45,8 +42,6 @@ namespace UnityEngine
             shader = source.shader;
             name = source.name;
             foreach (var kv in source.m_Colors) m_Colors[kv.Key] = kv.Value;
-            foreach (var kv in source.m_Floats) m_Floats[kv.Key] = kv.Value;
-            foreach (var kv in source.m_Textures) m_Textures[kv.Key] = kv.Value;
             foreach (var kv in source.m_Offsets) m_Offsets[kv.Key] = kv.Value;
         }
 
@@ -56,10 +51,8 @@ namespace UnityEngine
         /// <summary>Colour of the property; white when never set.</summary>
         public Color GetColor(string name) { Color c; return m_Colors.TryGetValue(name, out c) ? c : Color.white; }
         public void SetColor(string name, Color value) { m_Colors[name] = value; }
-        public float GetFloat(string name) { float f; return m_Floats.TryGetValue(name, out f) ? f : 0f; }
-        public void SetFloat(string name, float value) { m_Floats[name] = value; }
-        public Texture GetTexture(string name) { Texture t; return m_Textures.TryGetValue(name, out t) ? t : null; }
-        public void SetTexture(string name, Texture value) { m_Textures[name] = value; }
+        public void SetFloat(string name, float value) { }
+        public void SetTexture(string name, Texture value) { }
         public Vector2 GetTextureOffset(string name) { Vector2 v; return m_Offsets.TryGetValue(name, out v) ? v : Vector2.zero; }
         public void SetTextureOffset(string name, Vector2 value) { m_Offsets[name] = value; }
     }
@@ -169,12 +162,11 @@ namespace UnityEngine
 
     public sealed class SpriteRenderer : Renderer
     {
-        public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
     }
 
     /// <summary>
-    /// Camera holder. ScreenPointToRay/WorldToScreenPoint/ScreenToWorldPoint use a pinhole model around the
+    /// Camera holder. ScreenPointToRay/WorldToScreenPoint use a pinhole model around the
     /// camera transform: vertical fieldOfView, Screen.width/height, screen origin bottom-left.
     /// </summary>
     public sealed class Camera : Behaviour
@@ -219,13 +211,6 @@ namespace UnityEngine
             float nx = c.x / (z * TanHalf), ny = c.y / (z * TanHalf);
             return new Vector3(Screen.width * 0.5f + nx * HalfH, Screen.height * 0.5f + ny * HalfH, c.z);
         }
-
-        /// <summary>The world point at depth position.z in front of the camera under the screen point.</summary>
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            Transform t = transform;
-            return t.position + t.rotation * ScreenToCamera(position, position.z);
-        }
     }
 
     [RequireComponent(typeof(RectTransform))]
@@ -250,10 +235,7 @@ namespace UnityEngine
 
     public sealed class CanvasRenderer : Component
     {
-        float m_Alpha = 1f;
-
-        public void SetAlpha(float alpha) { m_Alpha = alpha; }
-        public float GetAlpha() { return m_Alpha; }
+        public void SetAlpha(float alpha) { }
     }
 
     /// <summary>Particle holder: records whether it plays.</summary>
@@ -261,7 +243,6 @@ namespace UnityEngine
     {
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
     }
 
     /// <summary>Animator holder: keeps the triggers set on it.</summary>

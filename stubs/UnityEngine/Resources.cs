@@ -11,18 +11,13 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] m_Bytes;
-        readonly string m_Text;
 
         internal TextAsset(byte[] bytes)
         {
             m_Bytes = bytes;
-            int skip = bytes.Length >= 3 && bytes[0] == 0xEF && bytes[1] == 0xBB && bytes[2] == 0xBF ? 3 : 0;
-            m_Text = Encoding.UTF8.GetString(bytes, skip, bytes.Length - skip);
         }
 
-        public string text { get { return m_Text; } }
         public byte[] bytes { get { return m_Bytes; } }
-        public override string ToString() { return m_Text; }
     }
 
     /// <summary>
@@ -46,8 +41,6 @@ namespace UnityEngine
         internal static void ClearCache() { s_Cache.Clear(); }
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
-
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
         public static Object Load(string path, Type systemTypeInstance)
         {
@@ -134,7 +127,6 @@ namespace UnityEngine
                 switch (parts[1])
                 {
                     case "i": int i; if (int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out i)) s_Values[key] = i; break;
-                    case "f": float f; if (float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out f)) s_Values[key] = f; break;
                     default: s_Values[key] = value; break;
                 }
             }
@@ -165,9 +157,8 @@ namespace UnityEngine
             var sb = new StringBuilder();
             foreach (var kv in s_Values)
             {
-                string kind = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
-                string value = kv.Value is float fv ? fv.ToString("R", CultureInfo.InvariantCulture)
-                    : kv.Value is int iv ? iv.ToString(CultureInfo.InvariantCulture) : (string)kv.Value;
+                string kind = kv.Value is int ? "i" : "s";
+                string value = kv.Value is int iv ? iv.ToString(CultureInfo.InvariantCulture) : (string)kv.Value;
                 sb.Append(Escape(kv.Key)).Append('\t').Append(kind).Append('\t').Append(Escape(value)).Append('\n');
             }
             File.WriteAllText(file, sb.ToString(), new UTF8Encoding(false));
@@ -178,17 +169,12 @@ namespace UnityEngine
 
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
 
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { Ensure(); object v; return s_Values.TryGetValue(key, out v) && v is string s ? s : defaultValue; }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { Ensure(); object v; return s_Values.TryGetValue(key, out v) && v is int i ? i : defaultValue; }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue) { Ensure(); object v; return s_Values.TryGetValue(key, out v) && v is float f ? f : defaultValue; }
         public static bool HasKey(string key) { Ensure(); return s_Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Ensure(); if (s_Values.Remove(key)) Write(); }
-        public static void DeleteAll() { Ensure(); s_Values.Clear(); Write(); }
         public static void Save() { Ensure(); Write(); }
     }
 }

@@ -15,7 +15,7 @@ namespace SydaTia.Game
         public Sprite GetSpriteByName(string spriteName)
         {
             Sprite sprite;
-            if (!m_SpriteMap.TryGetValue(spriteName, out sprite) || sprite == null)
+            if (!m_SpriteMap.TryGetValue(spriteName, out sprite))
             {
                 sprite = Resources.Load(spriteName, typeof(Sprite)) as Sprite;
                 m_SpriteMap[spriteName] = sprite;

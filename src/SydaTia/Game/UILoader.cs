@@ -43,17 +43,12 @@ namespace SydaTia.Game
             for (int i = 0; i < m_PoolNames.Length; i++)
             {
                 GameObject prefab = m_ResLoader.LoadSync(m_PoolNames[i]) as GameObject;
-                if (prefab == null)
-                {
-                    Log.e("UILoader: no view " + m_PoolNames[i]);
-                    continue;
-                }
                 TMonoSingleton<GameObjectPoolMgr>.S.AddPool(m_PoolNames[i], prefab, POOL_MAX_COUNT, POOL_INIT_COUNT);
             }
         }
 
         /// <summary>
-        /// A ShipMergeBtn, or null when none can be had.
+        /// A ShipMergeBtn.
         /// </summary>
         public GameObject SpawnMergeBtn()
         {
@@ -117,12 +112,7 @@ namespace SydaTia.Game
         #region Private
         private GameObject Spawn(string poolName)
         {
-            GameObject go = TMonoSingleton<GameObjectPoolMgr>.S.Allocate(poolName);
-            if (go == null)
-            {
-                Log.e("UILoader: pool gave nothing: " + poolName);
-            }
-            return go;
+            return TMonoSingleton<GameObjectPoolMgr>.S.Allocate(poolName);
         }
         #endregion
     }

@@ -1,10 +1,8 @@
 // Stand-in for the Spine Unity runtime (Spine.Unity): a skeleton animated in the world.
-using UnityEngine;
-
 namespace Spine.Unity
 {
     /// <summary>
-    /// Its AnimationState exists from construction (ready in Awake) and advances by Time.deltaTime each frame.
+    /// Its AnimationState exists from construction (ready in Awake).
     /// </summary>
     public class SkeletonAnimation : SkeletonRenderer, ISkeletonAnimation
     {
@@ -13,11 +11,6 @@ namespace Spine.Unity
         public Spine.AnimationState AnimationState
         {
             get { return m_State; }
-        }
-
-        private void Update()
-        {
-            m_State.Update(Time.deltaTime);
         }
     }
 }

@@ -1,11 +1,10 @@
 // Stand-in for the Spine Unity runtime (Spine.Unity): a skeleton animated on a UI canvas.
-using UnityEngine;
 using UnityEngine.UI;
 
 namespace Spine.Unity
 {
     /// <summary>
-    /// Its AnimationState exists from construction (ready in Awake) and advances by Time.deltaTime each frame.
+    /// Its AnimationState exists from construction (ready in Awake).
     /// </summary>
     public class SkeletonGraphic : MaskableGraphic, ISkeletonAnimation
     {
@@ -14,11 +13,6 @@ namespace Spine.Unity
         public Spine.AnimationState AnimationState
         {
             get { return m_State; }
-        }
-
-        private void Update()
-        {
-            m_State.Update(Time.deltaTime);
         }
     }
 }
