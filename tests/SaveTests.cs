@@ -203,7 +203,7 @@ public class SaveTests
         Assert.True(long.Parse(recorded) >= long.Parse(UnityExtensions.GetTimeStamp()) - 10000);
 
         GameData.LastPlayTimeString = (long.Parse(UnityExtensions.GetTimeStamp()) - 90500).ToString();
-        List<string> log = Logged(() => EventSystem.S.Send(EngineEventID.OnApplicationPauseChange, false));
+        List<string> log = Logged(() => EngineLoop.Pause(false));
 
         Assert.Contains(log, line => line.EndsWith(" offline time is: 90"));
         Assert.True(long.Parse(GameData.LastPlayTimeString) >= long.Parse(UnityExtensions.GetTimeStamp()) - 1000);

@@ -96,7 +96,7 @@ public class ShopTests
         }
         PlayerPrefs.SetInt("GuideFinish_3", guideDone ? 1 : 0);
         GameData.LastPlayTimeString = (long.Parse(UnityExtensions.GetTimeStamp()) - secondsAway * 1000L).ToString();
-        Ixberex.EventSystem.S.Send(EngineEventID.OnApplicationPauseChange, false);
+        EngineLoop.Pause(false);
     }
 
     static long OfflineReward(int seconds)

@@ -114,6 +114,27 @@ namespace UnityEngine
             for (int i = 0; i < frames; i++) Step(deltaTime);
         }
 
+        /// <summary>
+        /// The app goes to the background (true) or comes back (false): every active script hears
+        /// OnApplicationPause(bool), as Unity sends it.
+        /// </summary>
+        public static void Pause(bool paused)
+        {
+            foreach (MonoBehaviour mb in s_Behaviours.ToArray())
+            {
+                if (!mb.m_Enabled || !IsLive(mb) || !mb.m_GameObject.activeInHierarchy) continue;
+                for (Type t = mb.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+                {
+                    MethodInfo mi = t.GetMethod("OnApplicationPause", BindingFlags.Instance | BindingFlags.Public
+                        | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, new[] { typeof(bool) }, null);
+                    if (mi == null) continue;
+                    try { mi.Invoke(mb, new object[] { paused }); }
+                    catch (TargetInvocationException e) { Debug.LogException(e.InnerException, mb); }
+                    break;
+                }
+            }
+        }
+
         /// <summary>Destroys every scene object now, drops pending work and puts time back to 0 (for tests).</summary>
         public static void Reset()
         {
