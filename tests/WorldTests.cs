@@ -258,6 +258,38 @@ public class WorldTests : IDisposable
     }
 
     [Fact]
+    public void SavedBoardIsRestoredOnTheNextStart()
+    {
+        Boot();
+        string dir = Application.persistentDataPath;
+        Transform buy = UIMgr.S.FindPanel(UIID.MainPanel).transform.Find("BottomBtn/AddBoatBtn");
+        buy.GetComponent<Button>().onClick.Invoke();
+        buy.GetComponent<Button>().onClick.Invoke();
+        SendShipToSea(1002, Find("H1").position);
+        EventSystem.S.Send(EventID.OnHarborUnlocked, 1003);
+        EngineLoop.Step();
+        GameDataMgr.S.Save();
+
+        // A new start on the same save.
+        GameBoot.Fresh();
+        Application.persistentDataPath = dir;
+        GameBoot.Run();
+        EngineLoop.Run(0.5f);
+
+        ShipController ship = Assert.Single(ShipsMgr.S.ShipList);
+        Assert.Equal(1002, ship.ShipIndex);
+        Assert.True(Find("H3").GetComponent<Harbor>().IsUnlocked);
+        Assert.True(Find("P2").GetComponent<Path>().m_IsUnLocked);
+        for (int slot = 1; slot <= 2; slot++)
+        {
+            ShipMergeBtnContainer container = ShipMergeBtnContainerMgr.S.GetContainerByIndex(slot);
+            Assert.Equal(1001, container.IsFilled ? container.ShipMergeBtn.ShipID : 0);
+        }
+        Assert.False(ShipMergeBtnContainerMgr.S.GetContainerByIndex(3).IsFilled);
+        Assert.Empty(m_Errors);
+    }
+
+    [Fact]
     public void HarbourUnlocksForItsGoldAndOpensItsPath()
     {
         Boot();
