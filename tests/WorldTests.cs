@@ -409,6 +409,28 @@ public class WorldTests : IDisposable
     }
 
     [Fact]
+    public void SideButtonTurnsThePlanetToTheMonsterAndStartsTheFight()
+    {
+        Boot();
+        SendShipToSea(1001, Find("H1").position);
+        EngineLoop.Run(1f);
+        MonstersMgr.S.SpawnMonsterTime = 1000;
+        EngineLoop.Run(1.1f);
+        MonsterController monster = UnityEngine.Object.FindObjectOfType<MonsterController>();
+        MonsterData data = Get<MonsterData>(monster, "m_MonsterData");
+        Vector3 cameraStart = Camera.main.transform.position;
+
+        Click(Get<GamePanelRightCtrl>(UIMgr.S.FindPanel(UIID.MainPanel), "m_GamePanelRightCtrl"), "m_GuaiWuBtn");
+        EngineLoop.Run(1f);
+
+        Assert.True(data.CurHP < data.InitHP);
+        Vector3 centre = WorldController.S.transform.position;
+        Assert.InRange(Vector3.Angle(monster.transform.position - centre, cameraStart - centre), 0f, 1f);
+        Assert.Equal(cameraStart + new Vector3(0, 20, 170), Camera.main.transform.position);
+        Assert.Empty(m_Errors);
+    }
+
+    [Fact]
     public void MonsterLeftAloneLeavesFreesItsShipAndTheNextOneCanCome()
     {
         Boot();
