@@ -1,9 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.IO;
+using GoogleMobileAds.Api;
 using Ixberex;
 using SydaTia.Game;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UEventSystem = UnityEngine.EventSystems.EventSystem;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -73,6 +77,121 @@ public static class GameBoot
             s_LayoutDirs[layout] = dir;
         }
         Resources.Root = dir;
+    }
+
+    /// <summary>
+    /// The start, then a few frames so the main screen's Start methods have run.
+    /// </summary>
+    public static void Boot()
+    {
+        Start();
+        EngineLoop.Run(0.2f);
+    }
+
+    public static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            EngineLoop.Step();
+        }
+    }
+
+    public static PlayerInfoData Player
+    {
+        get { return GameDataMgr.S.GetPlayerInfoData(); }
+    }
+
+    /// <summary>
+    /// A field by path, e.g. "m_GemTab.m_GemItemList[0].m_ItemButton" (any access, base types too).
+    /// </summary>
+    public static T Get<T>(object target, string path)
+    {
+        foreach (string part in path.Split('.'))
+        {
+            string name = part.Split('[')[0];
+            FieldInfo field = null;
+            for (Type t = target.GetType(); field == null; t = t.BaseType)
+            {
+                field = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            }
+            target = field.GetValue(target);
+            if (part.Contains("["))
+            {
+                target = ((System.Collections.IList)target)[int.Parse(part.Split('[', ']')[1])];
+            }
+        }
+        return (T)target;
+    }
+
+    /// <summary>
+    /// A pointer click on the object, as the UI event system sends it.
+    /// </summary>
+    public static void Click(Component target)
+    {
+        ExecuteEvents.Execute(target.gameObject, new PointerEventData(UEventSystem.current), ExecuteEvents.pointerClickHandler);
+    }
+
+    /// <summary>
+    /// A click on the button (or toggle) in the owner's field at path.
+    /// </summary>
+    public static void Click(object owner, string path)
+    {
+        Click(Get<Component>(owner, path));
+    }
+
+    public static Transform Find(UIID id, string path)
+    {
+        return Find(UIMgr.S.FindPanel(id), path);
+    }
+
+    public static Transform Find(AbstractPanel panel, string path)
+    {
+        return panel.transform.Find(path);
+    }
+
+    /// <summary>
+    /// A ship sent to sea at a point, as the merge slot sends it; the newest ship at sea (none
+    /// until the world has loaded).
+    /// </summary>
+    public static ShipController SendShipToSea(int shipId, Vector3 pos)
+    {
+        Ixberex.EventSystem.S.Send(EventID.OnSpawnShipInWorld, shipId, ShipsMgr.GetShipUid(), pos);
+        return System.Linq.Enumerable.LastOrDefault(ShipsMgr.S.ShipList);
+    }
+
+    /// <summary>
+    /// The lines logged while the action runs, as "Type: text" (e.g. "Error: ...").
+    /// </summary>
+    public static List<string> Logs(Action action)
+    {
+        List<string> logs = new List<string>();
+        Application.LogCallback record = (text, stack, type) => logs.Add(type + ": " + text);
+        Application.logMessageReceived += record;
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Application.logMessageReceived -= record;
+        }
+        return logs;
+    }
+
+    /// <summary>
+    /// The test with the ad network giving this answer; set back to Rewarded after.
+    /// </summary>
+    public static void WithAd(AdAnswer answer, Action test)
+    {
+        AdNetworkStandIn.Answer = answer;
+        try
+        {
+            test();
+        }
+        finally
+        {
+            AdNetworkStandIn.Answer = AdAnswer.Rewarded;
+        }
     }
 
     public static bool IsStarted()

@@ -9,6 +9,7 @@ using SydaTia.Game;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameBoot;
 
 /// <summary>
 /// The tutorial: GuideMgr runs the guides of Guide.txt / GuideStep.txt through the game's own
@@ -99,19 +100,6 @@ public class GuideTests : IDisposable
         return dir;
     }
 
-    private static void Frames(int count)
-    {
-        for (int i = 0; i < count; i++)
-        {
-            EngineLoop.Step();
-        }
-    }
-
-    private static Transform MainNode(string path)
-    {
-        return UIMgr.S.FindPanel(UIID.MainPanel).transform.Find(path);
-    }
-
     private static void Touch(Vector2 down, Vector2 up)
     {
         Input.mousePosition = down;
@@ -127,11 +115,6 @@ public class GuideTests : IDisposable
     {
         Touch(button.position, button.position);
         button.GetComponent<Button>().onClick.Invoke();
-    }
-
-    private static T Field<T>(object target, string name)
-    {
-        return (T)target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
     }
     #endregion
 
@@ -149,7 +132,7 @@ public class GuideTests : IDisposable
         Assert.NotNull(UIMgr.S.FindPanel(UIID.UIClipPanel));
 
         // Steps 201, 202: the clip is on the buy button; each tap buys a ship.
-        Transform buy = MainNode("BottomBtn/AddBoatBtn");
+        Transform buy = Find(UIID.MainPanel, "BottomBtn/AddBoatBtn");
         TapButton(buy);
         Frames(30);
         TapButton(buy);
@@ -158,7 +141,7 @@ public class GuideTests : IDisposable
         Assert.True(slots.IsContainerFilled(1) && slots.IsContainerFilled(2));
 
         // Step 203: the ship of slot 2 dragged onto slot 1 merges there.
-        Transform slot1 = MainNode("MergeArea/Slot1"), slot2 = MainNode("MergeArea/Slot2");
+        Transform slot1 = Find(UIID.MainPanel, "MergeArea/Slot1"), slot2 = Find(UIID.MainPanel, "MergeArea/Slot2");
         Touch(slot2.position, slot1.position);
         Frames(120);
         Assert.Equal(1002, slots.GetContainerByIndex(1).ShipMergeBtn.ShipID);
@@ -167,7 +150,7 @@ public class GuideTests : IDisposable
         // Step 204 waits for the new-ship panel to be closed.
         AbstractPanel firstMerge = UIMgr.S.FindPanel(UIID.ShipFirstMergePanel);
         Assert.Null(UIMgr.S.FindPanel(UIID.UIClipPanel));
-        Field<Button>(firstMerge, "m_CloseUIPanelBtn").onClick.Invoke();
+        Get<Button>(firstMerge, "m_CloseUIPanelBtn").onClick.Invoke();
         Frames(2);
 
         // Step 205: the ship of slot 1 dragged out to the sea.
@@ -209,15 +192,15 @@ public class GuideTests : IDisposable
         // takes taps through the UI while the step runs.
         Transform tip = HarborUnlockTip.S.transform;
         long cost = TDHarborTable.GetHarborUnlockCost(1003);
-        EventSystem.S.Send(EventID.OnAddGoldCount, cost - GameDataMgr.S.GetPlayerInfoData().GetGoldCount());
-        Assert.Equal(tip, Field<Transform>(pointer, "m_Target"));
+        EventSystem.S.Send(EventID.OnAddGoldCount, cost - Player.GetGoldCount());
+        Assert.Equal(tip, Get<Transform>(pointer, "m_Target"));
         Frames(10);
-        Assert.False(Field<bool>(HarborUnlockTip.S, "m_IgnoreTouchFromUI"));
+        Assert.False(Get<bool>(HarborUnlockTip.S, "m_IgnoreTouchFromUI"));
         EasyTouch.FireTouchUp(new Gesture { position = Camera.main.WorldToScreenPoint(tip.position) });
-        object body = Field<UnlockHarborPanelBody>(UIMgr.S.FindPanel(UIID.UnlockHarborPanel), "m_UnlockHarborPanelBody");
-        Field<Button>(body, "m_BtnUpgrade").onClick.Invoke();
+        object body = Get<UnlockHarborPanelBody>(UIMgr.S.FindPanel(UIID.UnlockHarborPanel), "m_UnlockHarborPanelBody");
+        Get<Button>(body, "m_BtnUpgrade").onClick.Invoke();
         Assert.True(GuideMgr.S.IsGuideFinish(4));
-        Assert.True(Field<bool>(HarborUnlockTip.S, "m_IgnoreTouchFromUI"));
+        Assert.True(Get<bool>(HarborUnlockTip.S, "m_IgnoreTouchFromUI"));
         Assert.False(GuideMgr.S.IsGuideFinish(7));
 
         Boot(dir);
@@ -232,7 +215,7 @@ public class GuideTests : IDisposable
         GuideButton pointer = GuideButton.S;
         // A ship at sea for a monster to go for, and the spawn interval (one-second ticks) long
         // past: still no monster before guide 7.
-        EventSystem.S.Send(EventID.OnSpawnShipInWorld, 1001, ShipsMgr.GetShipUid(), new Vector3(-20.3f, 36.4f, -144.1f));
+        SendShipToSea(1001, new Vector3(-20.3f, 36.4f, -144.1f));
         MonstersMgr.S.SpawnMonsterTime = 1000;
         EngineLoop.Run(1.1f);
         Assert.Null(UnityEngine.Object.FindObjectOfType<MonsterController>());
@@ -241,7 +224,7 @@ public class GuideTests : IDisposable
         GameDataMgr.S.GetAreaUnlockedData().OnHarborUnlocked(1003);
         EventSystem.S.Send(EventID.OnAddTPCount, TDTalentTable.GetTalentData(TalentData.TalentType.FindTresureBox).talentCost[0]);
         Frames(2);
-        TapButton(MainNode("TalentBtn"));
+        TapButton(Find(UIID.MainPanel, "TalentBtn"));
         Frames(2);
         // Step 702: with the talent screen seen, the player levels the treasure-box talent.
         TalentPanel talents = (TalentPanel)UIMgr.S.FindPanel(UIID.TalentPanel);
@@ -252,7 +235,7 @@ public class GuideTests : IDisposable
         EngineLoop.Run(1.1f);
         MonsterController monster = UnityEngine.Object.FindObjectOfType<MonsterController>();
         Assert.NotNull(monster);
-        Assert.Equal(monster.transform, Field<Transform>(pointer, "m_Target"));
+        Assert.Equal(monster.transform, Get<Transform>(pointer, "m_Target"));
 
         // Guide 50001 starts back on the main screen, and ends when the monster the player
         // fought leaves.

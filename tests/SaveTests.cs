@@ -5,6 +5,7 @@ using Ixberex;
 using SydaTia.Game;
 using UnityEngine;
 using Xunit;
+using static GameBoot;
 
 /// <summary>
 /// The saved game (issue 4, jobs 54-57): data events through EventSystem to a live GameDataMgr,
@@ -39,16 +40,6 @@ public class SaveTests
     private static void Send(EventID id, params object[] args)
     {
         EventSystem.S.Send(id, args);
-    }
-
-    private static List<string> Logged(Action action)
-    {
-        List<string> lines = new List<string>();
-        Application.LogCallback keep = (text, stack, type) => lines.Add(text);
-        Application.logMessageReceived += keep;
-        try { action(); }
-        finally { Application.logMessageReceived -= keep; }
-        return lines;
     }
 
     #endregion
@@ -98,15 +89,15 @@ public class SaveTests
         Send(EventID.OnAddExp, levelUpExp + 5);
         Send(EventID.OnTreasureBoxCollected, 1);
         Send(EventID.OnMonsterKilled, 1001);
-        List<string> log = Logged(() =>
+        List<string> log = Logs(() =>
         {
             Send(EventID.OnAddGoldCount, 1L, 2L);
             Send(EventID.OnAddDiamondCount);
         });
         GameDataMgr.S.Save();
 
-        Assert.Contains("Handle msg OnAddGoldCount, but param pattern wrong!", log);
-        Assert.Contains("Handle msg OnAddDiamondCount, but param pattern wrong!", log);
+        Assert.Contains("Error: Handle msg OnAddGoldCount, but param pattern wrong!", log);
+        Assert.Contains("Error: Handle msg OnAddDiamondCount, but param pattern wrong!", log);
         PlayerInfoData info = Reload().m_PlayerInfoData;
         Assert.Equal(gold + 400, info.GetGoldCount());
         Assert.Equal(500, info.GetTotalGoldCount());
@@ -203,7 +194,7 @@ public class SaveTests
         Assert.True(long.Parse(recorded) >= long.Parse(UnityExtensions.GetTimeStamp()) - 10000);
 
         GameData.LastPlayTimeString = (long.Parse(UnityExtensions.GetTimeStamp()) - 90500).ToString();
-        List<string> log = Logged(() => EngineLoop.Pause(false));
+        List<string> log = Logs(() => EngineLoop.Pause(false));
 
         Assert.Contains(log, line => line.EndsWith(" offline time is: 90"));
         Assert.True(long.Parse(GameData.LastPlayTimeString) >= long.Parse(UnityExtensions.GetTimeStamp()) - 1000);

@@ -5,12 +5,11 @@ using System.Reflection;
 using Ixberex;
 using SydaTia.Game;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static GameBoot;
 using Talent = SydaTia.Game.TalentData.TalentType;
 using EventSystem = Ixberex.EventSystem;
-using UEventSystem = UnityEngine.EventSystems.EventSystem;
 
 /// <summary>
 /// The other screens after the start: talents, level-up, player info with the handbook and the
@@ -19,25 +18,7 @@ using UEventSystem = UnityEngine.EventSystems.EventSystem;
 public class ScreensTests
 {
     #region Helpers
-    static void Boot()
-    {
-        GameBoot.Start();
-        EngineLoop.Run(0.2f);
-    }
-
-    static PlayerInfoData Player { get { return GameDataMgr.S.GetPlayerInfoData(); } }
-
     static TalentData Talents { get { return GameDataMgr.S.GetTalentData(); } }
-
-    static Transform Find(AbstractPanel panel, string path)
-    {
-        return panel.transform.Find(path);
-    }
-
-    static void Click(Component target)
-    {
-        ExecuteEvents.Execute(target.gameObject, new PointerEventData(UEventSystem.current), ExecuteEvents.pointerClickHandler);
-    }
 
     static string TextOf(AbstractPanel panel, string path)
     {
@@ -46,7 +27,7 @@ public class ScreensTests
 
     static TalentPanel OpenTalents()
     {
-        Click(Find(UIMgr.S.FindPanel(UIID.MainPanel), "TalentBtn"));
+        Click(Find(UIID.MainPanel, "TalentBtn"));
         return (TalentPanel)UIMgr.S.FindPanel(UIID.TalentPanel);
     }
 
@@ -261,12 +242,12 @@ public class ScreensTests
         Boot();
         EventSystem.S.Send(EventID.OnAddExp, 20);
         EngineLoop.Run(1f);
-        Click(Find(UIMgr.S.FindPanel(UIID.PlayerUpLvPanel), "CloseBtn"));
+        Click(Find(UIID.PlayerUpLvPanel, "CloseBtn"));
         EngineLoop.Run(1f);
         long gold = Player.GetGoldCount();
         int diamonds = Player.m_DiamondCount;
 
-        Click(Find(UIMgr.S.FindPanel(UIID.TopPanal), "LevelBtn"));
+        Click(Find(UIID.TopPanal, "LevelBtn"));
         AbstractPanel panel = UIMgr.S.FindPanel(UIID.PlayerUpLvPanel);
         Assert.Equal("2", TextOf(panel, "m_TxtLevel"));
         Assert.Equal("+150", TextOf(panel, "m_TxtGoldAddSum"));
@@ -288,7 +269,7 @@ public class ScreensTests
     {
         Boot();
         PlayerPrefs.SetString("m_StrTimeRecordName", "3600");
-        Click(Find(UIMgr.S.FindPanel(UIID.MainPanel), "BottomBtn/AddBoatBtn"));
+        Click(Find(UIID.MainPanel, "BottomBtn/AddBoatBtn"));
         EventSystem.S.Send(EventID.OnAddTPCount, 7);
         EngineLoop.Run(0.5f);
 

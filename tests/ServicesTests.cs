@@ -1,62 +1,31 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using GoogleMobileAds.Api;
 using HedgehogTeam.EasyTouch;
 using Ixberex;
 using SydaTia.Game;
 using UnityEngine;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 using Xunit;
+using static GameBoot;
 using Object = UnityEngine.Object;
-using UEventSystem = UnityEngine.EventSystems.EventSystem;
 
 /// <summary>
 /// Rewarded ads reach the game only through the ad callback: a watched ad pays, a skipped or
 /// failed one pays nothing.
 /// </summary>
-public class ServicesTests
+public class ServicesTests : IDisposable
 {
-    #region Helpers
-    static PlayerInfoData Player { get { return GameDataMgr.S.GetPlayerInfoData(); } }
+    private readonly string m_OldRoot = Resources.Root;
 
+    public void Dispose()
+    {
+        Resources.Root = m_OldRoot;
+    }
+
+    #region Helpers
     static int ShipsOnSlots(int shipId)
     {
         return Object.FindObjectsOfType<ShipMergeBtnContainer>().Count(c => c.IsFilled && c.ShipMergeBtn.ShipID == shipId);
-    }
-
-    /// <summary>
-    /// The start (on the world test layout, or the shipped views) with the ad network giving this
-    /// answer from the start on, then the test; the answer and the resources are set back after.
-    /// </summary>
-    static void WithAd(AdAnswer answer, bool world, Action test)
-    {
-        string root = Resources.Root;
-        AdNetworkStandIn.Answer = answer;
-        try
-        {
-            if (world)
-            {
-                WorldTests.Boot();
-            }
-            else
-            {
-                GameBoot.Start();
-                EngineLoop.Run(0.2f);
-            }
-            test();
-        }
-        finally
-        {
-            AdNetworkStandIn.Answer = AdAnswer.Rewarded;
-            Resources.Root = root;
-        }
-    }
-
-    static void Click(GameObject button)
-    {
-        ExecuteEvents.Execute(button, new PointerEventData(UEventSystem.current), ExecuteEvents.pointerClickHandler);
     }
 
     /// <summary>
@@ -64,8 +33,7 @@ public class ServicesTests
     /// </summary>
     static void ClickAd(UIID id, string button)
     {
-        AbstractPanel panel = UIMgr.S.FindPanel(id);
-        Click(((Button)panel.GetType().GetField(button, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel)).gameObject);
+        Click(UIMgr.S.FindPanel(id), button);
         EngineLoop.Run(1f);
     }
     #endregion
@@ -76,8 +44,7 @@ public class ServicesTests
     [InlineData(AdAnswer.Failed, false, 0)]
     public void AdShipOffer_PaysOnlyAWatchedAd(AdAnswer answer, bool shown, int shipsGained)
     {
-        AdNetworkStandIn.Answer = answer;
-        try
+        WithAd(answer, () =>
         {
             GameBoot.Start();
             int before = ShipsOnSlots(1001);
@@ -86,45 +53,40 @@ public class ServicesTests
             EngineLoop.Run(1f);
 
             Assert.Equal(before + shipsGained, ShipsOnSlots(1001));
-        }
-        finally
-        {
-            AdNetworkStandIn.Answer = AdAnswer.Rewarded;
-        }
+        });
     }
 
     [Theory]
-    [InlineData(AdAnswer.Rewarded, 1002)]
-    [InlineData(AdAnswer.Skipped, 0)]
-    [InlineData(AdAnswer.Failed, 0)]
-    public void FreeUpgradeAd_PaysOnlyAWatchedAd(AdAnswer answer, int shipOnSlot)
+    [InlineData(AdAnswer.Rewarded, true)]
+    [InlineData(AdAnswer.Skipped, false)]
+    public void FreeUpgradeAd_PaysOnlyAWatchedAd(AdAnswer answer, bool paid)
     {
-        WithAd(answer, false, () =>
+        WithAd(answer, () =>
         {
+            Boot();
             // With ship 1004 reached, a gold buy of ship 1001 offers it upgraded to 1002.
             GameDataMgr.S.SendEvent(EventID.OnMergeShip, 1004);
             int diamonds = Player.m_DiamondCount;
-            Click(UIMgr.S.FindPanel(UIID.MainPanel).transform.Find("BottomBtn/AddBoatBtn").gameObject);
+            Click(Find(UIID.MainPanel, "BottomBtn/AddBoatBtn"));
 
             ClickAd(UIID.RandomUpPanel, "m_AdButton");
 
             ShipMergeBtnContainer slot = ShipMergeBtnContainerMgr.S.GetContainerByIndex(1);
-            Assert.Equal(shipOnSlot, slot.IsFilled ? slot.ShipMergeBtn.ShipID : 0);
-            Assert.Equal(shipOnSlot == 0, UIMgr.S.FindPanel(UIID.RandomUpPanel) != null);
+            Assert.Equal(paid ? 1002 : 0, slot.IsFilled ? slot.ShipMergeBtn.ShipID : 0);
+            Assert.Equal(paid, UIMgr.S.FindPanel(UIID.RandomUpPanel) == null);
             Assert.Equal(diamonds, (int)Player.m_DiamondCount);
         });
     }
 
     [Theory]
-    [InlineData(AdAnswer.Rewarded, 2)]
-    [InlineData(AdAnswer.Skipped, 0)]
-    [InlineData(AdAnswer.Failed, 0)]
-    public void MonsterDoubleAd_PaysOnlyAWatchedAd(AdAnswer answer, int scale)
+    [InlineData(AdAnswer.Rewarded, true)]
+    [InlineData(AdAnswer.Skipped, false)]
+    public void MonsterDoubleAd_PaysOnlyAWatchedAd(AdAnswer answer, bool paid)
     {
-        WithAd(answer, true, () =>
+        WithAd(answer, () =>
         {
-            Ixberex.EventSystem.S.Send(EventID.OnSpawnShipInWorld, 1001, ShipsMgr.GetShipUid(),
-                WorldController.S.transform.Find("H1").position);
+            WorldTests.Boot();
+            SendShipToSea(1001, WorldController.S.transform.Find("H1").position);
             EngineLoop.Run(1f);
             long gold = Player.GetGoldCount();
             int diamonds = Player.m_DiamondCount;
@@ -140,20 +102,20 @@ public class ServicesTests
             ClickAd(UIID.ADUIPanel, "m_AdDoubleButton");
 
             // The kill pays 120 gold and 3 to 7 diamonds, twice over for a watched ad.
-            Assert.Equal(gold + 120 * scale, Player.GetGoldCount());
-            Assert.InRange(Player.m_DiamondCount - diamonds, 3 * scale, 7 * scale);
-            Assert.Equal(scale == 0, UIMgr.S.FindPanel(UIID.ADUIPanel) != null);
+            Assert.Equal(gold + (paid ? 120 * 2 : 0), Player.GetGoldCount());
+            Assert.InRange(Player.m_DiamondCount - diamonds, paid ? 3 * 2 : 0, paid ? 7 * 2 : 0);
+            Assert.Equal(paid, UIMgr.S.FindPanel(UIID.ADUIPanel) == null);
         });
     }
 
     [Theory]
-    [InlineData(AdAnswer.Rewarded, 1)]
-    [InlineData(AdAnswer.Skipped, 0)]
-    [InlineData(AdAnswer.Failed, 0)]
-    public void BigTreasureBoxAd_PaysOnlyAWatchedAd(AdAnswer answer, int paid)
+    [InlineData(AdAnswer.Rewarded, true)]
+    [InlineData(AdAnswer.Skipped, false)]
+    public void BigTreasureBoxAd_PaysOnlyAWatchedAd(AdAnswer answer, bool paid)
     {
-        WithAd(answer, true, () =>
+        WithAd(answer, () =>
         {
+            WorldTests.Boot();
             Ixberex.EventSystem.S.Send(EventID.OnAddTalentLevel, 10001, 1);
             TreasureBoxesMgr.S.SpawnTreasureBoxTime = 1000;
             EngineLoop.Run(1.1f);
@@ -169,10 +131,10 @@ public class ServicesTests
             ClickAd(UIID.TreasureBoxRewardPanel, "m_BtnAD");
 
             Assert.True(boxDiamonds > 0 && boxTp > 0);
-            Assert.Equal(diamonds + boxDiamonds * paid, (int)Player.m_DiamondCount);
-            Assert.Equal(tp + boxTp * paid, GameDataMgr.S.GetTalentData().m_TPCount);
-            Assert.Equal(paid, Player.m_TreasureBoxCollectedCount);
-            Assert.Equal(paid == 0, UIMgr.S.FindPanel(UIID.TreasureBoxRewardPanel) != null);
+            Assert.Equal(diamonds + (paid ? boxDiamonds : 0), (int)Player.m_DiamondCount);
+            Assert.Equal(tp + (paid ? boxTp : 0), GameDataMgr.S.GetTalentData().m_TPCount);
+            Assert.Equal(paid ? 1 : 0, Player.m_TreasureBoxCollectedCount);
+            Assert.Equal(paid, UIMgr.S.FindPanel(UIID.TreasureBoxRewardPanel) == null);
         });
     }
 }

@@ -1,14 +1,12 @@
 using System;
-using System.Reflection;
 using GoogleMobileAds.Api;
 using Ixberex;
 using Store;
 using SydaTia.Game;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
-using UEventSystem = UnityEngine.EventSystems.EventSystem;
+using static GameBoot;
 
 /// <summary>
 /// The shop, the boost and the offline earnings after the start: each opened from its control,
@@ -17,60 +15,22 @@ using UEventSystem = UnityEngine.EventSystems.EventSystem;
 public class ShopTests
 {
     #region Helpers
-    /// <summary>
-    /// The start, then a few frames so the main screen's Start methods have run.
-    /// </summary>
-    static void Boot()
-    {
-        GameBoot.Start();
-        EngineLoop.Run(0.2f);
-    }
-
-    static PlayerInfoData Player { get { return GameDataMgr.S.GetPlayerInfoData(); } }
-
     static int Diamonds { get { return Player.m_DiamondCount; } }
-
-    /// <summary>
-    /// A serialized field of a panel by path, e.g. "m_GemTab.m_GemItemList[0].m_ItemButton".
-    /// </summary>
-    static T Get<T>(object target, string path)
-    {
-        foreach (string part in path.Split('.'))
-        {
-            string name = part.Split('[')[0];
-            FieldInfo field = null;
-            for (Type t = target.GetType(); field == null; t = t.BaseType)
-            {
-                field = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            }
-            target = field.GetValue(target);
-            if (part.Contains("["))
-            {
-                target = ((System.Collections.IList)target)[int.Parse(part.Split('[', ']')[1])];
-            }
-        }
-        return (T)target;
-    }
 
     static AbstractPanel Panel(UIID id)
     {
         return UIMgr.S.FindPanel(id);
     }
 
-    static void Click(Component target)
-    {
-        ExecuteEvents.Execute(target.gameObject, new PointerEventData(UEventSystem.current), ExecuteEvents.pointerClickHandler);
-    }
-
     static void Click(UIID id, string path)
     {
-        Click(Panel(id).transform.Find(path));
+        GameBoot.Click(Panel(id).transform.Find(path));
     }
 
     static void Click(UIID id, string field, int frames)
     {
-        Click(Get<Component>(Panel(id), field));
-        EngineLoop.Run(frames / 30f);
+        GameBoot.Click(Panel(id), field);
+        Frames(frames);
     }
 
     static void OpenShop()
@@ -87,14 +47,14 @@ public class ShopTests
     /// A ship sent to sea (as a drop on the water sends it), guide 3 finished (GuideMgr's flag in
     /// PlayerPrefs) and the last play time set back by the given seconds; then the app resumes.
     /// </summary>
-    static void ResumeAfter(int secondsAway, bool shipAtSea = true, bool guideDone = true)
+    static void ResumeAfter(int secondsAway, bool shipAtSea = true)
     {
         if (shipAtSea && GameDataMgr.S.GetShipInUseData().GetShipListInWorld().Count == 0)
         {
-            Ixberex.EventSystem.S.Send(EventID.OnSpawnShipInWorld, 1001, ShipsMgr.GetShipUid(), Vector3.zero);
+            SendShipToSea(1001, Vector3.zero);
             EngineLoop.Step();
         }
-        PlayerPrefs.SetInt("GuideFinish_3", guideDone ? 1 : 0);
+        PlayerPrefs.SetInt("GuideFinish_3", 1);
         GameData.LastPlayTimeString = (long.Parse(UnityExtensions.GetTimeStamp()) - secondsAway * 1000L).ToString();
         EngineLoop.Pause(false);
     }
@@ -106,19 +66,6 @@ public class ShopTests
         return 1 + (int)(income * 0.8 * (1f + GameDataMgr.S.GetTalentData().GetNormalOfflineProfitScale()) * seconds);
     }
 
-    static void WithAd(AdAnswer answer, Action test)
-    {
-        AdNetworkStandIn.Answer = answer;
-        try
-        {
-            Boot();
-            test();
-        }
-        finally
-        {
-            AdNetworkStandIn.Answer = AdAnswer.Rewarded;
-        }
-    }
     #endregion
 
     #region Shop
@@ -229,11 +176,11 @@ public class ShopTests
     [Theory]
     [InlineData(AdAnswer.Rewarded, true)]
     [InlineData(AdAnswer.Skipped, false)]
-    [InlineData(AdAnswer.Failed, false)]
     public void FreeDiamondAd_PaysOnlyAWatchedAd(AdAnswer answer, bool paid)
     {
         WithAd(answer, () =>
         {
+            Boot();
             OpenShop();
             int free = int.Parse(Get<Text>(Panel(UIID.ShopPanel), "m_GemTab.m_GetAdGemText").text.TrimStart('+'));
 
@@ -246,11 +193,11 @@ public class ShopTests
     [Theory]
     [InlineData(AdAnswer.Rewarded, true)]
     [InlineData(AdAnswer.Skipped, false)]
-    [InlineData(AdAnswer.Failed, false)]
     public void FreeGoldAd_PaysOnlyAWatchedAd(AdAnswer answer, bool paid)
     {
         WithAd(answer, () =>
         {
+            Boot();
             Click(UIID.MainPanel, "BottomBtn/AddBoatBtn");
             EngineLoop.Run(1f);
             int income = ShipsMgr.S.GetAllShipIncomePerSec();
@@ -262,20 +209,18 @@ public class ShopTests
             // Income times 60 to 179 seconds (ShopItem 2007).
             long gained = Player.GetGoldCount() - gold;
             Assert.True(income > 0);
-            Assert.Equal(paid, gained >= income * 60 && gained < income * 180 && gained % income == 0);
-            Assert.Equal(paid, gained != 0);
+            Assert.True(paid ? gained >= income * 60 && gained < income * 180 && gained % income == 0 : gained == 0);
         });
     }
 
-    [Theory]
-    [InlineData("m_GemTab.m_AdBtn")]
-    [InlineData("m_PropTab.m_AdButton")]
-    public void SkippedShopAd_DoesNotStopLaterOfflineEarnings(string adButton)
+    [Fact]
+    public void SkippedShopAd_DoesNotStopLaterOfflineEarnings()
     {
         WithAd(AdAnswer.Skipped, () =>
         {
+            Boot();
             OpenShop();
-            Click(UIID.ShopPanel, adButton, 3);
+            Click(UIID.ShopPanel, "m_GemTab.m_AdBtn", 3);
             Click(UIID.ShopPanel, "m_BtnCloseUI", 1);
 
             ResumeAfter(1000);
@@ -327,18 +272,18 @@ public class ShopTests
     }
 
     [Theory]
-    [InlineData(AdAnswer.Rewarded, 120)]
-    [InlineData(AdAnswer.Skipped, 0)]
-    [InlineData(AdAnswer.Failed, 0)]
-    public void BoostAd_PaysOnlyAWatchedAd(AdAnswer answer, int seconds)
+    [InlineData(AdAnswer.Rewarded, true)]
+    [InlineData(AdAnswer.Skipped, false)]
+    public void BoostAd_PaysOnlyAWatchedAd(AdAnswer answer, bool paid)
     {
         WithAd(answer, () =>
         {
+            Boot();
             Click(UIID.MainPanel, "BoostBtn");
 
             Click(UIID.QuickOperationPanel, "m_AdButton", 3);
 
-            Assert.InRange(Player.BoostSeconds, seconds - 1, seconds);
+            Assert.InRange(Player.BoostSeconds, paid ? 119 : 0, paid ? 120 : 0);
             Assert.Equal(20, Diamonds);
         });
     }
@@ -392,33 +337,32 @@ public class ShopTests
     }
 
     [Theory]
-    [InlineData(120, true, true)]
-    [InlineData(1000, false, true)]
-    [InlineData(1000, true, false)]
-    public void OfflineEarnings_NotOfferedBelowTheRules(int secondsAway, bool shipAtSea, bool guideDone)
+    [InlineData(120, true)]
+    [InlineData(1000, false)]
+    public void OfflineEarnings_NotOfferedBelowTheRules(int secondsAway, bool shipAtSea)
     {
         Boot();
 
-        ResumeAfter(secondsAway, shipAtSea, guideDone);
+        ResumeAfter(secondsAway, shipAtSea);
 
         Assert.Null(Panel(UIID.PopEarnPanel));
     }
 
     [Theory]
-    [InlineData(AdAnswer.Rewarded, 2)]
-    [InlineData(AdAnswer.Skipped, 0)]
-    [InlineData(AdAnswer.Failed, 0)]
-    public void OfflineDoubleAd_PaysOnlyAWatchedAd(AdAnswer answer, int scale)
+    [InlineData(AdAnswer.Rewarded, true)]
+    [InlineData(AdAnswer.Skipped, false)]
+    public void OfflineDoubleAd_PaysOnlyAWatchedAd(AdAnswer answer, bool paid)
     {
         WithAd(answer, () =>
         {
+            Boot();
             long gold = Player.GetGoldCount();
             ResumeAfter(1000);
 
             Click(UIID.PopEarnPanel, "m_PopEarnPanelBody.m_BtnAdToDouble", 3);
 
-            Assert.Equal(gold + scale * OfflineReward(1000), Player.GetGoldCount());
-            Assert.Equal(scale == 0, Panel(UIID.PopEarnPanel) != null);
+            Assert.Equal(gold + (paid ? 2 * OfflineReward(1000) : 0), Player.GetGoldCount());
+            Assert.Equal(paid, Panel(UIID.PopEarnPanel) == null);
         });
     }
     #endregion

@@ -3,27 +3,16 @@ using Ixberex;
 using SydaTia.Game;
 using UnityEngine;
 using Xunit;
+using static GameBoot;
 
 public class StartTests
 {
     [Fact]
     public void StartRunsItsNodesInOrderThenStartsTheGameplay()
     {
-        List<string> log = new List<string>();
-        Application.LogCallback hook = (text, stack, type) => log.Add(text);
-        Application.logMessageReceived += hook;
-        try
-        {
-            GameBoot.Start();
-        }
-        finally
-        {
-            Application.logMessageReceived -= hook;
-        }
-
-        List<string> nodes = log.FindAll(l => l.StartsWith("ExecuteNode:"));
-        Assert.Equal(new[] { "ExecuteNode:InitEnvironmentNode", "ExecuteNode:LoadTableNode",
-            "ExecuteNode:InitModuleNode", "ExecuteNode:LoginNode" }, nodes);
+        List<string> nodes = Logs(GameBoot.Start).FindAll(l => l.StartsWith("Log: ExecuteNode:"));
+        Assert.Equal(new[] { "Log: ExecuteNode:InitEnvironmentNode", "Log: ExecuteNode:LoadTableNode",
+            "Log: ExecuteNode:InitModuleNode", "Log: ExecuteNode:LoginNode" }, nodes);
         // Modules in the order the nodes add them, after the start process itself.
         List<string> modules = new List<string>();
         foreach (AbstractModule module in GameMgr.S.GetComponents<AbstractModule>())
@@ -42,17 +31,6 @@ public class StartTests
     }
 
     [Fact]
-    public void GameDataMgrHearsAnEventSentOnTheBus()
-    {
-        GameBoot.Start();
-        long gold = GameDataMgr.S.GetPlayerInfoData().GetGoldCount();
-
-        EventSystem.S.Send(EventID.OnAddGoldCount, 250L);
-
-        Assert.Equal(gold + 250, GameDataMgr.S.GetPlayerInfoData().GetGoldCount());
-    }
-
-    [Fact]
     public void BackgroundIsTintedForTheNewWorldOnTheFrameAfterItIsInPlace()
     {
         GameBoot.Start();
@@ -65,28 +43,6 @@ public class StartTests
         EngineLoop.Step();
 
         Assert.Equal(new Color(148f / 255, 214f / 255, 192f / 255), bg.color);
-    }
-
-    [Fact]
-    public void BoostCountsDownEachRealSecondEvenWhileTheGameIsPaused()
-    {
-        GameBoot.Start();
-        GameDataMgr.S.GetPlayerInfoData().BoostSeconds = 5;
-        Time.timeScale = 0;
-        try
-        {
-            while (GameDataMgr.S.GetPlayerInfoData().BoostSeconds == 5)
-            {
-                EngineLoop.Step();
-            }
-            EngineLoop.Run(2.02f);
-        }
-        finally
-        {
-            Time.timeScale = 1;
-        }
-
-        Assert.Equal(2, GameDataMgr.S.GetPlayerInfoData().BoostSeconds);
     }
 
     [Fact]

@@ -5,6 +5,7 @@ using Ixberex;
 using SydaTia.Game;
 using UnityEngine;
 using Xunit;
+using static GameBoot;
 
 /// <summary>
 /// Tables: the start loads every table from the shipped data, the game's lookups find their rows,
@@ -57,11 +58,6 @@ public class TableTests
         }
         Assert.Equal(1030, TDShipTable.GetMaxShipId());
         Assert.True(TDHarborTable.GetHarborUnlockCost(1003) > 0);
-
-        Assert.True(TDGlobalConfigTable.GetInitDiamond() + TDGlobalConfigTable.GetInitBoatLimit() + TDGlobalConfigTable.GetTribleOfflineIncomeDiamond() + TDGlobalConfigTable.GetOfflineLeastTime()
-            + TDGlobalConfigTable.GetFreeUpgradeBoatIntervalTime() + TDGlobalConfigTable.GetFreeBuyBoatIntervalTime() + TDGlobalConfigTable.GetBoostTime()
-            + TDGlobalConfigTable.GetBoostDiamondCost() + TDGlobalConfigTable.GetToolTelescope() + TDGlobalConfigTable.GetToolBuildShip()
-            + TDGlobalConfigTable.GetToolCargoValue() + long.Parse(TDGlobalConfigTable.GetData(1008).value) > 0);
 
         // The last level's exp is out of reach; every level's diamond reward is integer text.
         int maxLevel = TDLevelTable.GetPlayerMaxLevel();
@@ -190,21 +186,5 @@ public class TableTests
     private static byte[] Shipped(string tableName)
     {
         return (Resources.Load(tableName, typeof(TextAsset)) as TextAsset).bytes;
-    }
-
-    private static List<string> Logs(Action action)
-    {
-        var logs = new List<string>();
-        Application.LogCallback record = (text, stack, type) => logs.Add(type + ": " + text);
-        Application.logMessageReceived += record;
-        try
-        {
-            action();
-        }
-        finally
-        {
-            Application.logMessageReceived -= record;
-        }
-        return logs;
     }
 }

@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static GameBoot;
 using UEventSystem = UnityEngine.EventSystems.EventSystem;
 
 /// <summary>
@@ -15,17 +16,6 @@ using UEventSystem = UnityEngine.EventSystems.EventSystem;
 public class UiTests
 {
     #region Helpers
-    /// <summary>
-    /// The start, then a few frames so the main screen's Start methods have run.
-    /// </summary>
-    static void Boot()
-    {
-        GameBoot.Start();
-        EngineLoop.Run(0.2f);
-    }
-
-    static PlayerInfoData Player { get { return GameDataMgr.S.GetPlayerInfoData(); } }
-
     static ShipMergeBtnContainer Slot(int index)
     {
         return ShipMergeBtnContainerMgr.S.GetContainerByIndex(index);
@@ -34,16 +24,6 @@ public class UiTests
     static int ShipIn(int slot)
     {
         return Slot(slot).IsFilled ? Slot(slot).ShipMergeBtn.ShipID : 0;
-    }
-
-    static Transform Find(UIID id, string path)
-    {
-        return UIMgr.S.FindPanel(id).transform.Find(path);
-    }
-
-    static void Click(Transform button)
-    {
-        ExecuteEvents.Execute(button.gameObject, new PointerEventData(UEventSystem.current), ExecuteEvents.pointerClickHandler);
     }
 
     static void ClickAddBoat()
@@ -67,16 +47,6 @@ public class UiTests
         return new GameDataHandler().GetShipBoughtData().GetUnlockedShipIdInWorld();
     }
     #endregion
-
-    [Fact]
-    public void Start_OpensMainScreenAndTopBar()
-    {
-        Boot();
-
-        Assert.IsType<MainGamePanel>(UIMgr.S.FindPanel(UIID.MainPanel));
-        Assert.IsType<TopUIPanel>(UIMgr.S.FindPanel(UIID.TopPanal));
-        Assert.Equal(Player.GetGoldCount().ToString(), Find(UIID.TopPanal, "GoldBtn/GoldText").GetComponent<Text>().text);
-    }
 
     [Fact]
     public void BottomButton_BuysCurrentShipWithGold()

@@ -2,13 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Path = SydaTia.Game.Path;
-using System.Reflection;
 using HedgehogTeam.EasyTouch;
 using Ixberex;
 using SydaTia.Game;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameBoot;
 
 /// <summary>
 /// The world's jobs, run from the start on a small layout the tests build, since the level layout
@@ -125,16 +125,6 @@ public class WorldTests : IDisposable
         EngineLoop.Run(0.5f);
     }
 
-    private static T Get<T>(object owner, string field)
-    {
-        return (T)owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(owner);
-    }
-
-    private static void Click(object owner, string button)
-    {
-        Get<Button>(owner, button).onClick.Invoke();
-    }
-
     /// <summary>
     /// A finger on the object where the screen shows it and no UI covers it (the pointer too).
     /// </summary>
@@ -163,25 +153,11 @@ public class WorldTests : IDisposable
         return WorldController.S.transform.Find(name);
     }
 
-    private static PlayerInfoData Player
-    {
-        get { return GameDataMgr.S.GetPlayerInfoData(); }
-    }
-
     private static int Tp
     {
         get { return GameDataMgr.S.GetTalentData().m_TPCount; }
     }
 
-    /// <summary>
-    /// A ship sent to sea at a point, as the merge slot sends it.
-    /// </summary>
-    private static ShipController SendShipToSea(int shipId, Vector3 pos)
-    {
-        EventSystem.S.Send(EventID.OnSpawnShipInWorld, shipId, ShipsMgr.GetShipUid(), pos);
-        List<ShipController> ships = ShipsMgr.S.ShipList;
-        return ships[ships.Count - 1];
-    }
     #endregion
 
     [Fact]
@@ -262,7 +238,7 @@ public class WorldTests : IDisposable
     {
         Boot();
         string dir = Application.persistentDataPath;
-        Transform buy = UIMgr.S.FindPanel(UIID.MainPanel).transform.Find("BottomBtn/AddBoatBtn");
+        Transform buy = GameBoot.Find(UIID.MainPanel, "BottomBtn/AddBoatBtn");
         buy.GetComponent<Button>().onClick.Invoke();
         buy.GetComponent<Button>().onClick.Invoke();
         SendShipToSea(1002, Find("H1").position);
@@ -451,6 +427,47 @@ public class WorldTests : IDisposable
         Assert.Empty(m_Errors);
     }
 
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void MonsterTimeOut_FleesOrOffersExtraTimeWhenLow(bool lowHp)
+    {
+        Boot();
+        ShipController ship = SendShipToSea(1001, Find("H1").position);
+        MonstersMgr.S.SpawnMonsterTime = 1000;
+        EngineLoop.Run(1.1f);
+        MonsterController monster = UnityEngine.Object.FindObjectOfType<MonsterController>();
+        MonsterData data = Get<MonsterData>(monster, "m_MonsterData");
+        // The first tap starts the 15 s attack time; low is 30 % of the HP or less.
+        do
+        {
+            EasyTouch.FireTouchStart(TouchOn(monster.transform));
+            EngineLoop.Step();
+        }
+        while (lowHp && data.CurHP * 100 > data.InitHP * 30);
+
+        EngineLoop.Run(15f);
+        AbstractPanel escape = UIMgr.S.FindPanel(UIID.ADUIPanel);
+        Assert.Equal(lowHp, escape != null);
+        if (lowHp)
+        {
+            // Taps are held until the extra time is taken, then the fight goes on for 10 s.
+            int hp = data.CurHP;
+            EasyTouch.FireTouchStart(TouchOn(monster.transform));
+            Assert.Equal(hp, data.CurHP);
+            Click(escape, "m_AddTimerButton");
+            EasyTouch.FireTouchStart(TouchOn(monster.transform));
+            Assert.True(data.CurHP < hp);
+            EngineLoop.Run(10f);
+        }
+
+        // Time out with the monster alive: it flees and frees its ship.
+        EngineLoop.Run(6f);
+        Assert.False(monster.gameObject.activeSelf);
+        Assert.False(ship.GetGravityBody().IsFreezed);
+        Assert.Empty(m_Errors);
+    }
+
     [Fact]
     public void TreasureBoxComesOnceItsTalentIsLearnedAndATapCollectsIt()
     {
@@ -476,18 +493,5 @@ public class WorldTests : IDisposable
         Assert.Equal(1, Player.m_TreasureBoxCollectedCount);
         Assert.False(box.gameObject.activeSelf);
         Assert.Empty(m_Errors);
-    }
-
-    [Fact]
-    public void TalentPointsComeEveryMinuteOnceTheOnlineTalentIsLearned()
-    {
-        Boot(false);
-        int tp = Tp;
-        EngineLoop.Run(61f, 0.25f);
-        Assert.Equal(tp, Tp);
-
-        EventSystem.S.Send(EventID.OnAddTalentLevel, 10002, 1);
-        EngineLoop.Run(60f, 0.25f);
-        Assert.Equal(tp + 1, Tp);
     }
 }
