@@ -13,7 +13,9 @@ public static class Program
         float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 5f;
         GameScene.Create();
         EngineLoop.Run(seconds);
-        // Quitting the player destroys the scene, so OnDestroy runs as it does in Unity.
+        // Leaving the game: the app goes to the background, then quitting the player destroys the
+        // scene, so the pause and OnDestroy work runs as it does on a phone.
+        EngineLoop.Pause(true);
         EngineLoop.Reset();
     }
 }
