@@ -8,7 +8,7 @@ using Xunit;
 using static GameBoot;
 
 /// <summary>
-/// The saved game (issue 4, jobs 54-57): data events through EventSystem to a live GameDataMgr,
+/// The saved game (jobs 54-57): data events through EventSystem to a live GameDataMgr,
 /// found in the save after a reload; the last play time and the play time in PlayerPrefs.
 /// </summary>
 public class SaveTests
