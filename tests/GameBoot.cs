@@ -17,8 +17,7 @@ using UEventSystem = UnityEngine.EventSystems.EventSystem;
 /// </summary>
 public static class GameBoot
 {
-    private static readonly System.Collections.Generic.Dictionary<string, string> s_LayoutDirs =
-        new System.Collections.Generic.Dictionary<string, string>();
+    private static readonly Dictionary<string, string> s_LayoutDirs = new Dictionary<string, string>();
 
     /// <summary>
     /// Empties the engine and every singleton; PlayerPrefs and saves go to a new temp folder,
@@ -29,7 +28,7 @@ public static class GameBoot
         EngineLoop.Reset();
         ClearSingletons();
         string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-        System.IO.Directory.CreateDirectory(dir);
+        Directory.CreateDirectory(dir);
         Application.persistentDataPath = dir;
         return dir;
     }
