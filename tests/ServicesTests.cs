@@ -86,7 +86,7 @@ public class ServicesTests : IDisposable
         WithAd(answer, () =>
         {
             WorldTests.Boot();
-            SendShipToSea(1001, WorldController.S.transform.Find("H1").position);
+            SendShipToSea(1001, WorldController.S.transform.Find("Harbor1001").position);
             EngineLoop.Run(1f);
             long gold = Player.GetGoldCount();
             int diamonds = Player.m_DiamondCount;

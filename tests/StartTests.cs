@@ -40,7 +40,8 @@ public class StartTests
         // WorldLoader's event for a new world, heard under the int name EventId.InitFinishWhenSceneShow.
         EventSystem.S.Send(EventID.OnWorldInstantiated);
         Assert.Equal(Color.white, bg.color);
-        EngineLoop.Step();
+        // Sent as in the coming frame; the tint comes on the frame after it.
+        Frames(2);
 
         Assert.Equal(new Color(148f / 255, 214f / 255, 192f / 255), bg.color);
     }

@@ -11,77 +11,12 @@ using Xunit;
 using static GameBoot;
 
 /// <summary>
-/// The world's jobs, run from the start on a small layout the tests build, since the level layout
-/// is not written: harbours 1001 and 1002 (unlocked at the start) joined by a path through a
-/// waypoint, and harbour 1003 (locked, behind a cloud) one path further, all facing the camera.
+/// The world's jobs, run from the start on the shipped world views: harbours 1001 and 1002
+/// (unlocked at the start) joined by a path through a waypoint, harbour 1003 (locked, behind a
+/// cloud) one path further, and so on to 1008.
 /// </summary>
 public class WorldTests : IDisposable
 {
-    private const string LAYOUT = @"
-- WorldStone
-  + Transform
-    localPosition = (0,0,200)
-  + WorldController
-  + WorldView
-  + GravityAttractor
-  + WorldInputHandler
-  + HarborMgr
-    m_HarborList = [@H1, @H2, @H3]
-  + PathMgr
-    m_PathList = [@P1, @P2]
-  - Water_plan_b
-    + SphereCollider
-      radius = 150
-  - HarborUnlockTip
-    + HarborUnlockTip
-    + BoxCollider
-      size = (20,20,20)
-  - H1
-    + Transform
-      localPosition = (20.7,18.6,-147.4)
-    + MeshRenderer
-    + WayPoint
-      m_Type = MainPoint
-    + Harbor
-      m_HarborId = 1001
-  - W
-    + Transform
-      localPosition = (0,18.6,-148.8)
-    + MeshRenderer
-    + WayPoint
-      m_Type = SubPoint
-  - H2
-    + Transform
-      localPosition = (-20.7,18.6,-147.4)
-    + MeshRenderer
-    + WayPoint
-      m_Type = MainPoint
-    + Harbor
-      m_HarborId = 1002
-  - H3
-    + Transform
-      localPosition = (-20.7,-12.4,-148)
-    + MeshRenderer
-    + WayPoint
-      m_Type = MainPoint
-    + Harbor
-      m_HarborId = 1003
-      m_RelatedCloud = @H3/Cloud
-      m_UnlockBtnPos = @H3/TipPos
-    - TipPos
-      + Transform
-        localPosition = (-3.5,-2.1,-24.7)
-    - Cloud
-      + MeshRenderer
-      + Cloud_Mat
-  - P1
-    + Path
-      m_WayPointList = [@H1, @W, @H2]
-  - P2
-    + Path
-      m_WayPointList = [@H2, @H3]
-";
-
     private readonly string m_OldRoot = Resources.Root;
     private readonly List<string> m_Errors = new List<string>();
     private readonly Application.LogCallback m_LogHook;
@@ -106,15 +41,10 @@ public class WorldTests : IDisposable
 
     #region Helpers
     /// <summary>
-    /// Runs the start with every guide finished, on the shipped views or with the test layout as
-    /// WorldStone.
+    /// Runs the start with every guide finished.
     /// </summary>
-    internal static void Boot(bool layout = true)
+    internal static void Boot()
     {
-        if (layout)
-        {
-            GameBoot.UseWorldLayout(LAYOUT);
-        }
         GameBoot.Fresh();
         foreach (int guideId in new[] { 2, 3, 4, 7, 50001 })
         {
@@ -163,7 +93,7 @@ public class WorldTests : IDisposable
     [Fact]
     public void StartLoadsTheWorldWithItsPoolsAndNoError()
     {
-        Boot(false);
+        Boot();
 
         Assert.StartsWith("WorldStone", WorldController.S.name);
         Assert.Same(GameplayMgr.S.transform, WorldController.S.transform.parent.parent);
@@ -188,7 +118,7 @@ public class WorldTests : IDisposable
     [Fact]
     public void SwipeTurnsThePlanetUnlessDraggingIsHeldBack()
     {
-        Boot(false);
+        Boot();
         Quaternion rotation = WorldController.S.transform.rotation;
         Gesture swipe = new Gesture { position = new Vector2(540, 1650), deltaPosition = new Vector2(54, 0),
             swipeVector = new Vector2(54, 0), deltaTime = 0.02f };
@@ -205,24 +135,40 @@ public class WorldTests : IDisposable
     }
 
     [Fact]
+    public void AuthoringMenuPlacesAMainWayPointOnTheCameraSideOfTheSea()
+    {
+        Boot();
+
+        // The editor runs PathMgr's context menu "Create MainWayPoint".
+        typeof(PathMgr).GetMethod("CreateMainWayPoint", System.Reflection.BindingFlags.Instance
+            | System.Reflection.BindingFlags.NonPublic).Invoke(PathMgr.S, null);
+
+        Transform point = PathMgr.S.transform.Find("MainWayPoint");
+        Assert.Equal(WayPoint.Type.MainPoint, point.GetComponent<WayPoint>().m_Type);
+        Vector3 centre = WorldController.S.GetWorldCenterPos();
+        Assert.Equal(150f, Vector3.Distance(point.position, centre), 2);
+        Assert.InRange(Vector3.Angle(point.position - centre, Camera.main.transform.position - centre), 0f, 1f);
+    }
+
+    [Fact]
     public void ShipSentToSeaSailsTheHarbourPathAndEarnsGoldAtTheNextHarbour()
     {
         Boot();
         long gold = Player.GetGoldCount();
-        Vector3 h1 = Find("H1").position;
+        Vector3 h1 = Find("Harbor1001").position;
 
         ShipController ship = SendShipToSea(1001, h1);
 
         Assert.Equal("Ship1", ship.name);
         Assert.Equal(1001, ship.ShipIndex);
         Assert.Equal(h1, ship.transform.position);
-        // Sails at the table speed (1 x 5, +-1) along H1 - W - H2, some 40 units: it pays nothing
-        // at H1, where it starts, and about 2 gold a second at H2.
+        // Sails at the table speed (1 x 5, +-1) along harbour 1001 - waypoint - 1002, some 50
+        // units: it pays nothing at 1001, where it starts, and about 2 gold a second at 1002.
         // (The planet turns to bring the ship into view, so distances are taken in its frame.)
         EngineLoop.Run(3f);
-        Assert.InRange(Vector3.Distance(ship.transform.position, Find("H1").position), 8f, 20f);
+        Assert.InRange(Vector3.Distance(ship.transform.position, Find("Harbor1001").position), 8f, 20f);
         Assert.Equal(gold, Player.GetGoldCount());
-        Assert.NotEqual(h1, Find("H1").position);
+        Assert.NotEqual(h1, Find("Harbor1001").position);
         EngineLoop.Run(12f);
         Assert.InRange(Player.GetGoldCount() - gold, 10, 40);
 
@@ -241,7 +187,7 @@ public class WorldTests : IDisposable
         Transform buy = GameBoot.Find(UIID.MainPanel, "BottomBtn/AddBoatBtn");
         buy.GetComponent<Button>().onClick.Invoke();
         buy.GetComponent<Button>().onClick.Invoke();
-        SendShipToSea(1002, Find("H1").position);
+        SendShipToSea(1002, Find("Harbor1001").position);
         EventSystem.S.Send(EventID.OnHarborUnlocked, 1003);
         EngineLoop.Step();
         GameDataMgr.S.Save();
@@ -254,8 +200,8 @@ public class WorldTests : IDisposable
 
         ShipController ship = Assert.Single(ShipsMgr.S.ShipList);
         Assert.Equal(1002, ship.ShipIndex);
-        Assert.True(Find("H3").GetComponent<Harbor>().IsUnlocked);
-        Assert.True(Find("P2").GetComponent<Path>().m_IsUnLocked);
+        Assert.True(Find("Harbor1003").GetComponent<Harbor>().IsUnlocked);
+        Assert.True(Find("Path2").GetComponent<Path>().m_IsUnLocked);
         for (int slot = 1; slot <= 2; slot++)
         {
             ShipMergeBtnContainer container = ShipMergeBtnContainerMgr.S.GetContainerByIndex(slot);
@@ -269,8 +215,8 @@ public class WorldTests : IDisposable
     public void HarbourUnlocksForItsGoldAndOpensItsPath()
     {
         Boot();
-        Harbor h3 = Find("H3").GetComponent<Harbor>();
-        Path p2 = Find("P2").GetComponent<Path>();
+        Harbor h3 = Find("Harbor1003").GetComponent<Harbor>();
+        Path p2 = Find("Path2").GetComponent<Path>();
         Assert.False(h3.IsUnlocked);
         Assert.False(p2.m_IsUnLocked);
 
@@ -308,7 +254,7 @@ public class WorldTests : IDisposable
     public void WorldUnlocksIntoTheNextWorldAndResetsShipsGoldAndLevel()
     {
         Boot();
-        SendShipToSea(1001, Find("H1").position);
+        SendShipToSea(1001, Find("Harbor1001").position);
         EventSystem.S.Send(EventID.OnAddGoldCount, 5000L);
         Player.m_Level = 4;
         int diamonds = Player.m_DiamondCount;
@@ -316,10 +262,14 @@ public class WorldTests : IDisposable
         // The island list lets the world go only once all its harbours are unlocked.
         UIMgr.S.OpenPanel(UIID.VacantIslandPanel);
         object list = Get<HarborUnlockedInfoPanelBody>(UIMgr.S.FindPanel(UIID.HarborUnlockedInfoPanel), "m_HarborUnlockedInfoPanel");
-        Assert.Equal("2/3", Get<Text>(list, "m_UnlockCount").text);
+        Assert.Equal("2/8", Get<Text>(list, "m_UnlockCount").text);
         Assert.False(Get<Button>(list, "m_BtnOpenUnlockPanel").interactable);
         UIMgr.S.ClosePanelAsUIID(UIID.HarborUnlockedInfoPanel);
-        EventSystem.S.Send(EventID.OnHarborUnlocked, 1003);
+        for (int harbor = 1003; harbor <= 1008; harbor++)
+        {
+            EventSystem.S.Send(EventID.OnHarborUnlocked, harbor);
+            Frames(2);
+        }
         UIMgr.S.OpenPanel(UIID.VacantIslandPanel);
         list = Get<HarborUnlockedInfoPanelBody>(UIMgr.S.FindPanel(UIID.HarborUnlockedInfoPanel), "m_HarborUnlockedInfoPanel");
         Assert.True(Get<Button>(list, "m_BtnOpenUnlockPanel").interactable);
@@ -344,6 +294,9 @@ public class WorldTests : IDisposable
         Assert.Single(worlds);
         Assert.StartsWith("WorldBronze", worlds[0].name);
         Assert.Same(worlds[0], WorldController.S);
+        HarborMgr harbors = worlds[0].GetComponent<HarborMgr>();
+        Assert.Equal(2001, harbors.GetHarborByIndex(0).m_HarborId);
+        Assert.Equal(new[] { 8, 2 }, new[] { harbors.GetAllHarborCount(), harbors.GetHarborUnlockedCount() });
         Assert.Empty(m_Errors);
     }
 
@@ -351,7 +304,7 @@ public class WorldTests : IDisposable
     public void MonsterTrapsAShipIsFoughtDownByTapsAndPays()
     {
         Boot();
-        ShipController ship = SendShipToSea(1001, Find("H1").position);
+        ShipController ship = SendShipToSea(1001, Find("Harbor1001").position);
         EngineLoop.Run(1f);
         long gold = Player.GetGoldCount();
         int diamonds = Player.m_DiamondCount;
@@ -388,7 +341,7 @@ public class WorldTests : IDisposable
     public void SideButtonTurnsThePlanetToTheMonsterAndStartsTheFight()
     {
         Boot();
-        SendShipToSea(1001, Find("H1").position);
+        SendShipToSea(1001, Find("Harbor1001").position);
         EngineLoop.Run(1f);
         MonstersMgr.S.SpawnMonsterTime = 1000;
         EngineLoop.Run(1.1f);
@@ -410,7 +363,7 @@ public class WorldTests : IDisposable
     public void MonsterLeftAloneLeavesFreesItsShipAndTheNextOneCanCome()
     {
         Boot();
-        ShipController ship = SendShipToSea(1001, Find("H1").position);
+        ShipController ship = SendShipToSea(1001, Find("Harbor1001").position);
         MonstersMgr.S.SpawnMonsterTime = 1000;
         EngineLoop.Run(1.1f);
         MonsterController monster = UnityEngine.Object.FindObjectOfType<MonsterController>();
@@ -433,7 +386,7 @@ public class WorldTests : IDisposable
     public void MonsterTimeOut_FleesOrOffersExtraTimeWhenLow(bool lowHp)
     {
         Boot();
-        ShipController ship = SendShipToSea(1001, Find("H1").position);
+        ShipController ship = SendShipToSea(1001, Find("Harbor1001").position);
         MonstersMgr.S.SpawnMonsterTime = 1000;
         EngineLoop.Run(1.1f);
         MonsterController monster = UnityEngine.Object.FindObjectOfType<MonsterController>();

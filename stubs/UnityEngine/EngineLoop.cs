@@ -618,11 +618,13 @@ namespace UnityEngine
                 if (!w.m_Done && w.m_WaitKind == 4) Advance(w);
         }
 
-        // wait kinds: 0 next frame, 1 scaled seconds, 3 end of frame, 4 another coroutine
+        // wait kinds: 0 next frame, 1 scaled seconds, 3 end of frame, 4 another coroutine.
+        // Code run between frames (a tap, the start) runs as in the coming frame's Update, as Unity's
+        // input does: it waits past that frame, and its end of frame is that frame's end.
         static void SetWait(Coroutine c, object y)
         {
             int f = Time.frameCount;
-            c.m_ResumeFrame = f + 1;
+            c.m_ResumeFrame = s_InFrame ? f + 1 : f + 2;
             if (y is WaitForSeconds w)
             {
                 c.m_WaitKind = 1;
