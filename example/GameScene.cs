@@ -24,6 +24,8 @@ public static class GameScene
         worldBg.AddComponent<WorldBgController>();
 
         new GameObject("GameDataMgr").AddComponent<GameDataMgr>();
+        // Play time is counted from the start, not from the first look at the statistics.
+        new GameObject("TimeRecordMgr").AddComponent<TimeRecordMgr>();
 
         GameObject gameplay = new GameObject("GameplayMgr");
         GameplayMgr gameplayMgr = gameplay.AddComponent<GameplayMgr>();

@@ -1,7 +1,4 @@
-using System;
-using System.Collections;
 using System.Linq;
-using System.Reflection;
 using Ixberex;
 using SydaTia.Game;
 using UnityEngine;
@@ -51,18 +48,25 @@ public class ScreensTests
     }
 
     /// <summary>
-    /// PlayerInfoPanel and RatePanel have no UIID and nothing in the game opens them; the test
-    /// gives the view a spare id in UIDataModule so UIMgr opens and closes it as it would.
+    /// Taps the player's head on the top bar.
     /// </summary>
-    static AbstractPanel OpenUnmapped(string viewName)
+    static AbstractPanel OpenPlayerInfo()
     {
-        const int id = 999;
-        System.Type dataType = typeof(UIDataModule).GetNestedType("UIData", BindingFlags.NonPublic);
-        object data = Activator.CreateInstance(dataType, true);
-        dataType.GetField("viewName").SetValue(data, viewName);
-        ((IDictionary)typeof(UIDataModule).GetField("s_UIDataMap", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))[id] = data;
-        UIMgr.S.OpenPanel(id);
-        return UIMgr.S.FindPanel(id);
+        Click(Find(UIID.TopPanal, "HeadBtn"));
+        return UIMgr.S.FindPanel(UIID.PlayerInfoPanel);
+    }
+
+    /// <summary>
+    /// Leaves the game as a phone does (background, quit) and starts it again on the same save.
+    /// </summary>
+    static void Restart()
+    {
+        string dir = Application.persistentDataPath;
+        EngineLoop.Pause(true);
+        Fresh();
+        Application.persistentDataPath = dir;
+        Run();
+        EngineLoop.Run(0.2f);
     }
     #endregion
 
@@ -262,22 +266,30 @@ public class ScreensTests
 
     #region Player info
     /// <summary>
-    /// Jobs 43 and 44: the statistics, then the handbook tab with the bought ship unlocked.
+    /// Jobs 43, 44 and 57: the head on the top bar shows the world's head and opens the
+    /// statistics, with the play time of this and the earlier sessions; then the handbook tab
+    /// with the bought ship unlocked.
     /// </summary>
     [Fact]
-    public void PlayerInfo_ShowsStatistics_AndTheShipHandbook()
+    public void PlayerInfo_OpenedByTheHead_ShowsStatistics_AndTheShipHandbook()
     {
         Boot();
-        PlayerPrefs.SetString("m_StrTimeRecordName", "3600");
+        Assert.True(Find(UIID.TopPanal, "HeadBtn/Head1").gameObject.activeSelf);
+        Assert.False(Find(UIID.TopPanal, "HeadBtn/Head2").gameObject.activeSelf);
         Click(Find(UIID.MainPanel, "BottomBtn/AddBoatBtn"));
         EventSystem.S.Send(EventID.OnAddTPCount, 7);
-        EngineLoop.Run(0.5f);
+        // Three sessions of a minute; only the last one looks at the statistics.
+        EngineLoop.Run(60f, 0.5f);
+        Restart();
+        EngineLoop.Run(60f, 0.5f);
+        Restart();
+        EngineLoop.Run(60f, 0.5f);
 
-        AbstractPanel panel = OpenUnmapped("PlayerInfoPanel");
+        AbstractPanel panel = OpenPlayerInfo();
         Assert.True(Find(panel, "InfoTab").gameObject.activeSelf);
         Assert.Equal(TDLanguageTable.Get("PlayerInfoPanel_Title"), TextOf(panel, "Title"));
         Assert.Equal(TDLanguageTable.Get("PlayerInfoPanel_PlayerLv"), TextOf(panel, "InfoTab/Title1"));
-        Assert.StartsWith("01:00:0", TextOf(panel, "InfoTab/Value0"));
+        Assert.StartsWith("00:03:0", TextOf(panel, "InfoTab/Value0"));
         Assert.Equal("1", TextOf(panel, "InfoTab/Value1"));
         Assert.Equal("1", TextOf(panel, "InfoTab/Value4"));
         Assert.Equal("7", TextOf(panel, "InfoTab/Value6"));
@@ -294,18 +306,18 @@ public class ScreensTests
         Assert.Equal("0", world1[1].transform.Find("m_ShipBoughtNumText").GetComponent<Text>().text);
 
         Click(Find(panel, "CloseBtn"));
-        Assert.Null(UIMgr.S.FindPanel(999));
+        Assert.Null(UIMgr.S.FindPanel(UIID.PlayerInfoPanel));
     }
 
     /// <summary>
-    /// Job 45: the settings tab's switches turn music and sound off, and AudioMgr keeps that for
-    /// the next start.
+    /// Job 45: the settings tab's switches turn music and sound off, and they stay off after a
+    /// restart.
     /// </summary>
     [Fact]
     public void Settings_MusicAndSoundSwitches_KeptAcrossARestart()
     {
         Boot();
-        AbstractPanel panel = OpenUnmapped("PlayerInfoPanel");
+        AbstractPanel panel = OpenPlayerInfo();
         Click(Find(panel, "Tabs/SetToggle"));
         Assert.Equal(TDLanguageTable.Get("SettingPanel_Title"), TextOf(panel, "Title"));
         Toggle music = Find(panel, "m_MusicToggle").GetComponent<Toggle>();
@@ -316,38 +328,47 @@ public class ScreensTests
         Assert.True(AudioMgr.S.isSoundEnable);
         Assert.True(Find(panel, "m_MusicOffImage").GetComponent<Image>().enabled);
         Assert.False(Find(panel, "m_MusicOnImage").GetComponent<Image>().enabled);
+        Click(Find(panel, "m_SoundToggle"));
+        Assert.False(AudioMgr.S.isSoundEnable);
 
-        string dir = Application.persistentDataPath;
-        GameBoot.Fresh();
-        Application.persistentDataPath = dir;
+        Restart();
+        panel = OpenPlayerInfo();
+        Click(Find(panel, "Tabs/SetToggle"));
         Assert.False(AudioMgr.S.isMusicEnable);
-        Assert.True(AudioMgr.S.isSoundEnable);
+        Assert.False(AudioMgr.S.isSoundEnable);
+        Assert.False(Find(panel, "m_MusicToggle").GetComponent<Toggle>().isOn);
+        Assert.False(Find(panel, "m_SoundToggle").GetComponent<Toggle>().isOn);
     }
     #endregion
 
     #region Rate
     /// <summary>
-    /// Job 46: OK opens the market page and closes; cancel and the back key close.
+    /// Job 46: the rate prompt shows on the second start only; OK opens the market page and
+    /// closes; cancel and the back key close.
     /// </summary>
     [Fact]
-    public void Rate_OkOpensTheMarketPage_CancelAndBackKeyClose()
+    public void Rate_ShownOnTheSecondStartOnly_OkOpensTheMarketPage_CancelAndBackKeyClose()
     {
         Boot();
-        AbstractPanel panel = OpenUnmapped("RatePanel");
-        Assert.Equal(1, PlayerPrefs.GetInt("RatePanelOpenCount"));
-        Click(Find(panel, "OKBtn"));
+        Assert.Null(UIMgr.S.FindPanel(UIID.RatePanel));
+        Restart();
+        Click(Find(UIID.RatePanel, "OKBtn"));
         Assert.Equal(new[] { TDSocialAdapterTable.GetData(1).marketUrl }, Application.openedURLs);
-        Assert.Null(UIMgr.S.FindPanel(999));
+        Assert.Null(UIMgr.S.FindPanel(UIID.RatePanel));
+        Restart();
+        Assert.Null(UIMgr.S.FindPanel(UIID.RatePanel));
 
-        panel = OpenUnmapped("RatePanel");
-        Click(Find(panel, "CancelBtn"));
-        Assert.Null(UIMgr.S.FindPanel(999));
+        Boot();
+        Restart();
+        Click(Find(UIID.RatePanel, "CancelBtn"));
+        Assert.Null(UIMgr.S.FindPanel(UIID.RatePanel));
 
-        OpenUnmapped("RatePanel");
+        Boot();
+        Restart();
         Input.PressKey(KeyCode.Escape);
         EngineLoop.Step();
-        Assert.Null(UIMgr.S.FindPanel(999));
-        Assert.Single(Application.openedURLs);
+        Assert.Null(UIMgr.S.FindPanel(UIID.RatePanel));
+        Assert.Empty(Application.openedURLs);
         Assert.NotNull(UIMgr.S.FindPanel(UIID.MainPanel));
     }
     #endregion

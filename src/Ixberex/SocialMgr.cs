@@ -9,6 +9,14 @@ namespace Ixberex
     {
         private const string RATE_PANEL_OPEN_COUNT = "RatePanelOpenCount";
 
+        /// <summary>
+        /// How many times the rate prompt has opened, in this and earlier sessions.
+        /// </summary>
+        public int ratePanelOpenCount
+        {
+            get { return PlayerPrefs.GetInt(RATE_PANEL_OPEN_COUNT, 0); }
+        }
+
         public void RecordOpenRatePanel()
         {
             PlayerPrefs.SetInt(RATE_PANEL_OPEN_COUNT, PlayerPrefs.GetInt(RATE_PANEL_OPEN_COUNT, 0) + 1);

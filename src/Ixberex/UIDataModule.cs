@@ -50,6 +50,8 @@ namespace Ixberex
             AddUIData(UIID.HarborUnlockedInfoPanel, "HarborUnlockedInfoPanel");
             AddUIData(UIID.UIClipPanel, "UIClipPanel");
             AddUIData(UIID.GuideSpineHandPanel, "GuideSpineHandPanel");
+            AddUIData(UIID.PlayerInfoPanel, "PlayerInfoPanel");
+            AddUIData(UIID.RatePanel, "RatePanel");
         }
 
         private static void AddUIData(UIID uiID, string viewName)

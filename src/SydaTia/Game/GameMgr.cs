@@ -1,4 +1,5 @@
 using System.Collections;
+using System.IO;
 using Ixberex;
 using UnityEngine;
 
@@ -6,7 +7,8 @@ namespace SydaTia.Game
 {
     /// <summary>
     /// The application root: hosts the modules and starts the game. It runs the start process
-    /// and, once that has finished, starts the gameplay and opens the main screen.
+    /// and, once that has finished, starts the gameplay and opens the main screen (and, once, in a
+    /// later session, the rate prompt).
     /// </summary>
     public class GameMgr : TMonoSingleton<GameMgr>
     {
@@ -52,6 +54,13 @@ namespace SydaTia.Game
             // The main screen reads game data when it opens, so it opens after InitGameplay.
             TMonoSingleton<UIMgr>.S.OpenPanel(UIID.MainPanel);
             TMonoSingleton<UIMgr>.S.OpenPanel(UIID.TopPanal);
+
+            // A later session (a saved game exists) asks for a rating, once: the prompt counts its
+            // opening. It is checked before the time record below saves this session's game.
+            if (File.Exists(GameDataHandler.s_path) && SocialMgr.S.ratePanelOpenCount == 0)
+            {
+                TMonoSingleton<UIMgr>.S.OpenPanel(UIID.RatePanel);
+            }
 
             // The launch counts as a return to the game: the offline reward is offered over the
             // main screen, and the play time recording starts.

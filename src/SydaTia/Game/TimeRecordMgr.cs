@@ -27,9 +27,8 @@ namespace SydaTia.Game
         private string m_StrCurGameTime = string.Empty;
         private string m_StrTimeRecordName= "m_StrTimeRecordName";
 
-        public override void OnSingletonInit()
+        private void Awake()
         {
-            base.OnSingletonInit();
             m_StrCurGameTime =  PlayerPrefs.HasKey(m_StrTimeRecordName) ? 
                     PlayerPrefs.GetString(m_StrTimeRecordName) : "0";
             // long.Parse throws if the stored string is not a number.

@@ -22,6 +22,9 @@ namespace SydaTia.Game
         [SerializeField] public Button m_btnLevel;
         [SerializeField] public Button m_btnGold;
         [SerializeField] public Button m_btnDiamond;
+        [SerializeField] public Button m_btnHead;
+
+        [SerializeField] private PlayerHeadIcon m_PlayerHeadIcon;
 
         [SerializeField] private Image m_imgLevelProgress;
 
@@ -79,7 +82,7 @@ namespace SydaTia.Game
             string goldLengthSign = DigitMgr.S.GetShowDigitSignByLength(m_LastGoldSum.ToString().Length);
             SetGoldShow(goldShowSum, goldLengthSign);
 
-
+            m_PlayerHeadIcon.ShowHeadIcon(GameDataMgr.S.GetAreaUnlockedData().m_NewGameIndex);
         }
         /// <summary>
         /// Refreshes m_PlayerInfoData and returns the fraction of the current level's exp, for
@@ -120,6 +123,7 @@ namespace SydaTia.Game
             m_btnLevel.onClick.AddListener(OnClickLevel);
             m_btnGold.onClick.AddListener(OnClickGold);
             m_btnDiamond.onClick.AddListener(OnClickDiamond);
+            m_btnHead.onClick.AddListener(OnClickHead);
         }
         private void UnregisterEvent()
         {
@@ -132,6 +136,7 @@ namespace SydaTia.Game
             m_btnLevel.onClick.RemoveAllListeners();
             m_btnGold.onClick.RemoveAllListeners();
             m_btnDiamond.onClick.RemoveAllListeners();
+            m_btnHead.onClick.RemoveAllListeners();
         }
         public Vector3 GetExpEffEndPos()
         {
@@ -196,6 +201,7 @@ namespace SydaTia.Game
                             long goldCount = GameDataMgr.S.GetPlayerInfoData().GetGoldCount();
                             string newGoldSumSign = DigitMgr.S.GetShowDigitSignByLength(goldCount.ToString().Length);
                             SetGoldShow(goldCount, newGoldSumSign);
+                            m_PlayerHeadIcon.ShowHeadIcon(GameDataMgr.S.GetAreaUnlockedData().m_NewGameIndex);
                         });
                         break;
                     }
@@ -236,6 +242,13 @@ namespace SydaTia.Game
             TMonoSingleton<AudioMgr>.S.PlaySound(TDConstTable.QueryString(ConstType.SOUND_BUTTONCLICK, string.Empty));
 
             TMonoSingleton<UIMgr>.S.OpenDependPanel(UIID.OncePanel, UIID.PlayerUpLvPanel, null, m_CurPlayerLevel, false);
+        }
+
+        private void OnClickHead()
+        {
+            TMonoSingleton<AudioMgr>.S.PlaySound(TDConstTable.QueryString(ConstType.SOUND_BUTTONCLICK, string.Empty));
+
+            TMonoSingleton<UIMgr>.S.OpenDependPanel(UIID.OncePanel, UIID.PlayerInfoPanel, null);
         }
 
         private void OnClickDiamond()

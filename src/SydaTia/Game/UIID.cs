@@ -30,6 +30,8 @@ namespace SydaTia.Game
         UIClipPanel,
         GuideWordsPanel,
         GuideSpineHandPanel,
+        PlayerInfoPanel,
+        RatePanel,
 
         PopEarnPanel = OfflineEarnPanel,
         UnlockHarborPanel = HarborIntro,
