@@ -297,6 +297,8 @@ public class WorldTests : IDisposable
         HarborMgr harbors = worlds[0].GetComponent<HarborMgr>();
         Assert.Equal(2001, harbors.GetHarborByIndex(0).m_HarborId);
         Assert.Equal(new[] { 8, 2 }, new[] { harbors.GetAllHarborCount(), harbors.GetHarborUnlockedCount() });
+        // The top bar shows the Bronze player's head.
+        Assert.True(GameBoot.Find(UIID.TopPanal, "HeadBtn/Head2").gameObject.activeSelf);
         Assert.Empty(m_Errors);
     }
 
