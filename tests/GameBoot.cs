@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.IO;
 using GoogleMobileAds.Api;
+using HedgehogTeam.EasyTouch;
 using Ixberex;
 using SydaTia.Game;
 using UnityEngine;
@@ -128,6 +129,27 @@ public static class GameBoot
     public static void Click(Component target)
     {
         ExecuteEvents.Execute(target.gameObject, new PointerEventData(UEventSystem.current), ExecuteEvents.pointerClickHandler);
+    }
+
+    /// <summary>
+    /// A finger put down at down, moved to up and lifted there, as the phone reports it: the touch
+    /// events of EasyTouch and the UI event system's press and release, EasyTouch first each time.
+    /// </summary>
+    public static void Drag(Vector2 down, Vector2 up)
+    {
+        EasyTouch.FireTouchStart(new Gesture { position = down });
+        UEventSystem.current.Press(down);
+        EasyTouch.FireDrag(new Gesture { position = up, swipeVector = up - down });
+        EasyTouch.FireTouchUp(new Gesture { position = up });
+        UEventSystem.current.Release(up);
+    }
+
+    /// <summary>
+    /// A finger tap on the screen point of the object.
+    /// </summary>
+    public static void Tap(Transform target)
+    {
+        Drag(target.position, target.position);
     }
 
     /// <summary>

@@ -84,7 +84,7 @@ public class GuideTests : IDisposable
         GameBoot.Fresh();
         Application.persistentDataPath = dir;
         GameBoot.Run();
-        Frames(1);
+        Frames(2);
     }
 
     /// <summary>
@@ -100,22 +100,6 @@ public class GuideTests : IDisposable
         return dir;
     }
 
-    private static void Touch(Vector2 down, Vector2 up)
-    {
-        Input.mousePosition = down;
-        EasyTouch.FireTouchStart(new Gesture { position = down });
-        Input.mousePosition = up;
-        EasyTouch.FireTouchUp(new Gesture { position = up });
-    }
-
-    /// <summary>
-    /// A tap on a button: the finger (EasyTouch) and the UI click it makes.
-    /// </summary>
-    private static void TapButton(Transform button)
-    {
-        Touch(button.position, button.position);
-        button.GetComponent<Button>().onClick.Invoke();
-    }
     #endregion
 
     [Fact]
@@ -124,45 +108,63 @@ public class GuideTests : IDisposable
         // No ad can be had. A new app process: no new-ship panel has been closed in it yet.
         AdNetworkStandIn.Answer = AdAnswer.Failed;
         typeof(ShipFirstMerge).GetField("m_HasTriggered", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-        Boot(GameBoot.Fresh());
+        string dir = GameBoot.Fresh();
+        Boot(dir);
         // Until guide 2 is done the ad offers count as ready without the ad network.
         Frames(2);
         Assert.False(AdsMgrExtend.S.CheckAdsIsReady());
         Assert.True(BuyShipDataHandler.S.IsAdReady);
         Assert.NotNull(UIMgr.S.FindPanel(UIID.UIClipPanel));
 
-        // Steps 201, 202: the clip is on the buy button; each tap buys a ship.
+        // Steps 201, 202: the clip is on the buy button; each tap buys a ship, and the shop
+        // button under the mask does not answer.
         Transform buy = Find(UIID.MainPanel, "BottomBtn/AddBoatBtn");
-        TapButton(buy);
+        Tap(Find(UIID.MainPanel, "ShopBtn"));
+        Assert.Null(UIMgr.S.FindPanel(UIID.ShopPanel));
+        Tap(buy);
         Frames(30);
-        TapButton(buy);
+        Tap(buy);
         Frames(30);
         ShipMergeBtnContainerMgr slots = ShipMergeBtnContainerMgr.S;
         Assert.True(slots.IsContainerFilled(1) && slots.IsContainerFilled(2));
 
-        // Step 203: the ship of slot 2 dragged onto slot 1 merges there.
+        // Step 203: the ship of slot 2 dragged onto slot 1 merges there, once.
         Transform slot1 = Find(UIID.MainPanel, "MergeArea/Slot1"), slot2 = Find(UIID.MainPanel, "MergeArea/Slot2");
-        Touch(slot2.position, slot1.position);
-        Frames(120);
+        List<string> logs = Logs(() =>
+        {
+            Drag(slot2.position, slot1.position);
+            Frames(120);
+        });
         Assert.Equal(1002, slots.GetContainerByIndex(1).ShipMergeBtn.ShipID);
         Assert.False(slots.IsContainerFilled(2));
 
         // Step 204 waits for the new-ship panel to be closed.
         AbstractPanel firstMerge = UIMgr.S.FindPanel(UIID.ShipFirstMergePanel);
         Assert.Null(UIMgr.S.FindPanel(UIID.UIClipPanel));
-        Get<Button>(firstMerge, "m_CloseUIPanelBtn").onClick.Invoke();
+        Click(firstMerge, "m_CloseUIPanelBtn");
         Frames(2);
 
         // Step 205: the ship of slot 1 dragged out to the sea.
         Assert.NotNull(UIMgr.S.FindPanel(UIID.UIClipPanel));
-        Touch(slot1.position, Camera.main.WorldToScreenPoint(GameplayMgr.S.GetComponentInChildren<WorldController>().transform.position));
-        Frames(2);
+        logs.AddRange(Logs(() =>
+        {
+            Drag(slot1.position, Camera.main.WorldToScreenPoint(GameplayMgr.S.GetComponentInChildren<WorldController>().transform.position));
+            Frames(2);
+        }));
 
+        Assert.DoesNotContain(logs, line => line.StartsWith("Exception"));
         Assert.Single(ShipsMgr.S.ShipList);
-        Assert.Single(GameDataMgr.S.GetShipInUseData().GetShipListInWorld());
+        Assert.Equal(1002, Assert.Single(GameDataMgr.S.GetShipInUseData().GetShipListInWorld()).m_ShipId);
+        Assert.False(slots.IsContainerFilled(1));
         Assert.True(GuideMgr.S.IsGuideFinish(2));
         Assert.Null(UIMgr.S.FindPanel(UIID.UIClipPanel));
         Assert.False(BuyShipDataHandler.S.IsAdReady);
+
+        // After a restart guide 2 stays done and does not start again.
+        Boot(dir);
+        Frames(2);
+        Assert.True(GuideMgr.S.IsGuideFinish(2));
+        Assert.Null(UIMgr.S.FindPanel(UIID.UIClipPanel));
     }
 
     [Fact]
@@ -180,6 +182,7 @@ public class GuideTests : IDisposable
 
         // Guide 3: the first ship reaches a harbour, then a tap goes on.
         EventSystem.S.Send(EventID.OnShipReachHarbor);
+        Frames(1);
         Assert.False(GuideMgr.S.IsGuideFinish(3));
         EasyTouch.FireTouchStart(new Gesture());
         Assert.True(GuideMgr.S.IsGuideFinish(3));
@@ -224,7 +227,7 @@ public class GuideTests : IDisposable
         GameDataMgr.S.GetAreaUnlockedData().OnHarborUnlocked(1003);
         EventSystem.S.Send(EventID.OnAddTPCount, TDTalentTable.GetTalentData(TalentData.TalentType.FindTresureBox).talentCost[0]);
         Frames(2);
-        TapButton(Find(UIID.MainPanel, "TalentBtn"));
+        Tap(Find(UIID.MainPanel, "TalentBtn"));
         Frames(2);
         // Step 702: with the talent screen seen, the player levels the treasure-box talent.
         TalentPanel talents = (TalentPanel)UIMgr.S.FindPanel(UIID.TalentPanel);

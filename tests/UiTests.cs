@@ -41,6 +41,17 @@ public class UiTests
         EasyTouch.FireTouchUp(new Gesture { position = to });
     }
 
+    /// <summary>
+    /// The start on a save whose first guide is done: its mask keeps ships off the sea.
+    /// </summary>
+    static void BootAfterFirstGuide()
+    {
+        Fresh();
+        PlayerPrefs.SetInt("GuideFinish_2", 1);
+        Run();
+        EngineLoop.Run(0.2f);
+    }
+
     static int SavedBestShip()
     {
         GameDataMgr.S.Save();
@@ -206,7 +217,7 @@ public class UiTests
     [Fact]
     public void Ship_SentToSea_ComesBackFromTheStrip()
     {
-        Boot();
+        BootAfterFirstGuide();
         ClickAddBoat();
         EngineLoop.Run(1f);
 
@@ -229,7 +240,7 @@ public class UiTests
     [Fact]
     public void Strip_MoreShipsButton_ScrollsToTheEnd()
     {
-        Boot();
+        BootAfterFirstGuide();
         GameDataMgr.S.SendEvent(EventID.OnAddGoldCount, 100000L);
         for (int i = 0; i < 6; i++)
         {

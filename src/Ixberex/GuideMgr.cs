@@ -171,13 +171,10 @@ namespace Ixberex
                 m_TriggerList.Add(trigger);
                 trigger.Start(OnTriggerStateChange);
             }
+            // The first check waits for a report or the next frame's poll, so what opens in the
+            // rest of this frame (the main screen at start) is in place first, and the touch that
+            // ended the last step is over before the next step clips the screen.
             m_IsStartingTrigger = false;
-            // With triggers, the first check waits for a report or the next frame's poll, so
-            // what opens in the rest of this frame (the main screen at start) is in place first.
-            if (m_TriggerList.Count == 0)
-            {
-                CheckTriggers();
-            }
         }
 
         private void OnTriggerStateChange(bool isReady, ITrigger trigger)

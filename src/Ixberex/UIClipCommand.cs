@@ -10,7 +10,9 @@ namespace Ixberex
     /// Guide step that clips the UI to one target node: the clip panel and the guide hand open
     /// over the target, and touches are watched. A press on the target sets HasDown; a release
     /// that still counts as on target runs OnClickUpOnTarget, which by default ends the step when
-    /// IsFinishStep is set.
+    /// IsFinishStep is set. The clip panel lets a touch through to the UI only where it counts as
+    /// on target (IsTouchPass), so other controls, and a press the step resolves itself, stay
+    /// under the mask.
     /// Parameters: the UIID name of the panel holding the target, the target's child path under
     /// that panel, "true" to finish the step on release, and the hand's Spine animation name.
     /// </summary>
@@ -23,6 +25,7 @@ namespace Ixberex
         private string m_HandAnimName;
         private bool m_HasDown;
         private Vector2 m_TouchPos;
+        private bool m_IsRaycasting;
 
         public IUINodeFinder GetNodeFinder
         {
@@ -53,7 +56,7 @@ namespace Ixberex
         {
             m_HasDown = false;
             m_TargetButton = m_NodeFinder.FindNode(true);
-            TMonoSingleton<UIMgr>.S.OpenPanel(UIID.UIClipPanel, m_TargetButton);
+            TMonoSingleton<UIMgr>.S.OpenPanel(UIID.UIClipPanel, m_TargetButton, this);
             if (!string.IsNullOrEmpty(m_HandAnimName))
             {
                 TMonoSingleton<UIMgr>.S.OpenPanel(UIID.GuideSpineHandPanel, m_TargetButton, Vector3.zero, new Vector3(0, 15, 0), m_HandAnimName);
@@ -79,6 +82,23 @@ namespace Ixberex
         }
 
         /// <summary>
+        /// Whether a touch at pos goes through the clip panel: it counts as on target. The panel
+        /// itself is not in the way of that check's own raycast.
+        /// </summary>
+        public bool IsTouchPass(Vector2 pos)
+        {
+            if (m_IsRaycasting)
+            {
+                return true;
+            }
+            Vector2 touchPos = m_TouchPos;
+            m_TouchPos = pos;
+            bool isPass = CheckIsTouchInTarget();
+            m_TouchPos = touchPos;
+            return isPass;
+        }
+
+        /// <summary>
         /// Whether the current touch lies on the target: any UI object under it passes
         /// IsHitWhiteObject.
         /// </summary>
@@ -92,7 +112,9 @@ namespace Ixberex
             PointerEventData eventData = new PointerEventData(eventSystem);
             eventData.position = m_TouchPos;
             List<RaycastResult> results = new List<RaycastResult>();
+            m_IsRaycasting = true;
             eventSystem.RaycastAll(eventData, results);
+            m_IsRaycasting = false;
             for (int i = 0; i < results.Count; i++)
             {
                 if (IsHitWhiteObject(results[i].gameObject.transform))

@@ -1,5 +1,5 @@
-// Stand-in for part of Unity (UnityEngine.EventSystems): UIBehaviour, EventSystem with a plain UI raycast, pointer
-// event data, the pointer handler interfaces and ExecuteEvents.
+// Stand-in for part of Unity (UnityEngine.EventSystems): UIBehaviour, EventSystem with a plain UI raycast and the
+// input module's handling of a touch, pointer event data, the pointer handler interfaces and ExecuteEvents.
 using System;
 using System.Collections.Generic;
 using UnityEngine.UI;
@@ -17,7 +17,11 @@ namespace UnityEngine.EventSystems
     /// The active event system. RaycastAll hit-tests the active, enabled raycastTarget Graphics whose RectTransform
     /// (world position ± sizeDelta·scale around the pivot, taken as screen pixels) contains the position, topmost first
     /// (higher sortingOrder of the nearest sorting Canvas, then later in the hierarchy: later sibling / deeper first).
-    /// IsPointerOverGameObject asks the same at Input.mousePosition.
+    /// A graphic is not hit where an ICanvasRaycastFilter on it or a parent (up to a Canvas with overrideSorting)
+    /// says the location is not valid. IsPointerOverGameObject asks the same at Input.mousePosition.
+    /// Press and Release (not Unity members: there is no touch device here) do what the input module does with a
+    /// finger: the press goes to the topmost hit's pointer-down handler (or click handler) up its parents, the
+    /// release to that object, and a click follows when the release is over the same click handler.
     /// </summary>
     public class EventSystem : UIBehaviour
     {
@@ -33,6 +37,8 @@ namespace UnityEngine.EventSystems
                 return null;
             }
         }
+
+        GameObject m_PointerPress;
 
         protected override void OnEnable() { if (!s_Systems.Contains(this)) s_Systems.Add(this); }
         protected override void OnDisable() { s_Systems.Remove(this); }
@@ -53,7 +59,7 @@ namespace UnityEngine.EventSystems
             {
                 if (g == null || !g.enabled || !g.raycastTarget || !g.gameObject.activeInHierarchy) continue;
                 RectTransform rt = g.transform as RectTransform;
-                if (rt == null || !rt.ScreenRect().Contains(pos)) continue;
+                if (rt == null || !rt.ScreenRect().Contains(pos) || !IsRaycastValid(g, pos)) continue;
                 hits.Add(g);
             }
             if (hits.Count == 0) return;
@@ -68,6 +74,43 @@ namespace UnityEngine.EventSystems
                 return ob.CompareTo(oa);
             });
             foreach (Graphic g in hits) raycastResults.Add(new RaycastResult { gameObject = g.gameObject });
+        }
+
+        public void Press(Vector2 position)
+        {
+            GameObject over = TopmostAt(position);
+            var data = new PointerEventData(this) { position = position };
+            m_PointerPress = ExecuteEvents.ExecuteHierarchy(over, data, ExecuteEvents.pointerDownHandler)
+                ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(over);
+        }
+
+        public void Release(Vector2 position)
+        {
+            GameObject press = m_PointerPress;
+            m_PointerPress = null;
+            var data = new PointerEventData(this) { position = position };
+            ExecuteEvents.Execute(press, data, ExecuteEvents.pointerUpHandler);
+            if (press != null && press == ExecuteEvents.GetEventHandler<IPointerClickHandler>(TopmostAt(position)))
+                ExecuteEvents.Execute(press, data, ExecuteEvents.pointerClickHandler);
+        }
+
+        GameObject TopmostAt(Vector2 position)
+        {
+            var results = new List<RaycastResult>();
+            RaycastAll(new PointerEventData(this) { position = position }, results);
+            return results.Count > 0 ? results[0].gameObject : null;
+        }
+
+        static bool IsRaycastValid(Graphic g, Vector2 pos)
+        {
+            for (Transform t = g.transform; t != null; t = t.parent)
+            {
+                foreach (Component c in t.GetComponents<Component>())
+                    if (c is ICanvasRaycastFilter f && (!(c is Behaviour b) || b.enabled) && !f.IsRaycastLocationValid(pos, null)) return false;
+                Canvas canvas = t.GetComponent<Canvas>();
+                if (canvas != null && canvas.overrideSorting) break;
+            }
+            return true;
         }
 
         static int SortingOrderOf(Graphic g)
@@ -100,7 +143,7 @@ namespace UnityEngine.EventSystems
 
     public interface IEventSystemHandler { }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 
     /// <summary>Sends an event to the handlers on a GameObject (active, enabled components only).</summary>
@@ -109,6 +152,7 @@ namespace UnityEngine.EventSystems
         public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
 
         public static readonly EventFunction<IPointerDownHandler> pointerDownHandler = (h, e) => h.OnPointerDown((PointerEventData)e);
+        public static readonly EventFunction<IPointerUpHandler> pointerUpHandler = (h, e) => h.OnPointerUp((PointerEventData)e);
         public static readonly EventFunction<IPointerClickHandler> pointerClickHandler = (h, e) => h.OnPointerClick((PointerEventData)e);
 
         /// <summary>Calls functor on every handler of T on target; true when there was one. Exceptions are logged.</summary>
@@ -124,6 +168,23 @@ namespace UnityEngine.EventSystems
                 catch (Exception e) { Debug.LogException(e); }
             }
             return handlers.Count > 0;
+        }
+
+        /// <summary>The first of root and its parents with an active handler of T (null if none).</summary>
+        public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
+        {
+            for (Transform t = root != null ? root.transform : null; t != null; t = t.parent)
+                foreach (Component c in t.GetComponents<Component>())
+                    if (c is T && (!(c is Behaviour b) || b.isActiveAndEnabled)) return t.gameObject;
+            return null;
+        }
+
+        /// <summary>Executes on the first of root and its parents that handles T; returns that object (or null).</summary>
+        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
+        {
+            GameObject handler = GetEventHandler<T>(root);
+            Execute(handler, eventData, functor);
+            return handler;
         }
     }
 }

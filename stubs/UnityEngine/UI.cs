@@ -1,4 +1,4 @@
-// Stand-in for part of Unity (UnityEngine.UI and RectTransformUtility): UGUI components that keep their values.
+// Stand-in for part of Unity (UnityEngine.UI, RectTransformUtility and ICanvasRaycastFilter): UGUI components that keep their values.
 // Button.onClick and Toggle.onValueChanged call their listeners (a click: onClick.Invoke(), or
 // ExecuteEvents.Execute(go, new PointerEventData(es), ExecuteEvents.pointerClickHandler)); setting Toggle.isOn to a
 // new value fires onValueChanged. Nothing is drawn; ScrollRect does not move its content.
@@ -9,6 +9,12 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
+    /// <summary>A component on a graphic or its parents that decides where the UI raycast may hit the graphic.</summary>
+    public interface ICanvasRaycastFilter
+    {
+        bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera);
+    }
+
     public static class RectTransformUtility
     {
         /// <summary>The screen point in the rect's local space (inverse of the plain rect model the UI raycast uses:
