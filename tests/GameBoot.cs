@@ -18,8 +18,6 @@ using UEventSystem = UnityEngine.EventSystems.EventSystem;
 /// </summary>
 public static class GameBoot
 {
-    private static readonly Dictionary<string, string> s_LayoutDirs = new Dictionary<string, string>();
-
     /// <summary>
     /// Empties the engine and every singleton; PlayerPrefs and saves go to a new temp folder,
     /// which is returned.
@@ -56,27 +54,6 @@ public static class GameBoot
             EngineLoop.Step();
         }
         EngineLoop.Step();
-    }
-
-    /// <summary>
-    /// The shipped resources, but with layout as the WorldStone view: the small level layout a
-    /// test builds, since the level design is not written.
-    /// </summary>
-    public static void UseWorldLayout(string layout)
-    {
-        string dir;
-        if (!s_LayoutDirs.TryGetValue(layout, out dir))
-        {
-            dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-res-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            foreach (string file in Directory.GetFiles(Resources.Root))
-            {
-                File.Copy(file, System.IO.Path.Combine(dir, System.IO.Path.GetFileName(file)));
-            }
-            File.WriteAllText(System.IO.Path.Combine(dir, "WorldStone.prefab"), layout);
-            s_LayoutDirs[layout] = dir;
-        }
-        Resources.Root = dir;
     }
 
     /// <summary>

@@ -1,76 +1,24 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
 using GoogleMobileAds.Api;
 using HedgehogTeam.EasyTouch;
 using Ixberex;
 using SydaTia.Game;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 using static GameBoot;
 
 /// <summary>
 /// The tutorial: GuideMgr runs the guides of Guide.txt / GuideStep.txt through the game's own
-/// triggers and commands as the player acts, keeps finished guides across a restart, and the
-/// rules that wait on guides open once their guide is done. The level layout is not written, so
-/// the world is a small one: harbour 1002, and a path from it to harbour 1003, the guide island,
-/// still locked.
+/// triggers and commands as the player acts on the shipped world, keeps finished guides across a
+/// restart, and the rules that wait on guides open once their guide is done. A pointed step's mask
+/// lets only what the step allows take a touch.
 /// </summary>
 public class GuideTests : IDisposable
 {
-    private const string LAYOUT = @"
-- WorldStone
-  + WorldController
-  + WorldView
-  + GravityAttractor
-  + WorldInputHandler
-  + HarborMgr
-    m_HarborList = [@H2, @H3]
-  + PathMgr
-    m_PathList = [@P]
-  - Water_plan_b
-    + SphereCollider
-      radius = 150
-  - HarborUnlockTip
-    + HarborUnlockTip
-    + BoxCollider
-      size = (20,20,20)
-  - H2
-    + Transform
-      localPosition = (-20.3,36.4,-144.1)
-    + MeshRenderer
-    + WayPoint
-      m_Type = MainPoint
-    + Harbor
-      m_HarborId = 1002
-  - H3
-    + Transform
-      localPosition = (-20.3,5.6,-148.5)
-    + MeshRenderer
-    + WayPoint
-      m_Type = MainPoint
-    + Harbor
-      m_HarborId = 1003
-      m_UnlockBtnPos = @H3/TipPos
-      m_RelatedCloud = @H3/Cloud
-    - TipPos
-      + Transform
-        localPosition = (-3.4,0.9,-24.7)
-    - Cloud
-      + MeshRenderer
-      + Cloud_Mat
-  - P
-    + Path
-      m_WayPointList = [@H2, @H3]
-";
-
-    private readonly string m_OldRoot = Resources.Root;
-
     public void Dispose()
     {
-        Resources.Root = m_OldRoot;
         AdNetworkStandIn.Answer = AdAnswer.Rewarded;
     }
 
@@ -80,11 +28,21 @@ public class GuideTests : IDisposable
     /// </summary>
     private static void Boot(string dir)
     {
-        GameBoot.UseWorldLayout(LAYOUT);
         GameBoot.Fresh();
         Application.persistentDataPath = dir;
         GameBoot.Run();
         Frames(2);
+    }
+
+    /// <summary>
+    /// The running game goes to the background, which saves it, and starts again on that save;
+    /// the player turns down the rate prompt of that second start.
+    /// </summary>
+    private static void Restart(string dir)
+    {
+        EngineLoop.Pause(true);
+        Boot(dir);
+        Click(Find(UIID.RatePanel, "CancelBtn"));
     }
 
     /// <summary>
@@ -148,7 +106,7 @@ public class GuideTests : IDisposable
         Assert.NotNull(UIMgr.S.FindPanel(UIID.UIClipPanel));
         logs.AddRange(Logs(() =>
         {
-            Drag(slot1.position, Camera.main.WorldToScreenPoint(GameplayMgr.S.GetComponentInChildren<WorldController>().transform.position));
+            Drag(slot1.position, Camera.main.WorldToScreenPoint(WorldController.S.transform.position));
             Frames(2);
         }));
 
@@ -161,28 +119,31 @@ public class GuideTests : IDisposable
         Assert.False(BuyShipDataHandler.S.IsAdReady);
 
         // After a restart guide 2 stays done and does not start again.
-        Boot(dir);
+        Restart(dir);
         Frames(2);
         Assert.True(GuideMgr.S.IsGuideFinish(2));
         Assert.Null(UIMgr.S.FindPanel(UIID.UIClipPanel));
     }
 
     [Fact]
-    public void GuidesThreeAndFourRunOnTheGameEventsAndStayFinishedAfterARestart()
+    public void LaterGuidesRunToTheirEndsAsThePlayerPlaysAndStayFinishedAfterARestart()
     {
         string dir = SaveWithGuidesDone(2);
         Boot(dir);
         GuideButton pointer = GuideButton.S;
-        // A ship at sea and an hour away: still no offline reward while guide 3 runs.
-        GameDataMgr.S.GetShipInUseData().GetShipListInWorld().Add(new ShipInUseData.ShipInUseItem(1001, 0, 1));
+        // A ship bought and dragged to sea, and an hour away: still no offline reward while
+        // guide 3 runs.
+        Click(Find(UIID.MainPanel, "BottomBtn/AddBoatBtn"));
+        EngineLoop.Run(1f);
+        Drag(Find(UIID.MainPanel, "MergeArea/Slot1").position, Camera.main.WorldToScreenPoint(WorldController.S.transform.position));
         string hourAgo = (DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - 3600000).ToString();
         GameData.LastPlayTimeString = hourAgo;
         GameplayMgr.S.CheckTimeReward();
         Assert.Null(UIMgr.S.FindPanel(UIID.OfflineEarnPanel));
 
-        // Guide 3: the first ship reaches a harbour, then a tap goes on.
-        EventSystem.S.Send(EventID.OnShipReachHarbor);
-        Frames(1);
+        // Guide 3: the ship sails to a harbour (the one it spawns by does not count), then a tap
+        // goes on.
+        EngineLoop.Run(15f);
         Assert.False(GuideMgr.S.IsGuideFinish(3));
         EasyTouch.FireTouchStart(new Gesture());
         Assert.True(GuideMgr.S.IsGuideFinish(3));
@@ -194,45 +155,34 @@ public class GuideTests : IDisposable
         // Guide 4 starts once the gold covers harbour 1003: the pointer goes to its tip, which
         // takes taps through the UI while the step runs.
         Transform tip = HarborUnlockTip.S.transform;
-        long cost = TDHarborTable.GetHarborUnlockCost(1003);
-        EventSystem.S.Send(EventID.OnAddGoldCount, cost - Player.GetGoldCount());
+        EventSystem.S.Send(EventID.OnAddGoldCount, TDHarborTable.GetHarborUnlockCost(1003) - Player.GetGoldCount());
         Assert.Equal(tip, Get<Transform>(pointer, "m_Target"));
         Frames(10);
         Assert.False(Get<bool>(HarborUnlockTip.S, "m_IgnoreTouchFromUI"));
-        EasyTouch.FireTouchUp(new Gesture { position = Camera.main.WorldToScreenPoint(tip.position) });
-        object body = Get<UnlockHarborPanelBody>(UIMgr.S.FindPanel(UIID.UnlockHarborPanel), "m_UnlockHarborPanelBody");
-        Get<Button>(body, "m_BtnUpgrade").onClick.Invoke();
+        EasyTouch.FireTouchUp(WorldTests.TouchOn(tip));
+        Click(Get<UnlockHarborPanelBody>(UIMgr.S.FindPanel(UIID.UnlockHarborPanel), "m_UnlockHarborPanelBody"), "m_BtnUpgrade");
         Assert.True(GuideMgr.S.IsGuideFinish(4));
         Assert.True(Get<bool>(HarborUnlockTip.S, "m_IgnoreTouchFromUI"));
-        Assert.False(GuideMgr.S.IsGuideFinish(7));
 
-        Boot(dir);
-        Assert.True(GuideMgr.S.IsGuideFinish(2) && GuideMgr.S.IsGuideFinish(3) && GuideMgr.S.IsGuideFinish(4));
+        Restart(dir);
+        Assert.True(GuideMgr.S.IsGuideFinish(3) && GuideMgr.S.IsGuideFinish(4));
         Assert.False(GuideMgr.S.IsGuideFinish(7));
-    }
-
-    [Fact]
-    public void TalentGuideLetsMonstersComeAndTheMonsterGuideStopsTheGuidePointer()
-    {
-        Boot(SaveWithGuidesDone(2, 3, 4));
-        GuideButton pointer = GuideButton.S;
-        // A ship at sea for a monster to go for, and the spawn interval (one-second ticks) long
-        // past: still no monster before guide 7.
-        SendShipToSea(1001, new Vector3(-20.3f, 36.4f, -144.1f));
+        pointer = GuideButton.S;
+        // The spawn interval (one-second ticks) long past: still no monster before guide 7.
         MonstersMgr.S.SpawnMonsterTime = 1000;
         EngineLoop.Run(1.1f);
         Assert.Null(UnityEngine.Object.FindObjectOfType<MonsterController>());
 
-        // Guide 7 waits for the guide island and enough talent points, then clips the talent button.
-        GameDataMgr.S.GetAreaUnlockedData().OnHarborUnlocked(1003);
+        // Guide 7 waits for the guide island (unlocked) and enough talent points, then clips the
+        // talent button.
         EventSystem.S.Send(EventID.OnAddTPCount, TDTalentTable.GetTalentData(TalentData.TalentType.FindTresureBox).talentCost[0]);
         Frames(2);
         Tap(Find(UIID.MainPanel, "TalentBtn"));
         Frames(2);
         // Step 702: with the talent screen seen, the player levels the treasure-box talent.
         TalentPanel talents = (TalentPanel)UIMgr.S.FindPanel(UIID.TalentPanel);
-        talents.transform.Find("Talents/FindTresureBox").GetComponent<Button>().onClick.Invoke();
-        talents.m_TalentTipPanel.m_BtnUpgrade.onClick.Invoke();
+        Click(talents.transform.Find("Talents/FindTresureBox"));
+        Click(talents.m_TalentTipPanel.m_BtnUpgrade);
         Assert.True(GuideMgr.S.IsGuideFinish((int)GuideID.GuideSevenFingerBreak));
 
         EngineLoop.Run(1.1f);
@@ -240,15 +190,14 @@ public class GuideTests : IDisposable
         Assert.NotNull(monster);
         Assert.Equal(monster.transform, Get<Transform>(pointer, "m_Target"));
 
-        // Guide 50001 starts back on the main screen, and ends when the monster the player
-        // fought leaves.
-        UIMgr.S.ClosePanelAsUIID(UIID.TalentPanel);
+        // Guide 50001 starts back on the main screen, waits for the first tap on a monster, and
+        // ends when that monster, its attack time run out, leaves.
+        Click(talents, "m_BtnClose");
         Frames(2);
-        // The first tap on a monster marks the monster guide as shown (MonsterController.FocusMonster).
-        PlayerPrefs.SetString("MonsterGuideShowed", "true");
+        EasyTouch.FireTouchStart(WorldTests.TouchOn(monster.transform));
         Frames(2);
-        monster.Leave();
-        Frames(120);
+        Assert.False(GuideMgr.S.IsGuideFinish(50001));
+        EngineLoop.Run(Get<MonsterData>(monster, "m_MonsterData").AtkTime + 6f);
         Assert.True(GuideMgr.S.IsGuideFinish(50001));
         Frames(2);
         Assert.False(pointer.enabled);
