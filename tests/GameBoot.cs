@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.IO;
 using GoogleMobileAds.Api;
+using HedgehogTeam.EasyTouch;
 using Ixberex;
 using SydaTia.Game;
 using UnityEngine;
@@ -17,8 +18,6 @@ using UEventSystem = UnityEngine.EventSystems.EventSystem;
 /// </summary>
 public static class GameBoot
 {
-    private static readonly Dictionary<string, string> s_LayoutDirs = new Dictionary<string, string>();
-
     /// <summary>
     /// Empties the engine and every singleton; PlayerPrefs and saves go to a new temp folder,
     /// which is returned.
@@ -55,27 +54,6 @@ public static class GameBoot
             EngineLoop.Step();
         }
         EngineLoop.Step();
-    }
-
-    /// <summary>
-    /// The shipped resources, but with layout as the WorldStone view: the small level layout a
-    /// test builds, since the level design is not written.
-    /// </summary>
-    public static void UseWorldLayout(string layout)
-    {
-        string dir;
-        if (!s_LayoutDirs.TryGetValue(layout, out dir))
-        {
-            dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-res-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            foreach (string file in Directory.GetFiles(Resources.Root))
-            {
-                File.Copy(file, System.IO.Path.Combine(dir, System.IO.Path.GetFileName(file)));
-            }
-            File.WriteAllText(System.IO.Path.Combine(dir, "WorldStone.prefab"), layout);
-            s_LayoutDirs[layout] = dir;
-        }
-        Resources.Root = dir;
     }
 
     /// <summary>
@@ -128,6 +106,27 @@ public static class GameBoot
     public static void Click(Component target)
     {
         ExecuteEvents.Execute(target.gameObject, new PointerEventData(UEventSystem.current), ExecuteEvents.pointerClickHandler);
+    }
+
+    /// <summary>
+    /// A finger put down at down, moved to up and lifted there, as the phone reports it: the touch
+    /// events of EasyTouch and the UI event system's press and release, EasyTouch first each time.
+    /// </summary>
+    public static void Drag(Vector2 down, Vector2 up)
+    {
+        EasyTouch.FireTouchStart(new Gesture { position = down });
+        UEventSystem.current.Press(down);
+        EasyTouch.FireDrag(new Gesture { position = up, swipeVector = up - down });
+        EasyTouch.FireTouchUp(new Gesture { position = up });
+        UEventSystem.current.Release(up);
+    }
+
+    /// <summary>
+    /// A finger tap on the screen point of the object.
+    /// </summary>
+    public static void Tap(Transform target)
+    {
+        Drag(target.position, target.position);
     }
 
     /// <summary>
