@@ -13,15 +13,8 @@ using Object = UnityEngine.Object;
 /// Rewarded ads reach the game only through the ad callback: a watched ad pays, a skipped or
 /// failed one pays nothing.
 /// </summary>
-public class ServicesTests : IDisposable
+public class ServicesTests
 {
-    private readonly string m_OldRoot = Resources.Root;
-
-    public void Dispose()
-    {
-        Resources.Root = m_OldRoot;
-    }
-
     #region Helpers
     static int ShipsOnSlots(int shipId)
     {

@@ -17,7 +17,6 @@ using static GameBoot;
 /// </summary>
 public class WorldTests : IDisposable
 {
-    private readonly string m_OldRoot = Resources.Root;
     private readonly List<string> m_Errors = new List<string>();
     private readonly Application.LogCallback m_LogHook;
 
@@ -36,7 +35,6 @@ public class WorldTests : IDisposable
     public void Dispose()
     {
         Application.logMessageReceived -= m_LogHook;
-        Resources.Root = m_OldRoot;
     }
 
     #region Helpers
