@@ -32,7 +32,6 @@ public class RandomUpPanel: AbstractPanel
     protected override void OnUIInit()
     {
         base.OnUIInit();
-        InitWidget();
     }
     //计算能升级所需钻石数量
     void CalcDiamondCost(int toUpId){
@@ -56,8 +55,8 @@ public class RandomUpPanel: AbstractPanel
         m_TitleText.GetComponent<AutoTranslation>().SetKey("ShipFreeUpgradePanel_Title");
         m_CloseText.GetComponent<AutoTranslation>().SetKey("Panel_TapClose");
         
-        // The affordability check runs once, at UI init. A diamond count that changes later does
-        // not re-enable or grey out the button.
+        // The affordability check runs once, when the offer is shown. A diamond count that changes
+        // later does not re-enable or grey out the button.
         if (CheckButtonEnable())
         {
             m_DiamondButon.onClick.AddListener(() =>
@@ -154,6 +153,7 @@ public class RandomUpPanel: AbstractPanel
         m_NextLvText.text = "Lv: " +  data.shipID % 1000;
         //应该使用升级后的
         m_DiamondText.text = m_FreeUpDiamondCost.ToString();
+        InitWidget();
     }
 
     protected override void OnClose()

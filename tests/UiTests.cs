@@ -134,21 +134,23 @@ public class UiTests
         Assert.Equal("The Checker is full", Find(UIID.ShipTipsPanel, "Tip/Content").GetComponent<Text>().text);
     }
 
-    [Fact]
-    public void GoldBuy_OffersAFreeUpgrade_TakenForDiamonds()
+    [Theory]
+    [InlineData(3, true)]
+    [InlineData(2, false)]
+    public void GoldBuy_OffersAFreeUpgrade_TakenForDiamondsOnlyWhenEnough(int diamonds, bool paid)
     {
         Boot();
         // With ship 1004 reached, ship 1001 may be upgraded (to 1002, for half its 7 diamonds).
         GameDataMgr.S.SendEvent(EventID.OnMergeShip, 1004);
-        int diamonds = Player.m_DiamondCount;
+        Player.m_DiamondCount = diamonds;
 
         ClickAddBoat();
         Assert.False(Slot(1).IsFilled);
         Click(Find(UIID.RandomUpPanel, "DiamondBtn"));
 
-        Assert.Null(UIMgr.S.FindPanel(UIID.RandomUpPanel));
-        Assert.Equal(1002, ShipIn(1));
-        Assert.Equal(diamonds - 3, (int)Player.m_DiamondCount);
+        Assert.Equal(paid, UIMgr.S.FindPanel(UIID.RandomUpPanel) == null);
+        Assert.Equal(paid ? 1002 : 0, ShipIn(1));
+        Assert.Equal(paid ? 0 : diamonds, (int)Player.m_DiamondCount);
     }
 
     [Fact]
