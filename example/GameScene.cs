@@ -18,6 +18,8 @@ public static class GameScene
         new GameObject("PlanetBackground").transform.SetParent(camera.transform, false);
 
         new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+        // The touch plugin's object; its gesture messages (the double tap) go to the camera.
+        new GameObject("EasyTouch").AddComponent<HedgehogTeam.EasyTouch.EasyTouch>().receiverObject = camera;
 
         GameObject worldBg = new GameObject("WorldBg");
         worldBg.AddComponent<SpriteRenderer>();

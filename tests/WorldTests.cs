@@ -205,6 +205,27 @@ public class WorldTests : IDisposable
     }
 
     [Fact]
+    public void DoubleTapOverTheSeaZoomsInThenOutAndOverUIDoesNothing()
+    {
+        Boot(false);
+        Transform sea = Find("Water_plan_b");
+        Vector3 start = Camera.main.transform.position;
+        Vector3 zoomedIn = start + new Vector3(0, 20, 170);
+        Gesture overUI = new Gesture { position = GameBoot.Find(UIID.MainPanel, "BottomBtn/AddBoatBtn").position };
+
+        EasyTouch.FireDoubleTap(TouchOn(sea));
+        EngineLoop.Run(0.5f);
+        Assert.Equal(zoomedIn, Camera.main.transform.position);
+        EasyTouch.FireDoubleTap(overUI);
+        EngineLoop.Run(0.5f);
+        Assert.Equal(zoomedIn, Camera.main.transform.position);
+        EasyTouch.FireDoubleTap(TouchOn(sea));
+        EngineLoop.Run(0.5f);
+        Assert.Equal(start, Camera.main.transform.position);
+        Assert.Empty(m_Errors);
+    }
+
+    [Fact]
     public void ShipSentToSeaSailsTheHarbourPathAndEarnsGoldAtTheNextHarbour()
     {
         Boot();

@@ -1,15 +1,19 @@
-// Stand-in for EasyTouch (HedgehogTeam.EasyTouch): the touch events. There is no touch device here: the
-// Fire* methods raise the events as the device would (the framework's input, tests and the start call them),
-// the engine's pointer (Input.mousePosition) following the finger.
+// Stand-in for EasyTouch (HedgehogTeam.EasyTouch): the touch events and gesture messages. There is no touch
+// device here: the Fire* methods raise them as the device would (only tests call them), the engine's pointer
+// (Input.mousePosition) following the finger.
 using UnityEngine;
 
 namespace HedgehogTeam.EasyTouch
 {
     /// <summary>
-    /// Static touch events, raised for every subscriber by the Fire* methods.
+    /// Static touch events, raised for every subscriber by the Fire* methods; the plugin also sends a
+    /// gesture as a message (On_DoubleTap) to the receiver object an EasyTouch in the scene names.
     /// </summary>
     public class EasyTouch : MonoBehaviour
     {
+        /// <summary>The plugin's "other receiver": the object its gesture messages go to.</summary>
+        public GameObject receiverObject;
+
         #region Delegates
         public delegate void TouchStartHandler(Gesture gesture);
         public delegate void TouchDownHandler(Gesture gesture);
@@ -56,6 +60,19 @@ namespace HedgehogTeam.EasyTouch
             if (On_Drag != null)
             {
                 On_Drag(gesture);
+            }
+        }
+
+        /// <summary>Two quick taps at one spot: the message On_DoubleTap(gesture) to each receiver.</summary>
+        public static void FireDoubleTap(Gesture gesture)
+        {
+            Input.mousePosition = gesture.position;
+            foreach (EasyTouch easyTouch in FindObjectsOfType<EasyTouch>())
+            {
+                if (easyTouch.receiverObject != null)
+                {
+                    easyTouch.receiverObject.SendMessage("On_DoubleTap", gesture, SendMessageOptions.DontRequireReceiver);
+                }
             }
         }
         #endregion

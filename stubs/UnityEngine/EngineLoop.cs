@@ -323,7 +323,7 @@ namespace UnityEngine
             return null;
         }
 
-        static MethodInfo FindMethodByName(Type type, string name, int maxParams)
+        internal static MethodInfo FindMethodByName(Type type, string name, int maxParams)
         {
             for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
                 foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))

@@ -1,6 +1,7 @@
-// Stand-in for part of Unity (UnityEngine): GameObject, Component, Behaviour.
+// Stand-in for part of Unity (UnityEngine): GameObject, SendMessageOptions, Component, Behaviour.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -203,6 +204,33 @@ namespace UnityEngine
         }
 
         #endregion
+
+        #region Messages
+
+        /// <summary>
+        /// Calls the method of that name (taking the value, or nothing) on each script of this
+        /// active object, as Unity sends a message; a script without it is passed over.
+        /// </summary>
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            if (m_Destroyed || !activeInHierarchy) return;
+            foreach (Component c in m_Components.ToArray())
+            {
+                if (c.m_Destroyed || !(c is MonoBehaviour)) continue;
+                MethodInfo mi = EngineLoop.FindMethodByName(c.GetType(), methodName, 1);
+                if (mi == null) continue;
+                try { mi.Invoke(c, mi.GetParameters().Length == 0 ? null : new[] { value }); }
+                catch (TargetInvocationException e) { Debug.LogException(e.InnerException, c); }
+            }
+        }
+
+        #endregion
+    }
+
+    /// <summary>How SendMessage treats an object without the method.</summary>
+    public enum SendMessageOptions
+    {
+        DontRequireReceiver = 1,
     }
 
     public class Component : Object
