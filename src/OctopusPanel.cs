@@ -65,11 +65,11 @@ public class OctopusPanel : AbstractPanel
     {
         base.OnUIInit();
         SetWidget();
-        // Closing without claiming makes the monster flee and clears its spawn, so the kill reward
-        // is given up.
+        // Closing without claiming clears the monster's spawn: the escape view's monster flees, the
+        // victory view zooms out as a claim does, and the kill reward is given up.
         closeButton.onClick.AddListener(() =>
         {
-            m_MonsterController.PlayerMonsterFlee();
+            if (m_RewardPanel.activeSelf) CameraZoomOut(); else m_MonsterController.PlayerMonsterFlee();
             ResetMonsterSpawn();
             CloseSelfPanel();
         });

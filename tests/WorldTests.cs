@@ -406,6 +406,35 @@ public class WorldTests : IDisposable
     }
 
     [Fact]
+    public void VictoryViewClosedGivesUpTheRewardAndTheNextMonsterComes()
+    {
+        Boot();
+        SendShipToSea(1001, Find("H1").position);
+        EngineLoop.Run(1f);
+        Vector3 cameraStart = Camera.main.transform.position;
+        MonstersMgr.S.SpawnMonsterTime = 1000;
+        EngineLoop.Run(1.1f);
+        MonsterController monster = UnityEngine.Object.FindObjectOfType<MonsterController>();
+        while (UIMgr.S.FindPanel(UIID.ADUIPanel) == null)
+        {
+            EasyTouch.FireTouchStart(TouchOn(monster.transform));
+            EngineLoop.Step();
+        }
+        long gold = Player.GetGoldCount();
+
+        Click(UIMgr.S.FindPanel(UIID.ADUIPanel), "closeButton");
+        EngineLoop.Run(1.5f);
+
+        Assert.Null(UIMgr.S.FindPanel(UIID.ADUIPanel));
+        Assert.Equal(gold, Player.GetGoldCount());
+        Assert.Equal(cameraStart, Camera.main.transform.position);
+        MonstersMgr.S.SpawnMonsterTime = 1000;
+        EngineLoop.Run(1.1f);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<MonsterController>());
+        Assert.Empty(m_Errors);
+    }
+
+    [Fact]
     public void SideButtonTurnsThePlanetToTheMonsterAndStartsTheFight()
     {
         Boot();
