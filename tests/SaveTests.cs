@@ -8,7 +8,7 @@ using Xunit;
 using static GameBoot;
 
 /// <summary>
-/// The saved game (jobs 54-57): data events through EventSystem to a live GameDataMgr,
+/// The saved game: data events through EventSystem to a live GameDataMgr,
 /// found in the save after a reload; the last play time and the play time in PlayerPrefs.
 /// </summary>
 public class SaveTests
@@ -45,7 +45,7 @@ public class SaveTests
     #endregion
 
     /// <summary>
-    /// Job 54: a new save starts from each part's defaults, and auto-save writes them without a
+    /// Saving: a new save starts from each part's defaults, and auto-save writes them without a
     /// forced save.
     /// </summary>
     [Fact]
@@ -72,7 +72,7 @@ public class SaveTests
     }
 
     /// <summary>
-    /// Job 55, player events: gold as a boxed long, diamonds as a boxed int, exp with a level-up,
+    /// Data events, player: gold as a boxed long, diamonds as a boxed int, exp with a level-up,
     /// a box, a monster kill; a payload of the wrong shape is logged and ignored.
     /// </summary>
     [Fact]
@@ -109,7 +109,7 @@ public class SaveTests
     }
 
     /// <summary>
-    /// Job 55, ship, talent and area events, then a new world, each found after a reload.
+    /// Data events, ship, talent and area: then a new world, each found after a reload.
     /// </summary>
     [Fact]
     public void ShipTalentAndAreaEvents_AreInTheSaveAfterReload()
@@ -149,7 +149,7 @@ public class SaveTests
     }
 
     /// <summary>
-    /// Job 55, drag events: each records where the ships in the merge slots are now, as the
+    /// Data events, drags: each records where the ships in the merge slots are now, as the
     /// slots on the main screen hold them.
     /// </summary>
     [Fact]
@@ -176,7 +176,7 @@ public class SaveTests
     }
 
     /// <summary>
-    /// Job 56: the start records the last play time (kept with the PlayerPrefs of the save folder)
+    /// Last play time: the start records it (kept with the PlayerPrefs of the save folder)
     /// and saves; a resume measures the time away from it and records again; then it is recorded
     /// every real minute.
     /// </summary>
@@ -205,7 +205,7 @@ public class SaveTests
     }
 
     /// <summary>
-    /// Job 57: the play time is the saved total plus this session, written when TimeRecordMgr is
+    /// Play time: it is the saved total plus this session, written when TimeRecordMgr is
     /// destroyed and read by the next one.
     /// </summary>
     [Fact]

@@ -68,7 +68,7 @@ public class ScreensTests
 
     #region Talents
     /// <summary>
-    /// Job 24: the talent button opens the tree; a talent is bought with TP, unlocks the talents
+    /// Talents: the talent button opens the tree; a talent is bought with TP, unlocks the talents
     /// that depend on it, and the boat income talent raises the income multiplier.
     /// </summary>
     [Fact]
@@ -171,7 +171,7 @@ public class ScreensTests
     }
 
     /// <summary>
-    /// Job 25: the online TP talent earns its TP every real minute; unlearned, it earns none.
+    /// Talent points: the online TP talent earns its TP every real minute; unlearned, it earns none.
     /// </summary>
     [Fact]
     public void OnlineTalent_EarnsTPEveryMinute()
@@ -188,7 +188,7 @@ public class ScreensTests
 
     #region Level-up
     /// <summary>
-    /// Job 22: exp reaching the next level fills the top bar and opens the level-up panel with
+    /// Level-up: exp reaching the next level fills the top bar and opens the level-up panel with
     /// that level's rewards; closing it pays them once.
     /// </summary>
     [Fact]
@@ -233,7 +233,7 @@ public class ScreensTests
     }
 
     /// <summary>
-    /// Job 23: the top bar's level button shows the player's level and its rewards, which were
+    /// Level panel: the top bar's level button shows the player's level and its rewards, which were
     /// paid at the level-up: closing it pays nothing.
     /// </summary>
     [Fact]
@@ -262,7 +262,7 @@ public class ScreensTests
 
     #region Player info
     /// <summary>
-    /// Jobs 43 and 44: the statistics, then the handbook tab with the bought ship unlocked.
+    /// Player info: the statistics, then the handbook tab with the bought ship unlocked.
     /// </summary>
     [Fact]
     public void PlayerInfo_ShowsStatistics_AndTheShipHandbook()
@@ -298,7 +298,7 @@ public class ScreensTests
     }
 
     /// <summary>
-    /// Job 45: the settings tab's switches turn music and sound off, and AudioMgr keeps that for
+    /// Settings: the settings tab's switches turn music and sound off, and AudioMgr keeps that for
     /// the next start.
     /// </summary>
     [Fact]
@@ -327,7 +327,7 @@ public class ScreensTests
 
     #region Rate
     /// <summary>
-    /// Job 46: OK opens the market page and closes; cancel and the back key close.
+    /// Rate the game: OK opens the market page and closes; cancel and the back key close.
     /// </summary>
     [Fact]
     public void Rate_OkOpensTheMarketPage_CancelAndBackKeyClose()

@@ -15,7 +15,7 @@ public class StartTests
             "Log: ExecuteNode:InitModuleNode", "Log: ExecuteNode:LoginNode" }, nodes);
         // Modules in the order the nodes add them, after the start process itself.
         List<string> modules = new List<string>();
-        foreach (AbstractModule module in GameMgr.S.GetComponents<AbstractModule>())
+        foreach (AbstractModule module in GameMgr.S.gameObject.GetComponents<AbstractModule>())
         {
             modules.Add(module.GetType().Name);
         }
@@ -46,7 +46,7 @@ public class StartTests
     }
 
     [Fact]
-    public void TimerFiresOnceByDefaultCountsRepeatsAndScaledTimeStopsWithTheScale()
+    public void TimerFiresOnceByDefaultCountsRepeatsAndStopsWhenCancelled()
     {
         GameBoot.Fresh();
         List<string> fired = new List<string>();
@@ -55,11 +55,7 @@ public class StartTests
         int forever = 0;
         forever = Timer.S.Post2Scale(i => { fired.Add("scaled" + i); if (i == 3) Timer.S.Cancel(forever); }, 1f, -1);
 
-        EngineLoop.Run(1.5f);
-        Time.timeScale = 0;
-        EngineLoop.Run(2f);
-        Time.timeScale = 1;
-        EngineLoop.Run(5f);
+        EngineLoop.Run(8f);
 
         Assert.Equal(new[] { "once1", "real1", "scaled1", "real2", "scaled2", "scaled3" }, fired);
     }

@@ -168,8 +168,10 @@ public class WorldTests : IDisposable
         Assert.StartsWith("WorldStone", WorldController.S.name);
         Assert.Same(GameplayMgr.S.transform, WorldController.S.transform.parent.parent);
         Dictionary<string, int> cached = new Dictionary<string, int>();
-        foreach (Transform child in GameObjectPoolMgr.S.transform)
+        Transform pools = GameObjectPoolMgr.S.transform;
+        for (int i = 0; i < pools.childCount; i++)
         {
+            Transform child = pools.GetChild(i);
             cached[child.name] = cached.TryGetValue(child.name, out int n) ? n + 1 : 1;
             Assert.False(child.gameObject.activeSelf);
         }

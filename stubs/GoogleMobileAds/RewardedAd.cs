@@ -41,8 +41,8 @@ namespace GoogleMobileAds.Api
     }
 
     /// <summary>
-    /// A rewarded video ad unit: Load, wait for OnAdLoaded (or OnAdFailedToLoad), then Show once:
-    /// OnAdOpening, OnAdRewarded when watched to the end, OnAdClosed. Every callback comes in a later frame.
+    /// A rewarded video ad unit: Load (OnAdFailedToLoad when none loads), then Show once: OnAdRewarded
+    /// when watched to the end, OnAdClosed. Every callback comes in a later frame.
     /// </summary>
     public class RewardedAd
     {
@@ -50,9 +50,7 @@ namespace GoogleMobileAds.Api
         private bool m_IsLoaded;
         #endregion
 
-        public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdErrorEventArgs> OnAdFailedToLoad;
-        public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<Reward> OnAdRewarded;
         public event EventHandler<EventArgs> OnAdClosed;
 
@@ -67,7 +65,6 @@ namespace GoogleMobileAds.Api
                     return;
                 }
                 m_IsLoaded = true;
-                Raise(OnAdLoaded, EventArgs.Empty);
             });
         }
 
@@ -86,7 +83,6 @@ namespace GoogleMobileAds.Api
             m_IsLoaded = false;
             AdNetworkStandIn.Post(() =>
             {
-                Raise(OnAdOpening, EventArgs.Empty);
                 if (AdNetworkStandIn.Answer == AdAnswer.Rewarded)
                 {
                     Raise(OnAdRewarded, new Reward());

@@ -10,25 +10,18 @@ namespace UnityEngine
     public static class Time
     {
         internal static double s_Time;
-        static float s_TimeScale = 1f;
 
-        /// <summary>Scaled seconds since the start (advances with EngineLoop.Step).</summary>
+        /// <summary>Seconds since the start (advances with EngineLoop.Step).</summary>
         public static float time { get { return (float)s_Time; } }
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static int frameCount { get; internal set; }
 
-        public static float timeScale
-        {
-            get { return s_TimeScale; }
-            set { s_TimeScale = value < 0f ? 0f : value; }
-        }
-
         internal static void Advance(float dt)
         {
             frameCount++;
             unscaledDeltaTime = dt;
-            deltaTime = dt * s_TimeScale;
+            deltaTime = dt;
             s_Time += deltaTime;
         }
 
@@ -37,7 +30,6 @@ namespace UnityEngine
             s_Time = 0;
             deltaTime = unscaledDeltaTime = 0f;
             frameCount = 0;
-            s_TimeScale = 1f;
         }
     }
 

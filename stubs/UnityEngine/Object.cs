@@ -213,7 +213,6 @@ namespace UnityEngine
             var go = new GameObject(src.name, src.transform is RectTransform, EngineLoop.s_TemplateDepth == 0, false);
             go.m_ActiveSelf = src.m_ActiveSelf;
             go.tag = src.tag;
-            go.layer = src.layer;
             map[src] = go;
             map[src.transform] = go.transform;
             go.transform.CopyLocalFrom(src.transform);

@@ -1,6 +1,6 @@
 // Stand-in for part of Unity (UnityEngine): colliders and Physics raycasts. A ray hits the bounds of active, enabled
-// colliders in the scene: BoxCollider (center/size, oriented with its transform), SphereCollider (center/radius),
-// MeshCollider (a unit box around its transform); as in Unity, a collider the ray starts inside is not hit.
+// colliders in the scene: BoxCollider (center/size, oriented with its transform), SphereCollider (center/radius);
+// as in Unity, a collider the ray starts inside is not hit.
 // Nothing else is simulated.
 using System;
 using System.Collections.Generic;
@@ -68,15 +68,6 @@ namespace UnityEngine
             distance = t;
             point = ray.GetPoint(t);
             return true;
-        }
-    }
-
-    /// <summary>Taken as a unit box around its transform.</summary>
-    public class MeshCollider : Collider
-    {
-        internal override bool Intersect(Ray ray, out float distance, out Vector3 point)
-        {
-            return IntersectLocalBox(ray, Vector3.zero, Vector3.one, out distance, out point);
         }
     }
 

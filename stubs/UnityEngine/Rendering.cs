@@ -35,17 +35,15 @@ namespace UnityEngine
         readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
         readonly Dictionary<string, Vector2> m_Offsets = new Dictionary<string, Vector2>();
 
-        public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
+        public Material(Shader shader) { name = shader != null ? shader.name : ""; }
 
         public Material(Material source)
         {
-            shader = source.shader;
             name = source.name;
             foreach (var kv in source.m_Colors) m_Colors[kv.Key] = kv.Value;
             foreach (var kv in source.m_Offsets) m_Offsets[kv.Key] = kv.Value;
         }
 
-        public Shader shader { get; set; }
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 
         /// <summary>Colour of the property; white when never set.</summary>
@@ -70,21 +68,13 @@ namespace UnityEngine
 
     public sealed class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; } = 100f;
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             return new Sprite
             {
-                texture = texture,
                 rect = rect,
-                pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height),
-                pixelsPerUnit = pixelsPerUnit,
                 name = texture != null ? texture.name : "",
             };
         }
@@ -238,11 +228,10 @@ namespace UnityEngine
         public void SetAlpha(float alpha) { }
     }
 
-    /// <summary>Particle holder: records whether it plays.</summary>
+    /// <summary>Particle holder: nothing is drawn.</summary>
     public sealed class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
+        public void Play() { }
     }
 
     /// <summary>Animator holder: keeps the triggers set on it.</summary>

@@ -1,13 +1,12 @@
 // Stand-in for part of Unity (UnityEngine): Transform (hierarchy, local/world position, rotation, scale) and RectTransform.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public enum Space { World = 0, Self = 1 }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Vector3 m_LocalPosition = Vector3.zero;
         internal Quaternion m_LocalRotation = Quaternion.identity;
@@ -189,18 +188,6 @@ namespace UnityEngine
         }
 
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-        public IEnumerator GetEnumerator() { return new Enumerator(this); }
-
-        sealed class Enumerator : IEnumerator
-        {
-            readonly Transform m_Outer;
-            int m_Index = -1;
-            public Enumerator(Transform outer) { m_Outer = outer; }
-            public object Current { get { return m_Outer.GetChild(m_Index); } }
-            public bool MoveNext() { return ++m_Index < m_Outer.childCount; }
-            public void Reset() { m_Index = -1; }
-        }
 
         #endregion
     }

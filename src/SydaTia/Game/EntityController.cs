@@ -8,7 +8,8 @@ namespace SydaTia.Game
     public abstract class EntityController : EventObj
     {
         /// <summary>
-        /// Subclasses get Init exactly once, inside Awake, after the base EventObj setup.
+        /// Subclasses get Init inside Awake, after the base EventObj setup; a subclass may run it
+        /// again (ShipController does when its ship index is set).
         /// </summary>
         protected override void Awake()
         {
