@@ -72,7 +72,7 @@ public class ScreensTests
 
     #region Talents
     /// <summary>
-    /// Job 24: the talent button opens the tree; a talent is bought with TP, unlocks the talents
+    /// Talents: the talent button opens the tree; a talent is bought with TP, unlocks the talents
     /// that depend on it, and the boat income talent raises the income multiplier.
     /// </summary>
     [Fact]
@@ -175,7 +175,7 @@ public class ScreensTests
     }
 
     /// <summary>
-    /// Job 25: the online TP talent earns its TP every real minute; unlearned, it earns none.
+    /// Talent points: the online TP talent earns its TP every real minute; unlearned, it earns none.
     /// </summary>
     [Fact]
     public void OnlineTalent_EarnsTPEveryMinute()
@@ -192,7 +192,7 @@ public class ScreensTests
 
     #region Level-up
     /// <summary>
-    /// Job 22: exp reaching the next level fills the top bar and opens the level-up panel with
+    /// Level-up: exp reaching the next level fills the top bar and opens the level-up panel with
     /// that level's rewards; closing it pays them once.
     /// </summary>
     [Fact]
@@ -237,7 +237,7 @@ public class ScreensTests
     }
 
     /// <summary>
-    /// Job 23: the top bar's level button shows the player's level and its rewards, which were
+    /// Level panel: the top bar's level button shows the player's level and its rewards, which were
     /// paid at the level-up: closing it pays nothing.
     /// </summary>
     [Fact]
@@ -266,9 +266,9 @@ public class ScreensTests
 
     #region Player info
     /// <summary>
-    /// Jobs 43, 44 and 57: the head on the top bar shows the world's head and opens the
-    /// statistics, with the play time of this and the earlier sessions; then the handbook tab
-    /// with the bought ship unlocked.
+    /// Player info: the head on the top bar shows the world's head and opens the statistics, with
+    /// the play time of this and the earlier sessions; then the handbook tab with the bought ship
+    /// unlocked.
     /// </summary>
     [Fact]
     public void PlayerInfo_OpenedByTheHead_ShowsStatistics_AndTheShipHandbook()
@@ -310,7 +310,7 @@ public class ScreensTests
     }
 
     /// <summary>
-    /// Job 45: the settings tab's switches turn music and sound off, and they stay off after a
+    /// Settings: the settings tab's switches turn music and sound off, and they stay off after a
     /// restart.
     /// </summary>
     [Fact]
@@ -343,7 +343,7 @@ public class ScreensTests
 
     #region Rate
     /// <summary>
-    /// Job 46: the rate prompt shows on the second start only; OK opens the market page and
+    /// Rate the game: the prompt shows on the second start only; OK opens the market page and
     /// closes; cancel and the back key close.
     /// </summary>
     [Fact]

@@ -96,8 +96,10 @@ public class WorldTests : IDisposable
         Assert.StartsWith("WorldStone", WorldController.S.name);
         Assert.Same(GameplayMgr.S.transform, WorldController.S.transform.parent.parent);
         Dictionary<string, int> cached = new Dictionary<string, int>();
-        foreach (Transform child in GameObjectPoolMgr.S.transform)
+        Transform pools = GameObjectPoolMgr.S.transform;
+        for (int i = 0; i < pools.childCount; i++)
         {
+            Transform child = pools.GetChild(i);
             cached[child.name] = cached.TryGetValue(child.name, out int n) ? n + 1 : 1;
             Assert.False(child.gameObject.activeSelf);
         }
@@ -146,6 +148,27 @@ public class WorldTests : IDisposable
         Vector3 centre = WorldController.S.GetWorldCenterPos();
         Assert.Equal(150f, Vector3.Distance(point.position, centre), 2);
         Assert.InRange(Vector3.Angle(point.position - centre, Camera.main.transform.position - centre), 0f, 1f);
+    }
+
+    [Fact]
+    public void DoubleTapOverTheSeaZoomsInThenOutAndOverUIDoesNothing()
+    {
+        Boot();
+        Transform sea = Find("Water_plan_b");
+        Vector3 start = Camera.main.transform.position;
+        Vector3 zoomedIn = start + new Vector3(0, 20, 170);
+        Gesture overUI = new Gesture { position = GameBoot.Find(UIID.MainPanel, "BottomBtn/AddBoatBtn").position };
+
+        EasyTouch.FireDoubleTap(TouchOn(sea));
+        EngineLoop.Run(0.5f);
+        Assert.Equal(zoomedIn, Camera.main.transform.position);
+        EasyTouch.FireDoubleTap(overUI);
+        EngineLoop.Run(0.5f);
+        Assert.Equal(zoomedIn, Camera.main.transform.position);
+        EasyTouch.FireDoubleTap(TouchOn(sea));
+        EngineLoop.Run(0.5f);
+        Assert.Equal(start, Camera.main.transform.position);
+        Assert.Empty(m_Errors);
     }
 
     [Fact]
@@ -334,6 +357,35 @@ public class WorldTests : IDisposable
         Assert.InRange(Player.m_DiamondCount - diamonds, 3, 7);
         EngineLoop.Run(1.5f);
         Assert.False(monster.gameObject.activeSelf);
+        Assert.Empty(m_Errors);
+    }
+
+    [Fact]
+    public void VictoryViewClosedGivesUpTheRewardAndTheNextMonsterComes()
+    {
+        Boot();
+        SendShipToSea(1001, Find("Harbor1001").position);
+        EngineLoop.Run(1f);
+        Vector3 cameraStart = Camera.main.transform.position;
+        MonstersMgr.S.SpawnMonsterTime = 1000;
+        EngineLoop.Run(1.1f);
+        MonsterController monster = UnityEngine.Object.FindObjectOfType<MonsterController>();
+        while (UIMgr.S.FindPanel(UIID.ADUIPanel) == null)
+        {
+            EasyTouch.FireTouchStart(TouchOn(monster.transform));
+            EngineLoop.Step();
+        }
+        long gold = Player.GetGoldCount();
+
+        Click(UIMgr.S.FindPanel(UIID.ADUIPanel), "closeButton");
+        EngineLoop.Run(1.5f);
+
+        Assert.Null(UIMgr.S.FindPanel(UIID.ADUIPanel));
+        Assert.Equal(gold, Player.GetGoldCount());
+        Assert.Equal(cameraStart, Camera.main.transform.position);
+        MonstersMgr.S.SpawnMonsterTime = 1000;
+        EngineLoop.Run(1.1f);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<MonsterController>());
         Assert.Empty(m_Errors);
     }
 

@@ -105,7 +105,7 @@ namespace UnityEngine.EventSystems
         {
             for (Transform t = g.transform; t != null; t = t.parent)
             {
-                foreach (Component c in t.GetComponents<Component>())
+                foreach (Component c in t.gameObject.GetComponents<Component>())
                     if (c is ICanvasRaycastFilter f && (!(c is Behaviour b) || b.enabled) && !f.IsRaycastLocationValid(pos, null)) return false;
                 Canvas canvas = t.GetComponent<Canvas>();
                 if (canvas != null && canvas.overrideSorting) break;
@@ -160,7 +160,7 @@ namespace UnityEngine.EventSystems
         {
             var handlers = new List<T>();
             if (target != null && target.activeInHierarchy)
-                foreach (Component c in target.GetComponents<Component>())
+                foreach (Component c in target.gameObject.GetComponents<Component>())
                     if (c is T h && (!(c is Behaviour b) || b.isActiveAndEnabled)) handlers.Add(h);
             foreach (T h in handlers)
             {
@@ -174,7 +174,7 @@ namespace UnityEngine.EventSystems
         public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
         {
             for (Transform t = root != null ? root.transform : null; t != null; t = t.parent)
-                foreach (Component c in t.GetComponents<Component>())
+                foreach (Component c in t.gameObject.GetComponents<Component>())
                     if (c is T && (!(c is Behaviour b) || b.isActiveAndEnabled)) return t.gameObject;
             return null;
         }
