@@ -87,7 +87,7 @@ public class GuideTests : IDisposable
         Assert.True(slots.IsContainerFilled(1) && slots.IsContainerFilled(2));
 
         // Step 203: the ship of slot 2 dragged onto slot 1 merges there, once.
-        Transform slot1 = Find(UIID.MainPanel, "MergeArea/Slot1"), slot2 = Find(UIID.MainPanel, "MergeArea/Slot2");
+        Transform slot1 = Find(UIID.MainPanel, "MergeArea/Row1/Slot1"), slot2 = Find(UIID.MainPanel, "MergeArea/Row1/Slot2");
         List<string> logs = Logs(() =>
         {
             Drag(slot2.position, slot1.position);
@@ -135,7 +135,7 @@ public class GuideTests : IDisposable
         // guide 3 runs.
         Click(Find(UIID.MainPanel, "BottomBtn/AddBoatBtn"));
         EngineLoop.Run(1f);
-        Drag(Find(UIID.MainPanel, "MergeArea/Slot1").position, Camera.main.WorldToScreenPoint(WorldController.S.transform.position));
+        Drag(Find(UIID.MainPanel, "MergeArea/Row1/Slot1").position, Camera.main.WorldToScreenPoint(WorldController.S.transform.position));
         string hourAgo = (DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - 3600000).ToString();
         GameData.LastPlayTimeString = hourAgo;
         GameplayMgr.S.CheckTimeReward();

@@ -52,7 +52,7 @@ public class ScreensTests
     /// </summary>
     static AbstractPanel OpenPlayerInfo()
     {
-        Click(Find(UIID.TopPanal, "HeadBtn"));
+        Tap(Find(UIID.TopPanal, "HeadBtn"));
         return UIMgr.S.FindPanel(UIID.PlayerInfoPanel);
     }
 
@@ -273,7 +273,7 @@ public class ScreensTests
     [Fact]
     public void PlayerInfo_OpenedByTheHead_ShowsStatistics_AndTheShipHandbook()
     {
-        Boot();
+        WorldTests.Boot();
         Assert.True(Find(UIID.TopPanal, "HeadBtn/Head1").gameObject.activeSelf);
         Assert.False(Find(UIID.TopPanal, "HeadBtn/Head2").gameObject.activeSelf);
         Click(Find(UIID.MainPanel, "BottomBtn/AddBoatBtn"));
@@ -316,7 +316,7 @@ public class ScreensTests
     [Fact]
     public void Settings_MusicAndSoundSwitches_KeptAcrossARestart()
     {
-        Boot();
+        WorldTests.Boot();
         AbstractPanel panel = OpenPlayerInfo();
         Click(Find(panel, "Tabs/SetToggle"));
         Assert.Equal(TDLanguageTable.Get("SettingPanel_Title"), TextOf(panel, "Title"));

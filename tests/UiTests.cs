@@ -167,16 +167,20 @@ public class UiTests
     [Fact]
     public void TwoEqualShips_MergeIntoTheNext_AndTheRevealGivesExp()
     {
-        Boot();
-        ClickAddBoat();
-        ClickAddBoat();
+        BootAfterFirstGuide();
+        GameDataMgr.S.SendEvent(EventID.OnAddGoldCount, 100000L);
+        for (int i = 0; i < 12; i++)
+        {
+            ClickAddBoat();
+        }
         EngineLoop.Run(1f);
 
-        Drag(2, Slot(1).transform.position);
+        // A finger on the last slot's ship, as the board lays it over its slot.
+        GameBoot.Drag(Slot(12).ShipMergeBtn.transform.position, Slot(1).transform.position);
         EngineLoop.Run(1f);
 
         Assert.Equal(1002, ShipIn(1));
-        Assert.False(Slot(2).IsFilled);
+        Assert.False(Slot(12).IsFilled);
         Assert.Equal(1002, SavedBestShip());
 
         // The first ship of its kind is revealed; closing the reveal sends its merge exp.
