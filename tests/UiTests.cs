@@ -32,6 +32,21 @@ public class UiTests
     }
 
     /// <summary>
+    /// Buys a ship from the bottom button for each slot, with the gold for it; the slot count.
+    /// </summary>
+    static int FillTheSlots()
+    {
+        GameDataMgr.S.SendEvent(EventID.OnAddGoldCount, 100000L);
+        int slotCount = ShipMergeBtnContainerMgr.S.m_ShipMergeBtnContainerDic.Count;
+        for (int i = 0; i < slotCount; i++)
+        {
+            ClickAddBoat();
+        }
+        EngineLoop.Run(1f);
+        return slotCount;
+    }
+
+    /// <summary>
     /// Presses the ship on a slot and lets go at a screen point.
     /// </summary>
     static void Drag(int fromSlot, Vector2 to)
@@ -127,13 +142,7 @@ public class UiTests
     public void Buying_RefusedWhenSlotsAreFull()
     {
         Boot();
-        GameDataMgr.S.SendEvent(EventID.OnAddGoldCount, 100000L);
-        int slotCount = ShipMergeBtnContainerMgr.S.m_ShipMergeBtnContainerDic.Count;
-        for (int i = 0; i < slotCount; i++)
-        {
-            ClickAddBoat();
-        }
-        EngineLoop.Run(1f);
+        int slotCount = FillTheSlots();
         long gold = Player.GetGoldCount();
 
         Click(Find(UIID.MainPanel, "BoatListBtn"));
@@ -168,12 +177,7 @@ public class UiTests
     public void TwoEqualShips_MergeIntoTheNext_AndTheRevealGivesExp()
     {
         BootAfterFirstGuide();
-        GameDataMgr.S.SendEvent(EventID.OnAddGoldCount, 100000L);
-        for (int i = 0; i < 12; i++)
-        {
-            ClickAddBoat();
-        }
-        EngineLoop.Run(1f);
+        FillTheSlots();
 
         // A finger on the last slot's ship, as the board lays it over its slot.
         GameBoot.Drag(Slot(12).ShipMergeBtn.transform.position, Slot(1).transform.position);

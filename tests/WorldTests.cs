@@ -281,7 +281,8 @@ public class WorldTests : IDisposable
         int diamonds = Player.m_DiamondCount;
 
         // The island list lets the world go only once all its harbours are unlocked.
-        Tap(GameBoot.Find(UIID.MainPanel, "IslandHeader/ShowUnlockInfoPanelBtn"));
+        Transform islandList = GameBoot.Find(UIID.MainPanel, "IslandHeader/ShowUnlockInfoPanelBtn");
+        Tap(islandList);
         object list = Get<HarborUnlockedInfoPanelBody>(UIMgr.S.FindPanel(UIID.HarborUnlockedInfoPanel), "m_HarborUnlockedInfoPanel");
         Assert.Equal("2/8", Get<Text>(list, "m_UnlockCount").text);
         Assert.False(Get<Button>(list, "m_BtnOpenUnlockPanel").interactable);
@@ -291,7 +292,7 @@ public class WorldTests : IDisposable
             EventSystem.S.Send(EventID.OnHarborUnlocked, harbor);
             Frames(2);
         }
-        Tap(GameBoot.Find(UIID.MainPanel, "IslandHeader/ShowUnlockInfoPanelBtn"));
+        Tap(islandList);
         list = Get<HarborUnlockedInfoPanelBody>(UIMgr.S.FindPanel(UIID.HarborUnlockedInfoPanel), "m_HarborUnlockedInfoPanel");
         Assert.True(Get<Button>(list, "m_BtnOpenUnlockPanel").interactable);
         Click(list, "m_BtnOpenUnlockPanel");
