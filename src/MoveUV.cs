@@ -83,6 +83,7 @@ public class MoveUV : MonoBehaviour
     void WaterTrialUpdate()
     {
         if (!Root) return;
+        Offset += TrialSpeed * Time.deltaTime;
         Root.GetComponent<Renderer>().material.mainTextureOffset = Offset;
 
     }
@@ -145,7 +146,7 @@ public class MoveUV : MonoBehaviour
         {
             // Each frame this lerps from the current colour toward white, so the fade converges as
             // Value grows.
-            transform.localScale = Vector3.Lerp(new Vector3(Root.transform.localScale.x, Root.transform.localScale.y, 0), new Vector3(Root.transform.localScale.x, Root.transform.localScale.y, 1), Value);
+            Root.transform.localScale = Vector3.Lerp(new Vector3(Root.transform.localScale.x, Root.transform.localScale.y, 0), new Vector3(Root.transform.localScale.x, Root.transform.localScale.y, 1), Value);
             Color NewColor = Color.Lerp(Root.GetComponent<Renderer>().material.GetColor("_TintColor"), Color.white, Value);
             Root.GetComponent<Renderer>().material.SetColor("_TintColor", NewColor);
             Color NewColor2 = Color.Lerp(WaterTrialMat.GetColor("_TintColor"), Color.white, Value);

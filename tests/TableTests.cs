@@ -1,5 +1,8 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
 using System.Text;
 using Ixberex;
 using SydaTia.Game;
@@ -35,11 +38,33 @@ public class TableTests
     public void ShippedTables_HoldEveryRowAndKeyTheGameLooksUp()
     {
         GameBoot.Fresh();
-        GameMgr.S.AddCom<TableModule>();
-        // GameplayMgr.InitGameplay's table calls throw on a missing row.
-        TDTalentTable.Init();
-        TDMonsterTable.Init();
-        TDTreasureBoxConfigTable.Init();
+        // On a device whose culture writes decimals with a comma, the tables' '.' decimals read the same.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            GameMgr.S.AddCom<TableModule>();
+            // A new start has none of the data Init builds; an earlier start's would come first.
+            ((IList)typeof(TDTalentTable).GetField("m_TalentDataList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+            ((IList)typeof(TDMonsterTable).GetField("m_MonsterDataList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+            // GameplayMgr.InitGameplay's table calls throw on a missing row.
+            TDTalentTable.Init();
+            TDMonsterTable.Init();
+            TDTreasureBoxConfigTable.Init();
+            Assert.Equal(0.5f, TDGlobalConfigTable.GetLongClickTimeCounter());
+            TDMonsterTable.MonsterData monster = TDMonsterTable.GetMonsterData(1002);
+            Assert.Equal(new[] { 1.35f, 1.12f, 1f }, new[] { monster.hpRatio, monster.minHPRatio, monster.baseGoldRewardRatio });
+            Assert.Equal(0.1f, TDTalentTable.GetTalentData(TalentData.TalentType.BoatIncome).talentEffect[0]);
+            TDTalentTable.Data offline = TDTalentTable.GetTalentData(TalentData.TalentType.OfflineProfit);
+            Assert.Equal(new[] { 0.1f, 0.3f }, new[] { offline.normalOfflineEffect[0], offline.videoOfflineEffect[0] });
+            Assert.Equal(1.08f, TDShipTable.GetShipData(1001).costIncreaseFactorArray[0]);
+            Assert.Equal(1.04f, TDShipTable.GetShipSpeed(1002));
+            Assert.Equal(new Vector3(-5.25f, 0, 1), TDHarborTable.GetHarborStartPos(1001));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
 
         int[] firstShip = { 1001, 1009, 1018 };
         for (int world = 1; world <= 3; world++)

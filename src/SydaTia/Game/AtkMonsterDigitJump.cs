@@ -74,8 +74,8 @@ public class AtkMonsterDigitJump : MonoBehaviour
 
 		switch (showSum) {
 		case 1:
-			m_ImgNum [allCount - 1].rectTransform.localPosition = m_V3SumPos [3];
-			m_ImgNum [allCount - 1].rectTransform.localEulerAngles = m_V3SumEu [3];
+			m_ImgNum [allCount - 1].rectTransform.localPosition = m_V3SumPos [2];
+			m_ImgNum [allCount - 1].rectTransform.localEulerAngles = m_V3SumEu [2];
 			break;
 		case 2:
 			for (int i = 1; i < 3; i++) {

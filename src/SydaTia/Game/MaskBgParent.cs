@@ -23,8 +23,8 @@ namespace SydaTia.Game
         {
             GetComponent<Canvas>().overrideSorting = true;
             GetComponent<Canvas>().pixelPerfect = false;
-            // A sort order of 20000001 puts this canvas above canvases using ordinary orders.
-            GetComponent<Canvas>().sortingOrder = 1 + 20000000;
+            // The highest (16-bit) sort order puts this canvas above canvases using ordinary orders.
+            GetComponent<Canvas>().sortingOrder = short.MaxValue;
             // Disabled afterwards since the order only needs setting once.
             enabled = false;
         }

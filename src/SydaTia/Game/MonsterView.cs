@@ -24,9 +24,9 @@ namespace SydaTia.Game
 
             Vector3 center = WorldController.S.transform.position;
             Vector3 dis = center - transform.position;
-            // Local move to a fixed offset 3 units toward the center, not relative to the current
-            // spot; the callback runs when the tween completes.
-            transform.DOLocalMove(dis.normalized * 3, 1f).OnComplete(() => {
+            // Relative move of 3 units toward the world center from the current spot; the callback
+            // runs when the tween completes.
+            transform.DOMove(dis.normalized * 3, 1f).SetRelative().OnComplete(() => {
                 callback();
             });
         }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Ixberex;
 using SydaTia.Game;
 
@@ -60,9 +61,8 @@ namespace SydaTia.Game
         /// <returns>长按的触发时间阈值.</returns>
         public static float GetLongClickTimeCounter()
         {
-            // float.Parse follows the current culture, so the decimal separator in the table text
-            // must suit it.
-            float result = float.Parse(GetValue(1003));
+            // The table text uses '.' as decimal separator whatever the device's culture.
+            float result = float.Parse(GetValue(1003), CultureInfo.InvariantCulture);
             return result;
         }
         
@@ -72,7 +72,7 @@ namespace SydaTia.Game
         /// <returns>看广告钻石获取离线收益的系数.</returns>
         public static float GetTribleOfflineIncomeDiamond()
         {
-            float result =  float.Parse(GetValue(1004));
+            float result =  float.Parse(GetValue(1004), CultureInfo.InvariantCulture);
             return result;
         }
        

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Ixberex;
 
 namespace SydaTia.Game
@@ -68,7 +69,7 @@ namespace SydaTia.Game
         /// <summary>
         /// startPostion holds "x,y,z" text, so "1.5,0,-2" gives (1.5, 0, -2). With fewer than three
         /// parts the result stays Vector3.zero, and parts after the third are ignored. float.Parse
-        /// follows the current culture's decimal separator.
+        /// reads '.' as the decimal separator whatever the current culture.
         /// </summary>
         public static UnityEngine.Vector3 GetHarborStartPos(int harborId)
         {
@@ -80,9 +81,9 @@ namespace SydaTia.Game
 
             if (splitedPosStr.Length >= 3)
             {
-                startPos.x = float.Parse(splitedPosStr[0]);
-                startPos.y = float.Parse(splitedPosStr[1]);
-                startPos.z = float.Parse(splitedPosStr[2]);
+                startPos.x = float.Parse(splitedPosStr[0], CultureInfo.InvariantCulture);
+                startPos.y = float.Parse(splitedPosStr[1], CultureInfo.InvariantCulture);
+                startPos.z = float.Parse(splitedPosStr[2], CultureInfo.InvariantCulture);
             }
 
             return startPos;
@@ -102,9 +103,9 @@ namespace SydaTia.Game
 
             if (splitedPosStr.Length >= 3)
             {
-                endPos.x = float.Parse(splitedPosStr[0]);
-                endPos.y = float.Parse(splitedPosStr[1]);
-                endPos.z = float.Parse(splitedPosStr[2]);
+                endPos.x = float.Parse(splitedPosStr[0], CultureInfo.InvariantCulture);
+                endPos.y = float.Parse(splitedPosStr[1], CultureInfo.InvariantCulture);
+                endPos.z = float.Parse(splitedPosStr[2], CultureInfo.InvariantCulture);
             }
 
             return endPos;

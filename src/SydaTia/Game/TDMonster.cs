@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Ixberex;
 using UnityEngine;
 
@@ -285,15 +286,15 @@ namespace SydaTia.Game
                 MonsterData md = new MonsterData();
 
                 md.atkTime = monster.atkTime;
-                md.baseGoldRewardRatio = monster.baseGoldRewardTime;
+                md.baseGoldRewardRatio = float.Parse(monster.baseGoldRewordRatio, CultureInfo.InvariantCulture);
                 md.baseGoldRewardTime = monster.baseGoldRewardTime;
                 md.baseHP = monster.baseHP;
                 // diamondReward and appearInterval are '|' separated. Empty or non-numeric parts
                 // make int.Parse throw.
                 md.diamondReward = ParseDiamondReward(monster.diamondReward);
-                md.hpRatio = float.Parse(monster.hPRatio);
-                md.hpRatioDec = float.Parse(monster.hPRatioDec);
-                md.minHPRatio = float.Parse(monster.minHPRatio);
+                md.hpRatio = float.Parse(monster.hPRatio, CultureInfo.InvariantCulture);
+                md.hpRatioDec = float.Parse(monster.hPRatioDec, CultureInfo.InvariantCulture);
+                md.minHPRatio = float.Parse(monster.minHPRatio, CultureInfo.InvariantCulture);
                 md.monsterId = monster.monsterID;
                 md.monsterStayTime = monster.monsterStayTime;
                 md.monsterSpawnInterval = ParseSpawnInterval(monster.appearInterval);

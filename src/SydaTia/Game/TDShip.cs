@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Ixberex;
 
 namespace SydaTia.Game
@@ -112,10 +113,10 @@ namespace SydaTia.Game
             float[] nums = new float[2];
 
             string[] str = s.Split('|');
-            nums[0] = float.Parse(str[0]);
+            nums[0] = float.Parse(str[0], CultureInfo.InvariantCulture);
             if (str.Length > 1)
             {
-                nums[1] = float.Parse(str[1]);
+                nums[1] = float.Parse(str[1], CultureInfo.InvariantCulture);
             }
             return nums;
         }
@@ -508,12 +509,12 @@ namespace SydaTia.Game
         }
 
         /// <summary>
-        /// speed is stored as text and parsed with the current culture. An unknown id throws.
+        /// speed is stored as text and parsed with the invariant culture. An unknown id throws.
         /// </summary>
         public static float GetShipSpeed(int shipId)
         {
             string speedStr = GetData(shipId).speed;
-            float speed = float.Parse(speedStr);
+            float speed = float.Parse(speedStr, CultureInfo.InvariantCulture);
 
             return speed;
         }

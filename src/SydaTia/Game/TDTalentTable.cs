@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Ixberex;
 
@@ -96,8 +97,8 @@ namespace SydaTia.Game
 		}
 
 		/// <summary>
-		/// "0.1|0.2|0.5" gives {0.1, 0.2, 0.5}. float.Parse follows the current culture's decimal
-		/// separator, and an empty item throws.
+		/// "0.1|0.2|0.5" gives {0.1, 0.2, 0.5}. float.Parse reads '.' as the decimal separator
+		/// whatever the current culture, and an empty item throws.
 		/// </summary>
 		private static float[] ParseTalentEffect(string effect)
 		{
@@ -107,7 +108,7 @@ namespace SydaTia.Game
 
 			for (int i = 0; i < arr.Length; i++)
 			{
-				float value = float.Parse(arr[i]);
+				float value = float.Parse(arr[i], CultureInfo.InvariantCulture);
 				effectList[i] = value;
 			}
 
@@ -128,8 +129,8 @@ namespace SydaTia.Game
 			for (int i = 0; i < arr.Length; i++)
 			{
 				string[] str = arr[i].Split(',');
-				float normalValue = float.Parse(str[0]);
-				float videoValue = float.Parse(str[1]);
+				float normalValue = float.Parse(str[0], CultureInfo.InvariantCulture);
+				float videoValue = float.Parse(str[1], CultureInfo.InvariantCulture);
 
 				normalOfflineProfit[i] = normalValue;
 				videoOfflineProfit[i] = videoValue;
