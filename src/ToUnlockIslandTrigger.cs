@@ -57,7 +57,10 @@ public class ToUnlockIslandTrigger : Ixberex.ITrigger
             {
                 // isReady only turns true here, 0.2 seconds after the first qualifying check.
                 m_IsReady = true;
-                m_Listener.Invoke(true, this);
+                if (m_Listener != null)
+                {
+                    m_Listener.Invoke(true, this);
+                }
             }, 0.2f);
         }
         else

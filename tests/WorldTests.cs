@@ -349,6 +349,8 @@ public class WorldTests : IDisposable
             taps++;
         }
         Assert.Equal(60, taps);
+        // A tap while it dies kills it no second time.
+        EasyTouch.FireTouchStart(TouchOn(monster.transform));
         Assert.Equal(1, Player.GetMonsterKilledCount(1001, 1));
         Assert.False(ship.GetGravityBody().IsFreezed);
 
@@ -421,8 +423,12 @@ public class WorldTests : IDisposable
         EngineLoop.Run(1.1f);
         MonsterController monster = UnityEngine.Object.FindObjectOfType<MonsterController>();
 
-        // It stays 30 s, then moves off for a second.
-        EngineLoop.Run(32f);
+        // It stays 30 s, then moves off for a second; a tap then starts no fight.
+        EngineLoop.Run(29.9f);
+        EasyTouch.FireTouchStart(TouchOn(monster.transform));
+        EngineLoop.Run(2f);
+        Assert.True(InputMgr.S.IsDragEnabled);
+        Assert.Null(UIMgr.S.FindPanel(UIID.PlaySeaMonsterPanel));
         Assert.False(monster.gameObject.activeSelf);
         Assert.False(ship.GetGravityBody().IsFreezed);
         Assert.Equal(0, Player.GetMonsterKilledCount(1001, 1));

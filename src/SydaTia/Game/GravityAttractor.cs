@@ -10,7 +10,7 @@ namespace SydaTia.Game
     /// </summary>
     public class GravityAttractor : MonoBehaviour
     {
-        private List<GravityBody> m_GravityBodyList;
+        private List<GravityBody> m_GravityBodyList = new List<GravityBody>();
 
         void Awake()
         {
@@ -26,8 +26,8 @@ namespace SydaTia.Game
 
         private void Update()
         {
-            // Awake can be skipped when the object starts inactive, so the list may still be null
-            // here.
+            // Awake can be skipped when the object starts inactive; the list then holds only the
+            // bodies added so far.
             if(m_GravityBodyList != null && m_GravityBodyList.Count > 0)
             {
                 foreach (GravityBody gravityBody in m_GravityBodyList)

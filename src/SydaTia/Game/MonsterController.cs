@@ -176,7 +176,7 @@ namespace SydaTia.Game
                 // point.
                 Attacked(transform.position);
 
-                if (!m_IsFocusingMonster)
+                if (!m_IsFocusingMonster && m_CanMonsterBeAttacked)
                 {
                     FocusMonster();
                 }
@@ -207,7 +207,7 @@ namespace SydaTia.Game
             {
                 this.Attacked(hit.point);
 
-                if (!m_IsFocusingMonster)
+                if (!m_IsFocusingMonster && m_CanMonsterBeAttacked)
                 {
                     FocusMonster();
                 }
@@ -306,6 +306,7 @@ namespace SydaTia.Game
         public void Leave()
         {
             Log.i("Monster leave");
+            m_CanMonsterBeAttacked = false;
             TSingleton<MonstersMgr>.S.SetAttackingMonster(false);
             TSingleton<MonstersMgr>.S.StopCalculateAtkTime();
             // Stops the stay, attack and extra-time timers so none fires after leaving.
@@ -427,6 +428,7 @@ namespace SydaTia.Game
             TSingleton<MonstersMgr>.S.SetAttackingMonster(false);
             TSingleton<MonstersMgr>.S.StopCalculateAtkTime();
             m_MonsterData.CurHP = 0;
+            m_CanMonsterBeAttacked = false;
 
             TMonoSingleton<InputMgr>.S.IsDragEnabled = true;
 

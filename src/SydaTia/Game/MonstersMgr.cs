@@ -56,6 +56,7 @@ namespace SydaTia.Game
         {
             SetSpawnTime();
             StartSpawnMonster();
+            RegisterEvent();
         }
 
         private void RegisterEvent()

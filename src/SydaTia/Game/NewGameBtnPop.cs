@@ -59,6 +59,7 @@ namespace SydaTia.Game
                 if (GameDataMgr.S.GetAreaUnlockedData().m_NewGameIndex == GameDataMgr.S.GetAreaUnlockedData().MaxWorldIndex)
                 {
                     m_IsScaleChange = false;
+                    m_DOTweenAnimation.DOPause();
                     return;
                 }
                 m_IsScaleChange = true;

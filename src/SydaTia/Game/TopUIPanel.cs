@@ -193,14 +193,14 @@ namespace SydaTia.Game
                     }
                 case EventID.OnNewWorldUnlocked:
                     {
-                        // Shows the raw balance without DigitMgr scaling and leaves m_LastGoldSum
-                        // unchanged, so the next gold event counts up from the older baseline.
+                        // Shows the balance cut by DigitMgr and leaves m_LastGoldSum unchanged, so
+                        // the next gold event counts up from the older baseline.
                         this.CallWithDelay(() =>
                         {
                             Log.w("=============update top gold!!!===============");
                             long goldCount = GameDataMgr.S.GetPlayerInfoData().GetGoldCount();
                             string newGoldSumSign = DigitMgr.S.GetShowDigitSignByLength(goldCount.ToString().Length);
-                            SetGoldShow(goldCount, newGoldSumSign);
+                            SetGoldShow(DigitMgr.S.GetShowDigitSum(goldCount), newGoldSumSign);
                             m_PlayerHeadIcon.ShowHeadIcon(GameDataMgr.S.GetAreaUnlockedData().m_NewGameIndex);
                         });
                         break;

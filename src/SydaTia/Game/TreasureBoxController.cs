@@ -107,7 +107,7 @@ namespace SydaTia.Game
             Log.w("===========treasure scale============"+ rate);
             // Gold is multiplied by (1 + income/sec), so it scales even when income is 0. For
             // example, 10 gold × 51 × 1.5 gives 765.
-            var gold = (long)(m_TreasureBoxData.RewardGold * (1 + TMonoSingleton<ShipsMgr>.S.GetTotalIncomePerSec()) * rate);
+            var gold = (long)(m_TreasureBoxData.RewardGold * (1L + TMonoSingleton<ShipsMgr>.S.GetTotalIncomePerSec()) * rate);
             // Diamonds are rounded down after scaling.
             var diamond = (int)Mathf.FloorToInt(m_TreasureBoxData.RewardDiamond * rate);
             var tp = m_TreasureBoxData.RewardTP;

@@ -21,8 +21,8 @@ namespace SydaTia.Game
 		{
 			base.OnPanelOpen(args);
 
-			// When args is null, the harbor id from the previous opening is shown again.
-			if (args != null)
+			// When no args are given, the harbor id from the previous opening is shown again.
+			if (args != null && args.Length > 0)
 			{
 				m_ToUnlockHarborId = (int) args[0];
 			}

@@ -134,7 +134,10 @@ namespace SydaTia.Game
 				Vector3 spawnPos = unlockedHarborList[randomIndex].transform.position;
 
 				GameObject shipSpawned = SpawnShip(shipInWorldData.m_ShipId, shipInWorldData.m_ShipUid, spawnPos);
-				gravityBodyList.Add(shipSpawned.GetComponent<GravityBody>());
+				if (shipSpawned != null)
+				{
+					gravityBodyList.Add(shipSpawned.GetComponent<GravityBody>());
+				}
 			}
 
 			return gravityBodyList;
