@@ -162,6 +162,7 @@ public class ShopGemTab : TabBase
         {
 
             m_ItemTransform = m_ItemButton.GetComponent<Transform>();
+            m_ItemButton.onClick.RemoveAllListeners();
             m_ItemButton.onClick.AddListener(() => {
                 TMonoSingleton<AudioMgr>.S.PlaySoundShoot(TDConstTable.QueryString(ConstType.SOUND_BUTTONCLICK));
                 Log.w(" 买钻石 =  " + string.Format("p{0}", index + 1));

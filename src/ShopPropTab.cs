@@ -91,8 +91,8 @@ public class ShopPropTab : TabBase
             int income = TMonoSingleton<ShipsMgr>.S.GetAllShipIncomePerSec();
             int time = TDShopItemTable.GetAdAddGoldTime();
             // Reward is a number of seconds of total income, e.g. 50 gold/s times 120 s gives 6000
-            // gold; both factors are int, so a large product overflows.
-            int resultGold = income * time;
+            // gold; income is widened to long first so a large product does not overflow.
+            long resultGold = (long)income * time;
 
             TSingleton<PlayRewardTrailMgr>.S.PlayCoinRewDardSumTrail(resultGold,m_AdButton.transform.GetComponent<RectTransform>().anchoredPosition3D,PlayerCoinRewardTrail.RewardType.Gold);
         }
@@ -235,6 +235,7 @@ public class ShopPropTab : TabBase
         public void Init(int index,ShopPropTab propTab)
         {
             m_ItemTransform = m_ItemButton.GetComponent<Transform>();
+            m_ItemButton.onClick.RemoveAllListeners();
             m_ItemButton.onClick.AddListener(() => { OnAddGoldCount(); });
              ReadData(index);
             propTab.AddEffect("Partical_gold_1", m_ItemButton.transform, Vector3.zero, Quaternion.identity);
@@ -299,9 +300,8 @@ public class ShopPropTab : TabBase
                 m_ItemTransform.localScale = Vector3.one;
             }
 
-            // The returned sequence is never stored, so the Kill branch above never finds a tween
-            // to stop.
-            UIAnimExtern.PlayPingpong(m_ItemTransform, 0f, 0.1f, 0.9f, 1.05f, 1f);
+            // The sequence is kept so the next call can stop it.
+            m_AnimSequence = UIAnimExtern.PlayPingpong(m_ItemTransform, delay, duration, allScale);
         }
         #endregion
     }
@@ -349,7 +349,7 @@ public class ShopPropTab : TabBase
 
             m_ToolDisc.GetComponent<AutoTranslation>().SetKeyValue(toolName, toolTime);
             m_ItemTransform = m_ItemButton.GetComponent<Transform>();
-            
+            m_ItemButton.onClick.RemoveAllListeners();
             m_ItemButton.onClick.AddListener(() =>
             {
                 // Price is checked before anything is granted; with too few diamonds only a
@@ -409,9 +409,10 @@ public class ShopPropTab : TabBase
             if (m_AnimSequence != null)
             {
                 m_AnimSequence.Kill(false);
+                m_ItemTransform.localScale = Vector3.one;
             }
 
-            UIAnimExtern.PlayPingpong(m_ItemTransform, 0f, 0.1f, 0.9f, 1.05f, 1f);
+            m_AnimSequence = UIAnimExtern.PlayPingpong(m_ItemTransform, delay, duration, allScale);
         }
         #endregion
     }

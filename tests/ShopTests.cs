@@ -59,11 +59,11 @@ public class ShopTests
         EngineLoop.Pause(false);
     }
 
-    static long OfflineReward(int seconds)
+    static long OfflineReward(int seconds, int shipId = 1001, int ships = 1)
     {
-        TDShip ship = TDShipTable.GetShipData(1001);
+        TDShip ship = TDShipTable.GetShipData(shipId);
         int income = ship.GetDataInWorld(ship.incomeArray, GameDataMgr.S.GetAreaUnlockedData().m_NewGameIndex);
-        return 1 + (int)(income * 0.8 * (1f + GameDataMgr.S.GetTalentData().GetNormalOfflineProfitScale()) * seconds);
+        return 1 + ships * (long)(income * 0.8 * (1f + GameDataMgr.S.GetTalentData().GetNormalOfflineProfitScale()) * seconds);
     }
 
     #endregion
@@ -213,14 +213,16 @@ public class ShopTests
         });
     }
 
-    [Fact]
-    public void SkippedShopAd_DoesNotStopLaterOfflineEarnings()
+    [Theory]
+    [InlineData("m_GemTab.m_AdBtn")]
+    [InlineData("m_PropTab.m_AdButton")]
+    public void SkippedShopAd_DoesNotStopLaterOfflineEarnings(string adButton)
     {
         WithAd(AdAnswer.Skipped, () =>
         {
             Boot();
             OpenShop();
-            Click(UIID.ShopPanel, "m_GemTab.m_AdBtn", 3);
+            Click(UIID.ShopPanel, adButton, 3);
             Click(UIID.ShopPanel, "m_BtnCloseUI", 1);
 
             ResumeAfter(1000);
@@ -269,6 +271,12 @@ public class ShopTests
         Assert.Equal(9, Diamonds);
         Assert.Equal(0, Player.BoostSeconds);
         Assert.False(Get<Button>(Panel(UIID.QuickOperationPanel), "m_DiamondButton").interactable);
+
+        // Diamonds gained while the panel stays open make the boost buyable again.
+        SetDiamonds(10);
+        EngineLoop.Run(0.1f);
+        Click(UIID.QuickOperationPanel, "m_DiamondButton", 1);
+        Assert.Equal(120, Player.BoostSeconds);
     }
 
     [Theory]
@@ -290,19 +298,33 @@ public class ShopTests
     #endregion
 
     #region Offline earnings
-    [Fact]
-    public void OfflineEarnings_OnResume_TakenOnce()
+    [Theory]
+    // 10000 s away, capped at level 1's 7200 s.
+    [InlineData(1, 1, 1001, 1, 0, 10000, 7200)]
+    // Late game: six top ships, offline talent 2 and level 30's 28080 s earn more than an int holds.
+    [InlineData(3, 30, 1030, 6, 2, 30000, 28080)]
+    public void OfflineEarnings_OnResume_TakenOnce(int world, int level, int shipId, int ships, int talent, int away, int cap)
     {
         Boot();
+        GameDataMgr.S.GetAreaUnlockedData().m_NewGameIndex = world;
+        Player.m_Level = level;
+        for (int i = 0; i < talent; i++)
+        {
+            GameDataMgr.S.SendEvent(EventID.OnAddTalentLevel, 10004, 1);
+        }
+        for (int i = 0; i < ships; i++)
+        {
+            SendShipToSea(shipId, Vector3.zero);
+        }
+        EngineLoop.Step();
         long gold = Player.GetGoldCount();
 
-        // 10000 s away, capped at level 1's 7200 s.
-        ResumeAfter(10000);
+        ResumeAfter(away);
         Assert.IsType<PopEarnPanel>(Panel(UIID.PopEarnPanel));
         Click(UIID.PopEarnPanel, "m_PopEarnPanelBody.m_BtnMask", 2);
 
         Assert.Null(Panel(UIID.PopEarnPanel));
-        Assert.Equal(gold + OfflineReward(7200), Player.GetGoldCount());
+        Assert.Equal(gold + OfflineReward(cap, shipId, ships), Player.GetGoldCount());
     }
 
     [Fact]

@@ -149,6 +149,9 @@ namespace SydaTia.Game
 			bool isOK = GameDataMgr.S.GetPlayerInfoData ().m_DiamondCount >= boostDianmondCost;
 			m_BtnDisIamge.enabled = !isOK;
 			m_DiamondPopButton.enabled = isOK;
+			if (isOK) {
+				m_DiamondButton.interactable = true;
+			}
 		}
 
 

@@ -159,10 +159,14 @@ namespace SydaTia.Game
         }
         private void OnDestroy()
         {
-            // Only the monster timer is cancelled here. The boost timer keeps its callback.
+            // Both the monster and the boost timers are cancelled here.
             if (TMonoSingleton<Timer>.S != null&& ItemTimeId != -1)
             {
                 TMonoSingleton<Timer>.S.Cancel(ItemTimeId);
+            }
+            if (TMonoSingleton<Timer>.S != null && SpeedCDItemTimeID != -1)
+            {
+                TMonoSingleton<Timer>.S.Cancel(SpeedCDItemTimeID);
             }
         
             TSingleton<EventSystem>.S.UnRegister(EventID.OnMonsterSpawned, HandleEvent);

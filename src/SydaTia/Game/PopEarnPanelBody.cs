@@ -91,7 +91,7 @@ namespace SydaTia.Game
         /// </summary>
         void CalculateReward(int time)
         {
-            var reward = 1;
+            long reward = 1;
             ShipInUseData shipInUseData = GameDataMgr.S.GetShipInUseData();
             foreach (var shipItem in shipInUseData.m_ShipInWorldList)
             {
@@ -103,9 +103,9 @@ namespace SydaTia.Game
                 time = time < offlineTimeLimit ? time : offlineTimeLimit;
                 TDShip tongDaShipData = TDShipTable.GetShipData(shipItem.m_ShipId);
                 int curIncome = tongDaShipData.GetDataInWorld(tongDaShipData.incomeArray, GameDataMgr.S.GetAreaUnlockedData().m_NewGameIndex);
-                // The per-ship product is cast to int before it is added, so large incomes or long
-                // times can overflow the int sum.
-                reward += (int)(curIncome * 0.8 * (1f + shipTalentRatio) * time);
+                // The per-ship product and the sum are long, so large incomes or long times do not
+                // overflow.
+                reward += (long)(curIncome * 0.8 * (1f + shipTalentRatio) * time);
             }
 
             m_Reward = reward;
