@@ -55,20 +55,25 @@ public class BuyShipListUIItem : UListItemView
 
     private BuyShipDataHandler.BuyShipItem m_ShipItemData;
     private BuyShipPanel m_BuyShipPanel;
+    private Material m_IconMaterial;
 
     #endregion
 
     #region public methods
     /// <summary>
-    /// Each call creates a new material for the icon, so the silhouette toggle does not affect
-    /// other rows.
+    /// The row makes its own icon material once, so the silhouette toggle does not affect other
+    /// rows; a re-bound row reuses it and the row destroys it with itself.
     /// </summary>
     public void SetItemUI(BuyShipPanel panel, int index)
     {
         m_ShipItemData = BuyShipDataHandler.S.SetUIItemData(index);
         m_BuyShipPanel = panel;
 
-        m_ShipIcon.material = new Material(Shader.Find("UI/ImageSilhouette2"));
+        if (m_IconMaterial == null)
+        {
+            m_IconMaterial = new Material(Shader.Find("UI/ImageSilhouette2"));
+        }
+        m_ShipIcon.material = m_IconMaterial;
         var tex = panel.GetTextureByName(m_ShipItemData.ShipData.imageAsset);
         m_ShipIcon.material.SetTexture("_MainTex", tex);
         m_ShipIcon.material.SetColor("_SilhouetteColor", m_ImageSilhouetteColor);
@@ -267,4 +272,9 @@ public class BuyShipListUIItem : UListItemView
         }
         return false;       
     } 
+
+    private void OnDestroy()
+    {
+        Destroy(m_IconMaterial);
+    }
 }

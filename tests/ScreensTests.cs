@@ -304,6 +304,7 @@ public class ScreensTests
         Assert.Equal("1", world1[0].transform.Find("m_ShipBoughtNumText").GetComponent<Text>().text);
         Assert.True(world1[0].transform.Find("m_ShipIcon").gameObject.activeSelf);
         Assert.Equal("0", world1[1].transform.Find("m_ShipBoughtNumText").GetComponent<Text>().text);
+        Assert.False(world1[1].transform.Find("m_ShipIcon").gameObject.activeSelf);
 
         Click(Find(panel, "CloseBtn"));
         Assert.Null(UIMgr.S.FindPanel(UIID.PlayerInfoPanel));

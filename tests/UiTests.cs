@@ -107,6 +107,7 @@ public class UiTests
         Click(Find(UIID.ShipListPanel, "List/Content/item0/BuyBtn"));
         Assert.Equal(1001, ShipIn(1));
         Assert.Equal(gold - 50, Player.GetGoldCount());
+        Material icon = Get<Image>(Find(UIID.ShipListPanel, "List/Content/item0").GetComponent<BuyShipListUIItem>(), "m_ShipIcon").material;
         Click(Find(UIID.ShipListPanel, "QuitBtn"));
         Assert.Null(UIMgr.S.FindPanel(UIID.ShipListPanel));
 
@@ -118,6 +119,9 @@ public class UiTests
         Assert.Equal(1002, ShipIn(2));
         Assert.Equal(diamonds - 7, (int)Player.m_DiamondCount);
         Assert.Equal(gold - 50, Player.GetGoldCount());
+        // The closed list's rows took their icon materials with them.
+        EngineLoop.Step();
+        Assert.True(icon == null);
     }
 
     [Fact]

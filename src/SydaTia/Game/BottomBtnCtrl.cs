@@ -87,9 +87,8 @@ namespace SydaTia.Game
             yield return new WaitForEndOfFrame();
             long _Cur = GameDataMgr.S.GetPlayerInfoData().GetGoldCount();
 
-            // Strict comparisons: when gold equals the price exactly, the current dim state is
-            // kept unchanged.
-            if (m_CurAddBoatBtnGoldSum < _Cur && m_bIsAlph == true)
+            // Gold equal to the price is enough to buy, so it lights the button.
+            if (m_CurAddBoatBtnGoldSum <= _Cur && m_bIsAlph == true)
             {
                 SetAlpha(false);
             }

@@ -55,6 +55,8 @@ namespace SydaTia.Game
         public void ShowLocked()
         {
             print("locked");
+            m_ShipLockedIcon.gameObject.SetActive(true);
+            m_ShipIcon.gameObject.SetActive(false);
             m_ShipBoughtNumText.text = 0.ToString();
             m_ShipBoughtNumText.color = Helper.String2ColorHex("3D8EFDFF");
         }

@@ -17,7 +17,7 @@ namespace SydaTia.Game
         {
             foreach (var ship in m_ShipBoughtInfoIconList)
             {
-                if (ship.ShipId <= shipBoughtData.GetUnlockedShipIdInWorld())
+                if (ship.ShipId <= shipBoughtData.GetUnlockedShipIdInWorldByIndex(newGameIndex))
                 {
                     ShipBoughtData.ShipBoughtDataItem shipBoughtItem = shipBoughtData.GetTotalShipBoughtData(newGameIndex, ship.ShipId);
                     // A missing record is logged and shown as zero bought rather than skipped.

@@ -77,6 +77,8 @@ namespace SydaTia.Game
         {
             ShipId = _wShipID;
             ShipUUId = _wShipuuid;
+            // The list has just placed the cell; a drag that is not taken returns it here.
+            m_v3OreginPos = m_trsRectSelf.anchoredPosition;
             UpdateUI();
         }
         protected void UpdateUI()
