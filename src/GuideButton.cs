@@ -35,6 +35,11 @@ public class GuideButton : MonoBehaviour
 		TSingleton<EventSystem>.S.Register<SydaTia.Game.EventID> (SydaTia.Game.EventID.OnMonsterSpawned, HandleEvent);
 	}
 
+	private void OnDestroy ()
+	{
+		TSingleton<EventSystem>.S.UnRegister<SydaTia.Game.EventID> (SydaTia.Game.EventID.OnMonsterSpawned, HandleEvent);
+	}
+
 	private void Update ()
 	{
 		// After guide 50001 is finished, Update stops from the next frame on. The current frame

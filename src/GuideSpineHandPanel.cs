@@ -41,6 +41,7 @@ public class GuideSpineHandPanel :AbstractPanel
 		if (args.Length > 2) {
 			m_MoveToPos = (Vector3)args [2];
 		}
+		m_SpineAnimName = null;
 		if (args.Length > 3) {
 			m_SpineAnimName = (string)args [3];
 		}
@@ -51,6 +52,9 @@ public class GuideSpineHandPanel :AbstractPanel
 
 	private void SetSpine ()
 	{
+		if (string.IsNullOrEmpty (m_SpineAnimName)) {
+			return;
+		}
 		SkeletonGraphic spine = m_Hand.GetComponent<SkeletonGraphic> ();
 		spine.AnimationState.SetAnimation (0, m_SpineAnimName, true);
 

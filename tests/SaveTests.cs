@@ -173,6 +173,11 @@ public class SaveTests
         Send(EventID.OnDragShipFromMergeContainerToAnother);
         GameDataMgr.S.Save();
         Assert.Equal(5, Assert.Single(Reload().m_ShipInUseData.m_ShipInMergeContainerList).m_ContainerIndex);
+
+        slots[5].Release();
+        Send(EventID.OnRemoveShipFromMergeContainer);
+        GameDataMgr.S.Save();
+        Assert.Empty(Reload().m_ShipInUseData.m_ShipInMergeContainerList);
     }
 
     /// <summary>
@@ -199,9 +204,13 @@ public class SaveTests
         Assert.Contains(log, line => line.EndsWith(" offline time is: 90"));
         Assert.True(long.Parse(GameData.LastPlayTimeString) >= long.Parse(UnityExtensions.GetTimeStamp()) - 1000);
 
+        // A second pause and resume: still one record a minute.
+        EngineLoop.Pause(true);
+        EngineLoop.Pause(false);
         GameData.LastPlayTimeString = "1";
-        EngineLoop.Run(61f);
+        log = Logs(() => EngineLoop.Run(61f));
         Assert.NotEqual("1", GameData.LastPlayTimeString);
+        Assert.Single(log, line => line.EndsWith("OnGameTimeRecord : 1"));
     }
 
     /// <summary>

@@ -245,6 +245,24 @@ public class UiTests
         Assert.True(Slot(1).ShipMergeBtn.gameObject.activeSelf);
         Assert.Empty(ShipInUseMgr.S.m_lstShipItem);
         Assert.Empty(GameDataMgr.S.GetShipInUseData().m_ShipInWorldList);
+
+        // Three ships at sea called back by quick taps, a frame apart: the strip still lists
+        // each ship that sails.
+        GameDataMgr.S.SendEvent(EventID.OnAddGoldCount, 1000L);
+        Drag(1, new Vector2(540, 1700));
+        for (int i = 0; i < 2; i++)
+        {
+            ClickAddBoat();
+            EngineLoop.Run(1f);
+            Drag(1, new Vector2(540, 1700));
+        }
+        foreach (ShipItemInScroll ship in ShipInUseMgr.S.m_lstShipItem.ToArray())
+        {
+            Click(ship.transform);
+            EngineLoop.Step();
+        }
+        EngineLoop.Run(0.5f);
+        Assert.Equal(ShipsMgr.S.ShipList.Count, ShipInUseMgr.S.m_lstShipItem.Count);
     }
 
     [Fact]

@@ -30,6 +30,7 @@ namespace SydaTia.Game
 				(int)EventID.OnMergeShip,
 				(int)EventID.OnDragShipFromWorldToMergeContainer,
 				(int)EventID.OnDragShipFromMergeContainerToAnother,
+				(int)EventID.OnRemoveShipFromMergeContainer,
 				(int)EventID.OnAddTalentLevel,
 				(int)EventID.OnAddTPCount,
 				(int)EventID.OnHarborUnlocked,

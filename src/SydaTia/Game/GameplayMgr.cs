@@ -177,7 +177,9 @@ namespace SydaTia.Game
         void StartTimeRecord()
         {
             OnGameTimeRecord(0);
-            // Records once now, then every 60 real seconds, repeating.
+            // Records once now, then every 60 real seconds, repeating; a resume replaces the
+            // previous timer instead of adding one.
+            Timer.S.Cancel(m_GameplayTimer);
             m_GameplayTimer = Timer.S.Post2Really(OnGameTimeRecord, 60, -1);
         }
 

@@ -39,9 +39,10 @@ namespace SydaTia.Game
             skeletonGraphic = GetComponent<SkeletonGraphic>();
             state = skeletonGraphic.AnimationState;
 
-            // Since CurAnimType already equals itself, this call never plays anything; the
-            // starting animation comes from the SkeletonGraphic or later calls.
-            PlayAnimByType(CurAnimType);
+            // The Inspector's type is played as the start: nothing counts as playing yet.
+            AnimType startType = CurAnimType;
+            CurAnimType = 0;
+            PlayAnimByType(startType);
         }
         #endregion Unity lifecycle
 

@@ -331,9 +331,10 @@ namespace SydaTia.Game
 
         public void RecoverShipInWorldEvent(int key, params object[] param)
         {
-            // If the pair is not found the lookup returns 0, so the first ship would be removed
-            // instead.
+            // A pair that is not in the strip (e.g. its spawn was dropped) removes nothing.
             int _Index = GetCurIndexByIdAndIndwx((int)param[0], (int)param[1]);
+            if (_Index < 0)
+                return;
             m_lstShipIDInUse.RemoveAt(_Index);
             // Assumes every data entry already has a rendered cell at the same index.
             m_lstShipItem.RemoveAt(_Index);
@@ -369,7 +370,7 @@ namespace SydaTia.Game
                 }
             }
             Log.e("_wID = " + _wID + " _Index= " + uuId);
-            return 0;
+            return -1;
         }
 
 
