@@ -339,13 +339,15 @@ namespace SydaTia.Game
                 m_imgShipBgInUse.enabled = false;
                 // Kills any running tween so a quick second tap doesn't stack two moves.
                 m_trsRectSelf.DOKill();
+                // The ship is kept as tapped: the strip may re-bind this cell during the flight.
+                int shipId = ShipId, shipUid = ShipUUId;
                 m_trsRectSelf.DOMove(v3EndPos, m_Trs2OriginPosTime).OnComplete(() => {
 
                     CloseShipShdowInUse();
                     m_imgShipBgInUse.enabled = true;
                     // The world removal and showing the slot's button wait for the flight to
                     // finish, so the ship is never seen in two places at once.
-                    TSingleton<Ixberex.EventSystem>.S.Send(EventID.OnRemoveShipFromWorld, ShipId, ShipUUId);
+                    TSingleton<Ixberex.EventSystem>.S.Send(EventID.OnRemoveShipFromWorld, shipId, shipUid);
                     TMonoSingleton<ShipMergeBtnContainerMgr>.S.m_ShipMergeBtnContainerDic[nIndex].ShipMergeBtn.gameObject.SetActive(true);
                 });
             }
