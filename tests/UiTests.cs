@@ -251,7 +251,7 @@ public class UiTests
         Assert.Empty(GameDataMgr.S.GetShipInUseData().m_ShipInWorldList);
 
         // Three ships at sea called back by quick taps, a frame apart: each comes back once and
-        // the strip still lists each ship that sails.
+        // leaves the strip.
         GameDataMgr.S.SendEvent(EventID.OnAddGoldCount, 1000L);
         Drag(1, new Vector2(540, 1700));
         for (int i = 0; i < 2; i++)
@@ -267,7 +267,7 @@ public class UiTests
         }
         EngineLoop.Run(0.5f);
         Assert.Empty(ShipsMgr.S.ShipList);
-        Assert.Equal(ShipsMgr.S.ShipList.Count, ShipInUseMgr.S.m_lstShipItem.Count);
+        Assert.Empty(ShipInUseMgr.S.m_lstShipItem);
     }
 
     [Fact]
