@@ -35,10 +35,10 @@ namespace Ixberex
                 switch (filedIndex[readIndex])
                 {
                     case 0:
-                        m_Id = (int)dataR.ReadInt();
+                        m_Id = dataR.ReadInt();
                         break;
                     case 1:
-                        m_Trigger = (string)dataR.ReadString();
+                        m_Trigger = dataR.ReadString();
                         break;
                     default:
                         break;

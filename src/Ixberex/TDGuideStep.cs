@@ -54,16 +54,16 @@ namespace Ixberex
                 switch (filedIndex[readIndex])
                 {
                     case 0:
-                        m_Id = (int)dataR.ReadInt();
+                        m_Id = dataR.ReadInt();
                         break;
                     case 1:
-                        m_GuideId = (int)dataR.ReadInt();
+                        m_GuideId = dataR.ReadInt();
                         break;
                     case 2:
-                        m_Trigger = (string)dataR.ReadString();
+                        m_Trigger = dataR.ReadString();
                         break;
                     case 3:
-                        m_Command = (string)dataR.ReadString();
+                        m_Command = dataR.ReadString();
                         break;
                     default:
                         break;
