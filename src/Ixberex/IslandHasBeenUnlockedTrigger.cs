@@ -15,8 +15,7 @@ namespace Ixberex
         {
             get
             {
-                bool hasBeenUnlocked = SydaTia.Game.GameDataMgr.S.GetAreaUnlockedData().IsHarborInGuideUnlocked();
-                return hasBeenUnlocked;
+                return SydaTia.Game.GameDataMgr.S.GetAreaUnlockedData().IsHarborInGuideUnlocked();
             }
         }
 

@@ -13,8 +13,7 @@ namespace Ixberex
             {
                 // A missing key counts as not shown; a stored value other than "true" or "false"
                 // makes bool.Parse throw.
-                var hasShowed = bool.Parse(PlayerPrefs.GetString("MonsterGuideShowed", "false"));
-                return hasShowed;
+                return bool.Parse(PlayerPrefs.GetString("MonsterGuideShowed", "false"));
             }
         }
 

@@ -11,8 +11,7 @@ namespace Ixberex
         {
             get
             {
-                var hasShowed = bool.Parse(PlayerPrefs.GetString("TPGuideShowed", "false"));
-                return hasShowed;
+                return bool.Parse(PlayerPrefs.GetString("TPGuideShowed", "false"));
             }
         }
 
