@@ -111,8 +111,7 @@ namespace Ixberex
         /// </summary>
         public static string QueryString<T>(T key, string defaultValue)
         {
-            string value = GetValue(key);
-            return value ?? defaultValue;
+            return GetValue(key) ?? defaultValue;
         }
 
         private static string GetValue<T>(T key)
