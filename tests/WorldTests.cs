@@ -11,7 +11,8 @@ using Xunit;
 using static GameBoot;
 
 /// <summary>
-/// The world's jobs, run from the start on the shipped world views: harbours 1001 and 1002
+/// The world: loading, turning and zooming, ships at sea, harbour and world unlocks, monsters
+/// and treasure boxes, run from the start on the shipped world views: harbours 1001 and 1002
 /// (unlocked at the start) joined by a path through a waypoint, harbour 1003 (locked, behind a
 /// cloud) one path further, and so on to 1008.
 /// </summary>
