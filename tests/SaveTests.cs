@@ -120,8 +120,8 @@ public class SaveTests
         Send(EventID.OnNewShipBought, 1, 1002, 2, 0, true);
         Send(EventID.OnNewShipBought, 1, 1002, 1, 1, false);
         Send(EventID.OnMergeShip, 1003);
-        Send(EventID.OnAddTalentLevel, 10001, 1);
-        Send(EventID.OnAddTalentLevel, 10001, 2);
+        Send(EventID.OnAddTalentLevel, (int)TalentData.TalentType.FindTresureBox, 1);
+        Send(EventID.OnAddTalentLevel, (int)TalentData.TalentType.FindTresureBox, 2);
         Send(EventID.OnAddTPCount, 5);
         Send(EventID.OnAddTPCount, -2);
         Send(EventID.OnHarborUnlocked, harbor);
@@ -131,7 +131,7 @@ public class SaveTests
         Assert.Equal(3, (int)data.m_ShipBoughtData.GetTotalShipBoughtData(1, 1002).shipBoughtCount);
         Assert.Equal(2, (int)data.m_ShipBoughtData.GetShipBoughtByGoldData(1, 1002).shipBoughtCount);
         Assert.Equal(1003, data.m_ShipBoughtData.m_ShipUnlockedIndexInWorld[0]);
-        Assert.Equal(2, data.m_TalentData.GetTalentLevel(10001));
+        Assert.Equal(2, data.m_TalentData.GetTalentLevel((int)TalentData.TalentType.FindTresureBox));
         Assert.Equal(3, data.m_TalentData.m_TPCount);
         Assert.Equal(5, data.m_TalentData.m_TPAddTotalCount);
         Assert.Contains(harbor, data.m_AreaUnlockData.m_UnlockedHarborList.ConvertAll(h => (int)h));

@@ -87,7 +87,7 @@ public class ScreensTests
 
         Upgrade(panel, Talent.FindTresureBox);
         Assert.Equal("15", panel.m_TPCountText.text);
-        Assert.Equal(1, Talents.GetTalentLevel(10001));
+        Assert.Equal(1, Talents.GetTalentLevel((int)Talent.FindTresureBox));
         Assert.Equal(TalentBtn.BtnState.Unlocked, Btn(panel, Talent.BoatIncome).BtnCurState);
         Assert.True(BarIsWhite(panel, Talent.BoatIncome));
 
@@ -103,7 +103,7 @@ public class ScreensTests
         EngineLoop.Step();
         panel = OpenTalents();
         Upgrade(panel, Talent.FindTresureBox);
-        Assert.Equal(2, Talents.GetTalentLevel(10001));
+        Assert.Equal(2, Talents.GetTalentLevel((int)Talent.FindTresureBox));
         Assert.Equal(0, Talents.m_TPCount);
         Assert.Equal("0", panel.m_TPCountText.text);
     }
@@ -122,7 +122,7 @@ public class ScreensTests
         Assert.True(tip.buttonDisable.enabled);
         tip.m_BtnUpgrade.onClick.Invoke();
 
-        Assert.Equal(0, Talents.GetTalentLevel(10001));
+        Assert.Equal(0, Talents.GetTalentLevel((int)Talent.FindTresureBox));
         Assert.Equal(4, Talents.m_TPCount);
     }
 
@@ -147,7 +147,7 @@ public class ScreensTests
         Assert.Equal(TalentBtn.BtnState.Unlocked, Btn(panel, Talent.BoatDiscount).BtnCurState);
         Assert.True(BarIsWhite(panel, Talent.BoatDiscount));
         Upgrade(panel, Talent.BoatDiscount);
-        Assert.Equal(1, Talents.GetTalentLevel(10005));
+        Assert.Equal(1, Talents.GetTalentLevel((int)Talent.BoatDiscount));
     }
 
     /// <summary>
@@ -184,7 +184,7 @@ public class ScreensTests
         EngineLoop.Run(60f, 0.5f);
         Assert.Equal(0, Talents.m_TPCount);
 
-        EventSystem.S.Send(EventID.OnAddTalentLevel, 10002, 0);
+        EventSystem.S.Send(EventID.OnAddTalentLevel, (int)Talent.OnlineTP, 0);
         EngineLoop.Run(60f, 0.5f);
         Assert.Equal(1, Talents.m_TPCount);
     }

@@ -109,7 +109,7 @@ public class ServicesTests
         WithAd(answer, () =>
         {
             WorldTests.Boot();
-            Ixberex.EventSystem.S.Send(EventID.OnAddTalentLevel, 10001, 1);
+            Ixberex.EventSystem.S.Send(EventID.OnAddTalentLevel, (int)TalentData.TalentType.FindTresureBox, 1);
             TreasureBoxesMgr.S.SpawnTreasureBoxTime = 1000;
             EngineLoop.Run(1.1f);
             int diamonds = Player.m_DiamondCount;

@@ -310,7 +310,7 @@ public class ShopTests
         Player.m_Level = level;
         for (int i = 0; i < talent; i++)
         {
-            GameDataMgr.S.SendEvent(EventID.OnAddTalentLevel, 10004, 1);
+            GameDataMgr.S.SendEvent(EventID.OnAddTalentLevel, (int)TalentData.TalentType.OfflineProfit, 1);
         }
         for (int i = 0; i < ships; i++)
         {

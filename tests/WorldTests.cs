@@ -489,7 +489,7 @@ public class WorldTests : IDisposable
         EngineLoop.Run(1.1f);
         Assert.Null(UnityEngine.Object.FindObjectOfType<TreasureBoxController>());
 
-        EventSystem.S.Send(EventID.OnAddTalentLevel, 10001, 1);
+        EventSystem.S.Send(EventID.OnAddTalentLevel, (int)TalentData.TalentType.FindTresureBox, 1);
         TreasureBoxesMgr.S.SpawnTreasureBoxTime = 1000;
         EngineLoop.Run(1.1f);
         TreasureBoxController box = UnityEngine.Object.FindObjectOfType<TreasureBoxController>();
