@@ -166,7 +166,7 @@ public class GuideTests : IDisposable
 
         Restart(dir);
         Assert.True(GuideMgr.S.IsGuideFinish(3) && GuideMgr.S.IsGuideFinish(4));
-        Assert.False(GuideMgr.S.IsGuideFinish(7));
+        Assert.False(GuideMgr.S.IsGuideFinish((int)GuideID.GuideSevenFingerBreak));
         pointer = GuideButton.S;
         // The spawn interval (one-second ticks) long past: still no monster before guide 7.
         MonstersMgr.S.SpawnMonsterTime = 1000;

@@ -88,7 +88,7 @@ public class SaveTests
         Send(EventID.OnAddDiamondCount, 7);
         Send(EventID.OnAddExp, levelUpExp + 5);
         Send(EventID.OnTreasureBoxCollected, 1);
-        Send(EventID.OnMonsterKilled, 1001);
+        Send(EventID.OnMonsterKilled, (int)MonsterController.MonsterType.Octopus);
         List<string> log = Logs(() =>
         {
             Send(EventID.OnAddGoldCount, 1L, 2L);
@@ -105,7 +105,7 @@ public class SaveTests
         Assert.Equal(2, (int)info.m_Level);
         Assert.Equal(5, (int)info.m_CurExp);
         Assert.Equal(1, info.m_TreasureBoxCollectedCount);
-        Assert.Equal(1, info.GetMonsterKilledCount(1001, 1));
+        Assert.Equal(1, info.GetMonsterKilledCount((int)MonsterController.MonsterType.Octopus, 1));
     }
 
     /// <summary>

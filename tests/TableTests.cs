@@ -52,7 +52,7 @@ public class TableTests
             TDMonsterTable.Init();
             TDTreasureBoxConfigTable.Init();
             Assert.Equal(0.5f, TDGlobalConfigTable.GetLongClickTimeCounter());
-            TDMonsterTable.MonsterData monster = TDMonsterTable.GetMonsterData(1002);
+            TDMonsterTable.MonsterData monster = TDMonsterTable.GetMonsterData((int)MonsterController.MonsterType.Hydra);
             Assert.Equal(new[] { 1.35f, 1.12f, 1f }, new[] { monster.hpRatio, monster.minHPRatio, monster.baseGoldRewardRatio });
             Assert.Equal(0.1f, TDTalentTable.GetTalentData(TalentData.TalentType.BoatIncome).talentEffect[0]);
             TDTalentTable.Data offline = TDTalentTable.GetTalentData(TalentData.TalentType.OfflineProfit);
@@ -105,8 +105,8 @@ public class TableTests
             Assert.NotEqual(talent.talentDes, TDLanguageTable.Get(talent.talentDes));
         }
 
-        Assert.Equal(2, TDMonsterTable.GetMonsterData(1002).monsterSpawnInterval.Length);
-        Assert.InRange(TDMonsterTable.GetDiamondReward(1001), 1, 100);
+        Assert.Equal(2, TDMonsterTable.GetMonsterData((int)MonsterController.MonsterType.Hydra).monsterSpawnInterval.Length);
+        Assert.InRange(TDMonsterTable.GetDiamondReward((int)MonsterController.MonsterType.Octopus), 1, 100);
         Assert.InRange(TDTreasureBoxConfigTable.GetRareBoxTP(), 1, 100);
         Assert.Equal(2, TDShopItemTable.GetFreeAdAddDiamond().Length);
         Assert.InRange(TDShopItemTable.GetAdAddGoldTime(), 1, 3600);

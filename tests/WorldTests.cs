@@ -45,7 +45,7 @@ public class WorldTests : IDisposable
     internal static void Boot()
     {
         GameBoot.Fresh();
-        foreach (int guideId in new[] { 2, 3, 4, 7, 50001 })
+        foreach (int guideId in new[] { 2, 3, 4, (int)GuideID.GuideSevenFingerBreak, 50001 })
         {
             PlayerPrefs.SetInt("GuideFinish_" + guideId, 1);
         }
@@ -352,7 +352,7 @@ public class WorldTests : IDisposable
         Assert.Equal(60, taps);
         // A tap while it dies kills it no second time.
         EasyTouch.FireTouchStart(TouchOn(monster.transform));
-        Assert.Equal(1, Player.GetMonsterKilledCount(1001, 1));
+        Assert.Equal(1, Player.GetMonsterKilledCount((int)MonsterController.MonsterType.Octopus, 1));
         Assert.False(ship.GetGravityBody().IsFreezed);
 
         // The victory view pays 60 s of the fleet's income (2 a second) and 3 to 7 diamonds.
@@ -432,7 +432,7 @@ public class WorldTests : IDisposable
         Assert.Null(UIMgr.S.FindPanel(UIID.PlaySeaMonsterPanel));
         Assert.False(monster.gameObject.activeSelf);
         Assert.False(ship.GetGravityBody().IsFreezed);
-        Assert.Equal(0, Player.GetMonsterKilledCount(1001, 1));
+        Assert.Equal(0, Player.GetMonsterKilledCount((int)MonsterController.MonsterType.Octopus, 1));
 
         MonstersMgr.S.SpawnMonsterTime = 1000;
         EngineLoop.Run(1.1f);
