@@ -194,7 +194,7 @@ public class UiTests
         // The first ship of its kind is revealed; closing the reveal sends its merge exp.
         Assert.IsType<ShipFirstMerge>(UIMgr.S.FindPanel(UIID.ShipFirstMergePanel));
         EngineLoop.Run(3f);
-        int exp = (int)Player.m_CurExp;
+        int exp = Player.m_CurExp;
         Click(Find(UIID.ShipFirstMergePanel, "CloseBtn"));
         EngineLoop.Run(1.5f);
         Assert.Null(UIMgr.S.FindPanel(UIID.ShipFirstMergePanel));

@@ -24,8 +24,7 @@ namespace DG.Tweening
             {
                 if (s_Runner == null)
                 {
-                    GameObject host = new GameObject("[DOTween]");
-                    s_Runner = host.AddComponent<TweenRunner>();
+                    s_Runner = new GameObject("[DOTween]").AddComponent<TweenRunner>();
                 }
                 return s_Runner;
             }
