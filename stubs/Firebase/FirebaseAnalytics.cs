@@ -2,7 +2,7 @@
 // nothing of it, so this empty class just makes the namespace exist.
 namespace Firebase.Analytics
 {
-    internal static class FirebaseAnalyticsNamespace
+    internal static class FirebaseAnalytics
     {
     }
 }
