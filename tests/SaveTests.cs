@@ -88,7 +88,7 @@ public class SaveTests
         Send(EventID.OnAddDiamondCount, 7);
         Send(EventID.OnAddExp, levelUpExp + 5);
         Send(EventID.OnTreasureBoxCollected, 1);
-        Send(EventID.OnMonsterKilled, 1001);
+        Send(EventID.OnMonsterKilled, (int)MonsterController.MonsterType.Octopus);
         List<string> log = Logs(() =>
         {
             Send(EventID.OnAddGoldCount, 1L, 2L);
@@ -105,7 +105,7 @@ public class SaveTests
         Assert.Equal(2, (int)info.m_Level);
         Assert.Equal(5, (int)info.m_CurExp);
         Assert.Equal(1, info.m_TreasureBoxCollectedCount);
-        Assert.Equal(1, info.GetMonsterKilledCount(1001, 1));
+        Assert.Equal(1, info.GetMonsterKilledCount((int)MonsterController.MonsterType.Octopus, 1));
     }
 
     /// <summary>
@@ -120,8 +120,8 @@ public class SaveTests
         Send(EventID.OnNewShipBought, 1, 1002, 2, 0, true);
         Send(EventID.OnNewShipBought, 1, 1002, 1, 1, false);
         Send(EventID.OnMergeShip, 1003);
-        Send(EventID.OnAddTalentLevel, 10001, 1);
-        Send(EventID.OnAddTalentLevel, 10001, 2);
+        Send(EventID.OnAddTalentLevel, (int)TalentData.TalentType.FindTresureBox, 1);
+        Send(EventID.OnAddTalentLevel, (int)TalentData.TalentType.FindTresureBox, 2);
         Send(EventID.OnAddTPCount, 5);
         Send(EventID.OnAddTPCount, -2);
         Send(EventID.OnHarborUnlocked, harbor);
@@ -131,7 +131,7 @@ public class SaveTests
         Assert.Equal(3, (int)data.m_ShipBoughtData.GetTotalShipBoughtData(1, 1002).shipBoughtCount);
         Assert.Equal(2, (int)data.m_ShipBoughtData.GetShipBoughtByGoldData(1, 1002).shipBoughtCount);
         Assert.Equal(1003, data.m_ShipBoughtData.m_ShipUnlockedIndexInWorld[0]);
-        Assert.Equal(2, data.m_TalentData.GetTalentLevel(10001));
+        Assert.Equal(2, data.m_TalentData.GetTalentLevel((int)TalentData.TalentType.FindTresureBox));
         Assert.Equal(3, data.m_TalentData.m_TPCount);
         Assert.Equal(5, data.m_TalentData.m_TPAddTotalCount);
         Assert.Contains(harbor, data.m_AreaUnlockData.m_UnlockedHarborList.ConvertAll(h => (int)h));

@@ -11,7 +11,8 @@ using Xunit;
 using static GameBoot;
 
 /// <summary>
-/// The world's jobs, run from the start on the shipped world views: harbours 1001 and 1002
+/// The world: loading, turning and zooming, ships at sea, harbour and world unlocks, monsters
+/// and treasure boxes, run from the start on the shipped world views: harbours 1001 and 1002
 /// (unlocked at the start) joined by a path through a waypoint, harbour 1003 (locked, behind a
 /// cloud) one path further, and so on to 1008.
 /// </summary>
@@ -44,7 +45,7 @@ public class WorldTests : IDisposable
     internal static void Boot()
     {
         GameBoot.Fresh();
-        foreach (int guideId in new[] { 2, 3, 4, 7, 50001 })
+        foreach (int guideId in new[] { 2, 3, 4, (int)GuideID.GuideSevenFingerBreak, 50001 })
         {
             PlayerPrefs.SetInt("GuideFinish_" + guideId, 1);
         }
@@ -351,7 +352,7 @@ public class WorldTests : IDisposable
         Assert.Equal(60, taps);
         // A tap while it dies kills it no second time.
         EasyTouch.FireTouchStart(TouchOn(monster.transform));
-        Assert.Equal(1, Player.GetMonsterKilledCount(1001, 1));
+        Assert.Equal(1, Player.GetMonsterKilledCount((int)MonsterController.MonsterType.Octopus, 1));
         Assert.False(ship.GetGravityBody().IsFreezed);
 
         // The victory view pays 60 s of the fleet's income (2 a second) and 3 to 7 diamonds.
@@ -431,7 +432,7 @@ public class WorldTests : IDisposable
         Assert.Null(UIMgr.S.FindPanel(UIID.PlaySeaMonsterPanel));
         Assert.False(monster.gameObject.activeSelf);
         Assert.False(ship.GetGravityBody().IsFreezed);
-        Assert.Equal(0, Player.GetMonsterKilledCount(1001, 1));
+        Assert.Equal(0, Player.GetMonsterKilledCount((int)MonsterController.MonsterType.Octopus, 1));
 
         MonstersMgr.S.SpawnMonsterTime = 1000;
         EngineLoop.Run(1.1f);
@@ -488,7 +489,7 @@ public class WorldTests : IDisposable
         EngineLoop.Run(1.1f);
         Assert.Null(UnityEngine.Object.FindObjectOfType<TreasureBoxController>());
 
-        EventSystem.S.Send(EventID.OnAddTalentLevel, 10001, 1);
+        EventSystem.S.Send(EventID.OnAddTalentLevel, (int)TalentData.TalentType.FindTresureBox, 1);
         TreasureBoxesMgr.S.SpawnTreasureBoxTime = 1000;
         EngineLoop.Run(1.1f);
         TreasureBoxController box = UnityEngine.Object.FindObjectOfType<TreasureBoxController>();
