@@ -6,20 +6,20 @@ namespace SydaTia.Game
     public class ColorGradientHelper
     {
         /// <summary>
-        /// Blends evenly spaced stops. With 3 colours and precent 0.75: coreFactor 0.5, preIndex 1,
+        /// Blends evenly spaced stops. With 3 colours and percent 0.75: coreFactor 0.5, preIndex 1,
         /// nextFactor 0.5, so halfway between colors[1] and colors[2]. Values below 0 are not
         /// clamped.
         /// </summary>
-        public static Color CalcualteColor(Color[] colors, float precent)
+        public static Color CalculateColor(Color[] colors, float percent)
         {
-            if (precent >= 1)
+            if (percent >= 1)
             {
                 return colors[colors.Length - 1];
             }
 
             float coreFactor = 1.0f / (colors.Length - 1);
 
-            int preIndex = (int)(precent / coreFactor);
+            int preIndex = (int)(percent / coreFactor);
 
             // Keeps preIndex + 1 inside the array. It also handles a single colour, where
             // coreFactor is infinite and preIndex is 0.
@@ -29,7 +29,7 @@ namespace SydaTia.Game
             }
 
             float delta = coreFactor * preIndex;
-            float nextFactor = (precent - delta) / coreFactor;
+            float nextFactor = (percent - delta) / coreFactor;
 
             Color colorTemp1 = colors[preIndex];
             Color colorTemp2 = colors[preIndex + 1];
