@@ -29,7 +29,7 @@ namespace SydaTia.Game
         public const string COIN_EFFECT = "CoinEffect";
 
         public const float SHIP_IMG_SCALE = 0.3f;
-        public const string SHIP_SHDOW_NAME = "ShipShdowInUI";
+        public const string SHIP_SHADOW_NAME = "ShipShdowInUI";
 
         public const string SHIP_MERGE_EFF = "ShipMergeEff";
         public const string SHIP_EXP_TRAILEFF = "exp_Trailing";
@@ -39,7 +39,7 @@ namespace SydaTia.Game
         public const string SHOP_DIAMOND = "Partical_gem_1";
         public const string SHOP_GOLD = "Partical_gold_1";
 
-        public const string SHIP_GOINREWARD_TRAIL = "CoinRewardTrail";
+        public const string SHIP_COINREWARD_TRAIL = "CoinRewardTrail";
         public const string SHIP_BOOST_WIND = "WindEffect";
 
         public const float UI_MOVE_TIME = 0.4f;

@@ -23,9 +23,9 @@ namespace SydaTia.Game
         {
             Define.SHIP_MERGE_BTN_NAME,
             Define.SHIP_MERGE_EFF,
-            Define.SHIP_SHDOW_NAME,
+            Define.SHIP_SHADOW_NAME,
             Define.SHIP_EXP_TRAILEFF,
-            Define.SHIP_GOINREWARD_TRAIL,
+            Define.SHIP_COINREWARD_TRAIL,
             Define.DIGIT_JUMP_ATK_MONSTER,
             Define.DIGIT_SHIP_COIN_REWARD,
         };
@@ -68,7 +68,7 @@ namespace SydaTia.Game
         /// </summary>
         public GameObject SpawShipShadow()
         {
-            return Spawn(Define.SHIP_SHDOW_NAME);
+            return Spawn(Define.SHIP_SHADOW_NAME);
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace SydaTia.Game
         /// </summary>
         public GameObject SpawnCoinRewardTrail()
         {
-            return Spawn(Define.SHIP_GOINREWARD_TRAIL);
+            return Spawn(Define.SHIP_COINREWARD_TRAIL);
         }
 
         /// <summary>
