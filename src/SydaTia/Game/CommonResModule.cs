@@ -8,12 +8,12 @@ namespace SydaTia.Game
     {
         protected override void OnComAwake()
         {
-            HolderCommondAudio();
+            HolderCommonAudio();
             // Loads shared resources synchronously, so they are ready once awake returns.
             TSingleton<ResHolder>.S.loader.LoadSync();
         }
 
-        private void HolderCommondAudio()
+        private void HolderCommonAudio()
         {
             SoundButton.defaultClickSound = TDConstTable.QueryString(ConstType.SOUND_BUTTONCLICK, string.Empty);
         }
