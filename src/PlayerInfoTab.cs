@@ -69,7 +69,7 @@ public class PlayerInfoTab : TabBase
                     break;
                 case 5:
                     tKey = "PlayerInfoPanel_HarborCount";
-                    itemText = GameDataMgr.S.GetAreaUnlockedData().GetUnloclTotalSum().ToString();
+                    itemText = GameDataMgr.S.GetAreaUnlockedData().GetUnlockTotalSum().ToString();
                     break;
                 case 6:
                     tKey = "PlayerInfoPanel_TechPoint";

@@ -78,7 +78,7 @@ namespace SydaTia.Game
 			SetDataDirty();
         }
 
-		public int GetUnloclTotalSum()
+		public int GetUnlockTotalSum()
 		{
 			return m_UnlockedHarborList.Count;
 		}
