@@ -165,7 +165,7 @@ public class OctopusPanel : AbstractPanel
             m_GoldText.text = TSingleton<DigitMgr>.S.GetShowFormatDigitSumSign(m_GoldReward);
             m_DiamondText.text = "x" + TSingleton<DigitMgr>.S.GetShowFormatDigitSumSign(m_DiamondReward);
             m_KillTimeText.text = DateFormatHelper.FormatTime((int)TSingleton<MonstersMgr>.S.TotalAttackTime);
-            m_HurtNumText.text = TSingleton<MonstersMgr>.S.CurMousterHP.ToString();
+            m_HurtNumText.text = TSingleton<MonstersMgr>.S.CurMonsterHP.ToString();
             PlaySuccessSound();
         }
     }

@@ -14,7 +14,7 @@ namespace SydaTia.Game
         /// -1 until SetSpawnTime reads the table interval.
         /// </summary>
         private float m_SpawnMonsterInterval = -1;
-        private int m_CurMousterHP;
+        private int m_CurMonsterHP;
         private float m_TotalAttackTime = 0;
         private MonsterController m_CurMonster;
         private bool m_IsAttackingMonster = false;
@@ -36,11 +36,11 @@ namespace SydaTia.Game
             }
         }
 
-        public int CurMousterHP
+        public int CurMonsterHP
         {
             get
             {
-                return m_CurMousterHP;
+                return m_CurMonsterHP;
             }
         }
 
@@ -166,7 +166,7 @@ namespace SydaTia.Game
             MonsterController sc = monsterObj.GetComponent<MonsterController>();
             sc.Show();
             m_CurMonster = sc;
-            m_CurMousterHP= m_CurMonster.GetHP();
+            m_CurMonsterHP= m_CurMonster.GetHP();
             return sc;
         }
 
