@@ -163,11 +163,11 @@ namespace SydaTia.Game
             Vector3 targetPos = GetTargetPos(shipAttacked.transform.position);
             GameObject monsterObj = TSingleton<WorldLoader>.S.SpawnMonster((int)MonsterController.MonsterType.Octopus, targetPos, shipAttacked.transform.rotation);
             Log.i("MonsterObj is spawned, position is: " + monsterObj.transform.position);
-            MonsterController sc = monsterObj.GetComponent<MonsterController>();
-            sc.Show();
-            m_CurMonster = sc;
+            MonsterController monsterController = monsterObj.GetComponent<MonsterController>();
+            monsterController.Show();
+            m_CurMonster = monsterController;
             m_CurMonsterHP= m_CurMonster.GetHP();
-            return sc;
+            return monsterController;
         }
 
         /// <summary>
