@@ -195,7 +195,7 @@ public class OctopusPanel : AbstractPanel
     private void CalcuteData()
     {
         m_GoldReward = m_MonsterController.GetKilledGoldReward();
-        m_DiamondReward = m_MonsterController.GetKiledDiamondReward();
+        m_DiamondReward = m_MonsterController.GetKilledDiamondReward();
         float talenRewardScale = GameDataMgr.S.GetTalentData().GetMonsterDropScale();
         // The talent scale is a bonus fraction added to 1. For example, 100 gold with a scale of
         // 0.25 gives 125. The cast truncates, so 0.5 of a coin is dropped.

@@ -335,7 +335,7 @@ namespace SydaTia.Game
             return m_MonsterData.GetKilledGoldReward();
         }
 
-        public int GetKiledDiamondReward()
+        public int GetKilledDiamondReward()
         {
             return m_MonsterData.GetKilledDiamondReward();
         }
