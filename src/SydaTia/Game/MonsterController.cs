@@ -513,11 +513,11 @@ namespace SydaTia.Game
             byte animByteValue = 0;
             if (isFlee)
             {
-                animByteValue = (byte)(7 + gameIndex - 1);
+                animByteValue = (byte)((int)AnimType.Anim2_1 + gameIndex - 1);
             }
             else
             {
-                animByteValue = (byte)(4 + gameIndex - 1);
+                animByteValue = (byte)((int)AnimType.Anim1_1 + gameIndex - 1);
             }
 
             return (AnimType)animByteValue;
