@@ -224,7 +224,7 @@ namespace SydaTia.Game
         public void OnMonsterKilled(int monsterId)
         {
             int worldIndex = GameDataMgr.S.GetAreaUnlockedData().m_NewGameIndex;
-            if (monsterId == 1001)
+            if (monsterId == (int)MonsterController.MonsterType.Octopus)
             {
                 MonsterKilledData monsterKilledData = GetMonsterKilledData(monsterId, worldIndex);
                 if (monsterKilledData == null)
