@@ -32,7 +32,7 @@ namespace SydaTia.Game
 			Save(true);
 		}
 			
-		public PlayerInfoData GetPlayerInfodata()
+		public PlayerInfoData GetPlayerInfoData()
 		{
 			return m_Data.m_PlayerInfoData;
 		}
@@ -142,9 +142,9 @@ namespace SydaTia.Game
         public void CountDownBoost(int i)
         {
             // Stops at zero, so this countdown never takes BoostSeconds below 0.
-            if (GetPlayerInfodata().BoostSeconds > 0)
+            if (GetPlayerInfoData().BoostSeconds > 0)
             {
-                GetPlayerInfodata().BoostSeconds--;
+                GetPlayerInfoData().BoostSeconds--;
             }
         }
     }

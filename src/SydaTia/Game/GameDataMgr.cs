@@ -177,7 +177,7 @@ namespace SydaTia.Game
 
 		public PlayerInfoData GetPlayerInfoData()
 		{
-			return m_GameDataHandler.GetPlayerInfodata();
+			return m_GameDataHandler.GetPlayerInfoData();
 		}
 
 		public ShipBoughtData GetShipBoughtData()
