@@ -83,14 +83,14 @@ namespace SydaTia.Game
 			m_Data.m_PlayerInfoData.AddGoldCount(goldCount);
 		}
 
-		public void OnAddDiamondCount(int goldCount)
+		public void OnAddDiamondCount(int diamondCount)
 		{
-			m_Data.m_PlayerInfoData.AddDiamondCount(goldCount);
+			m_Data.m_PlayerInfoData.AddDiamondCount(diamondCount);
 		}
 
-		public void OnAddExp(int goldCount)
+		public void OnAddExp(int deltaExp)
 		{
-			m_Data.m_PlayerInfoData.AddExp(goldCount);
+			m_Data.m_PlayerInfoData.AddExp(deltaExp);
 		}
 
 		public void AddTreasureBoxCount(int count)
