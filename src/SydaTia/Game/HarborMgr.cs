@@ -127,8 +127,8 @@ namespace SydaTia.Game
                     return;
                 }
 
-                int harborIndex = (int)param[0];
-                Harbor harbor = GetHarbor(harborIndex);
+                int harborId = (int)param[0];
+                Harbor harbor = GetHarbor(harborId);
                 // The id must match a harbour in the list. This handler does not mark it unlocked,
                 // so IsUnlocked must be set by the next frame for the tip to move on.
                 HideFakeMapAndShowRealMap(harbor);
