@@ -16,7 +16,7 @@ public class Cloud_Mat : MonoBehaviour
     Vector3 BaseScale;
 
     public bool isUnLocked;
-    public bool isssss = false;
+    public bool isDebugKeyUnlock = false;
 
     bool LastBool = false;
     float LastTime = 0;
@@ -38,7 +38,7 @@ public class Cloud_Mat : MonoBehaviour
     void Update()
     {
         AutoRot(MeshList);
-        if (Input.GetKeyDown(KeyCode.W) && isssss)
+        if (Input.GetKeyDown(KeyCode.W) && isDebugKeyUnlock)
         {
             Unlocked(3);
         }
