@@ -67,7 +67,6 @@ public class Cloud_Mat : MonoBehaviour
 
     float CheckTime(float dur = 1)
     {
-        float Def = dur;
         if (Time.time - LastTime >= dur)
         {
             LastBool = true;
@@ -76,7 +75,7 @@ public class Cloud_Mat : MonoBehaviour
         {
             LastBool = false;
         }
-        return Def;
+        return dur;
     }
 
     void ShareMat(List<Renderer> RenderList)
