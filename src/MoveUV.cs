@@ -11,9 +11,9 @@ public class MoveUV : MonoBehaviour
     private float OffsetSpeedX = -0.2f;//贴图UV移动的速度
 
     private Vector2 WaveValueLimit = new Vector2(0.41f, 0.6f);//WaveValue上下限
-    private Vector2 TrialSpeed = new Vector2(0, -0.4f);//水漏出贴图移动速度
+    private Vector2 TrailSpeed = new Vector2(0, -0.4f);//水漏出贴图移动速度
 
-    private Material WaterTrialMat;
+    private Material WaterTrailMat;
     public Renderer WaterRender;
     private float x;
     [HideInInspector] public string State = "None";
@@ -22,7 +22,7 @@ public class MoveUV : MonoBehaviour
     private Vector2 Offset;
     void Start()
     {
-        WaterTrialMat = WaterRender.GetComponent<Renderer>().material;
+        WaterTrailMat = WaterRender.GetComponent<Renderer>().material;
         WaveValue = 0.5f;
         Enter();
     }
@@ -76,21 +76,21 @@ public class MoveUV : MonoBehaviour
     void WaveUpdate()
     {
         x += OffsetSpeedX * Time.deltaTime;
-        WaterTrialMat.SetTextureOffset("_MainTex", new Vector2(x, 0));
+        WaterTrailMat.SetTextureOffset("_MainTex", new Vector2(x, 0));
 
     }
 
-    void WaterTrialUpdate()
+    void WaterTrailUpdate()
     {
         if (!Root) return;
-        Offset += TrialSpeed * Time.deltaTime;
+        Offset += TrailSpeed * Time.deltaTime;
         Root.GetComponent<Renderer>().material.mainTextureOffset = Offset;
 
     }
     void ExcuteUpdate()
     {
         WaveUpdate();
-        WaterTrialUpdate();
+        WaterTrailUpdate();
     }
     void StopUpdate()
     {
@@ -111,14 +111,14 @@ public class MoveUV : MonoBehaviour
         }
         // Alpha drops by 1 per second. The colour is rebuilt from white, so any RGB tint is
         // replaced.
-        if (WaterTrialMat.GetColor("_TintColor").a > 0)
+        if (WaterTrailMat.GetColor("_TintColor").a > 0)
         {
 
-            float Value = WaterTrialMat.GetColor("_TintColor").a;
+            float Value = WaterTrailMat.GetColor("_TintColor").a;
             Value -= Time.deltaTime;
             Color C = Color.white;
             C.a = Value;
-            WaterTrialMat.SetColor("_TintColor", C);
+            WaterTrailMat.SetColor("_TintColor", C);
         }
         if (Root.GetComponent<Renderer>().material.GetColor("_TintColor").a > 0)
         {
@@ -149,15 +149,15 @@ public class MoveUV : MonoBehaviour
             Root.transform.localScale = Vector3.Lerp(new Vector3(Root.transform.localScale.x, Root.transform.localScale.y, 0), new Vector3(Root.transform.localScale.x, Root.transform.localScale.y, 1), Value);
             Color NewColor = Color.Lerp(Root.GetComponent<Renderer>().material.GetColor("_TintColor"), Color.white, Value);
             Root.GetComponent<Renderer>().material.SetColor("_TintColor", NewColor);
-            Color NewColor2 = Color.Lerp(WaterTrialMat.GetColor("_TintColor"), Color.white, Value);
-            WaterTrialMat.SetColor("_TintColor", NewColor2);
-            WaterTrialUpdate();
+            Color NewColor2 = Color.Lerp(WaterTrailMat.GetColor("_TintColor"), Color.white, Value);
+            WaterTrailMat.SetColor("_TintColor", NewColor2);
+            WaterTrailUpdate();
         }
         else
         {
             Debug.Log("Enter  2  Excute");
             Root.GetComponent<Renderer>().material.SetColor("_TintColor", Color.white);
-            WaterTrialMat.SetColor("_TintColor", Color.white);
+            WaterTrailMat.SetColor("_TintColor", Color.white);
 
             // Colours snap to white and the state leaves "Enter", so this branch runs only once
             // per Enter call.
