@@ -19,7 +19,7 @@ public class CoinEffect : MonoBehaviour
     public float UpSpeed = 0;
     public float DownSpeed = 0;
 
-    float Temp = 0;
+    float FadeTime = 0;
     public int DebugFrame = 60;
     int Frame = 0;
 
@@ -44,7 +44,7 @@ public class CoinEffect : MonoBehaviour
         }
         GetComponent<Renderer>().material.SetColor("_Color", Color.white);
 
-        Temp = 0;
+        FadeTime = 0;
         MoveDirlist.Clear();
         P_TargetList.Clear();
         V_TargetList.Clear();
@@ -100,12 +100,12 @@ public class CoinEffect : MonoBehaviour
                 CoinList[i].transform.localPosition += MoveDirlist[i] * Time.deltaTime;
             }
 
-            // Temp grows once per released coin each frame. With 5 coins out, the alpha reaches 0
+            // FadeTime grows once per released coin each frame. With 5 coins out, the alpha reaches 0
             // after about 0.2 s.
             if (Frame >= ((CoinList.Count - 1) * DebugFrame) && Frame <= (CoinList.Count * DebugFrame))
             {
-                Temp += Time.deltaTime;
-                Color temp = Color.Lerp(Color.white, new Color(1, 1, 1, 0), Temp);
+                FadeTime += Time.deltaTime;
+                Color temp = Color.Lerp(Color.white, new Color(1, 1, 1, 0), FadeTime);
                 gameObject.GetComponent<Renderer>().material.SetColor("_Color", temp);
             }
 
@@ -130,7 +130,7 @@ public class CoinEffect : MonoBehaviour
         IsEnter = false;
 
         LastTime = 0;
-        Temp = 0;
+        FadeTime = 0;
 
         for (int i = 0; i < CoinList.Count; i++)
         {
