@@ -13,7 +13,7 @@ namespace SydaTia.Game
             m_Animator = GetComponentInChildren<Animator>();
         }
 
-        public void PlayerIdleAnim()
+        public void PlayIdleAnim()
         {
 
         }
