@@ -165,7 +165,7 @@ public class OctopusPanel : AbstractPanel
             m_GoldText.text = TSingleton<DigitMgr>.S.GetShowFormatDigitSumSign(m_GoldReward);
             m_DiamondText.text = "x" + TSingleton<DigitMgr>.S.GetShowFormatDigitSumSign(m_DiamondReward);
             m_KillTimeText.text = DateFormatHelper.FormatTime((int)TSingleton<MonstersMgr>.S.TotalAttackTime);
-            m_HurtNumText.text = TSingleton<MonstersMgr>.S.CurMousterHP.ToString();
+            m_HurtNumText.text = TSingleton<MonstersMgr>.S.CurMonsterHP.ToString();
             PlaySuccessSound();
         }
     }
@@ -195,7 +195,7 @@ public class OctopusPanel : AbstractPanel
     private void CalcuteData()
     {
         m_GoldReward = m_MonsterController.GetKilledGoldReward();
-        m_DiamondReward = m_MonsterController.GetKiledDiamondReward();
+        m_DiamondReward = m_MonsterController.GetKilledDiamondReward();
         float talenRewardScale = GameDataMgr.S.GetTalentData().GetMonsterDropScale();
         // The talent scale is a bonus fraction added to 1. For example, 100 gold with a scale of
         // 0.25 gives 125. The cast truncates, so 0.5 of a coin is dropped.

@@ -32,7 +32,7 @@ namespace SydaTia.Game
 			Save(true);
 		}
 			
-		public PlayerInfoData GetPlayerInfodata()
+		public PlayerInfoData GetPlayerInfoData()
 		{
 			return m_Data.m_PlayerInfoData;
 		}
@@ -83,14 +83,14 @@ namespace SydaTia.Game
 			m_Data.m_PlayerInfoData.AddGoldCount(goldCount);
 		}
 
-		public void OnAddDiamondCount(int goldCount)
+		public void OnAddDiamondCount(int diamondCount)
 		{
-			m_Data.m_PlayerInfoData.AddDiamondCount(goldCount);
+			m_Data.m_PlayerInfoData.AddDiamondCount(diamondCount);
 		}
 
-		public void OnAddExp(int goldCount)
+		public void OnAddExp(int deltaExp)
 		{
-			m_Data.m_PlayerInfoData.AddExp(goldCount);
+			m_Data.m_PlayerInfoData.AddExp(deltaExp);
 		}
 
 		public void AddTreasureBoxCount(int count)
@@ -142,9 +142,9 @@ namespace SydaTia.Game
         public void CountDownBoost(int i)
         {
             // Stops at zero, so this countdown never takes BoostSeconds below 0.
-            if (GetPlayerInfodata().BoostSeconds > 0)
+            if (GetPlayerInfoData().BoostSeconds > 0)
             {
-                GetPlayerInfodata().BoostSeconds--;
+                GetPlayerInfoData().BoostSeconds--;
             }
         }
     }

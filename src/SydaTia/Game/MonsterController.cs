@@ -335,7 +335,7 @@ namespace SydaTia.Game
             return m_MonsterData.GetKilledGoldReward();
         }
 
-        public int GetKiledDiamondReward()
+        public int GetKilledDiamondReward()
         {
             return m_MonsterData.GetKilledDiamondReward();
         }
@@ -513,11 +513,11 @@ namespace SydaTia.Game
             byte animByteValue = 0;
             if (isFlee)
             {
-                animByteValue = (byte)(7 + gameIndex - 1);
+                animByteValue = (byte)((int)AnimType.Anim2_1 + gameIndex - 1);
             }
             else
             {
-                animByteValue = (byte)(4 + gameIndex - 1);
+                animByteValue = (byte)((int)AnimType.Anim1_1 + gameIndex - 1);
             }
 
             return (AnimType)animByteValue;
