@@ -58,8 +58,8 @@ namespace SydaTia.Game
         private void InitRotation()
         {
             var body = transform;
-            var normalRotaiton = GetNormalRotaiton(body);
-            body.rotation = normalRotaiton;
+            var normalRotation = GetNormalRotation(body);
+            body.rotation = normalRotation;
         }
 
         private void InitScale()
@@ -82,14 +82,14 @@ namespace SydaTia.Game
             m_SpriteRenderer.transform.DOScale(new Vector3(m_MaxScale, m_MaxScale, m_MaxScale), m_ScaleChangeTime);
         }
 
-        private static Quaternion GetNormalRotaiton(Transform body)
+        private static Quaternion GetNormalRotation(Transform body)
         {
             var gravityUp = (body.position - WorldController.S.transform.position).normalized;
             var bodyUp = body.up;
             // Turns the body's up axis onto the outward surface normal and keeps the rest of its
             // rotation.
-            var normalRotaiton = Quaternion.FromToRotation(bodyUp, gravityUp) * body.rotation;
-            return normalRotaiton;
+            var normalRotation = Quaternion.FromToRotation(bodyUp, gravityUp) * body.rotation;
+            return normalRotation;
         }
 
         public override void OnReset2Cache()

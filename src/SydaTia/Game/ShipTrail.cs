@@ -23,13 +23,13 @@ namespace SydaTia.Game
         private void InitRotation()
         {
             var body = transform;
-            var normalRotaiton = GetNormalRotaiton(body);
-            body.rotation = normalRotaiton;
+            var normalRotation = GetNormalRotation(body);
+            body.rotation = normalRotation;
 
             // The normal rotation is applied first so that the heading alignment works from an
             // upright pose.
-            var dirRotaiton = GetDirRotation(body);
-            body.rotation = dirRotaiton;
+            var dirRotation = GetDirRotation(body);
+            body.rotation = dirRotation;
         }
 
         private void Update()
@@ -52,31 +52,29 @@ namespace SydaTia.Game
         private void UpdateRotation()
         {
             var body = transform;
-            var normalRotaiton = GetNormalRotaiton(body);
+            var normalRotation = GetNormalRotation(body);
             // A factor of 50 × deltaTime snaps almost at once. It goes above 1 below 50 fps, which
             // Unity clamps.
-            body.rotation = Quaternion.Slerp(body.rotation, normalRotaiton, 50 * Time.deltaTime);
+            body.rotation = Quaternion.Slerp(body.rotation, normalRotation, 50 * Time.deltaTime);
 
-            var dirRotaiton = GetDirRotation(body);
+            var dirRotation = GetDirRotation(body);
             // A much slower factor, so the trail's heading lags behind the ship's turns.
-            body.rotation = Quaternion.Slerp(body.rotation, dirRotaiton, 0.5f * Time.deltaTime);
+            body.rotation = Quaternion.Slerp(body.rotation, dirRotation, 0.5f * Time.deltaTime);
         }
 
         private Quaternion GetDirRotation(Transform body)
         {
-            Vector3 bodyForward = body.forward;
             var followForward = m_FollowShip.transform.forward;
-            var q = Quaternion.FromToRotation(bodyForward, followForward);
-            var deltaRotaiton = Quaternion.FromToRotation(body.forward, followForward) * body.rotation;
-            return deltaRotaiton;
+            var deltaRotation = Quaternion.FromToRotation(body.forward, followForward) * body.rotation;
+            return deltaRotation;
         }
 
-        private static Quaternion GetNormalRotaiton(Transform body)
+        private static Quaternion GetNormalRotation(Transform body)
         {
             var gravityUp = (body.position - WorldController.S.transform.position).normalized;
             var bodyUp = body.up;
-            var normalRotaiton = Quaternion.FromToRotation(bodyUp, gravityUp) * body.rotation;
-            return normalRotaiton;
+            var normalRotation = Quaternion.FromToRotation(bodyUp, gravityUp) * body.rotation;
+            return normalRotation;
         }
 
         public void PlayHideAnim()
