@@ -167,7 +167,7 @@ public class BuyShipDataHandler : TMonoSingleton<BuyShipDataHandler>
                     return ButtonType.Gold;
                 }
                 //钻石解锁
-                else if (BuyShipDataHandler.S.MaxUnlockedBoughtShipId >= ShipData.diamondUnclockArray[0] || InNextWorld == 1)
+                else if (BuyShipDataHandler.S.MaxUnlockedBoughtShipId >= ShipData.diamondUnlockArray[0] || InNextWorld == 1)
                 {
                     return ButtonType.Diamond;
                 }

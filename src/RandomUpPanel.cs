@@ -178,7 +178,7 @@ public class RandomUpPanel: AbstractPanel
     public void HandleUpData()
     {
         TDShip tdShip = TDShipTable.GetShipData(GameDataMgr.S.GetUnlockedShipIndex());
-        int startPower = tdShip.GetDataInWorld(tdShip.shipFreeUpgradArray,
+        int startPower = tdShip.GetDataInWorld(tdShip.shipFreeUpgradeArray,
             GameDataMgr.S.GetAreaUnlockedData().m_NewGameIndex);
         m_UpScale = 1;
         // The jump is two levels only when the ship two above does not exceed CanFreeUpMaxShipId;

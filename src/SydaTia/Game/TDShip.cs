@@ -15,10 +15,10 @@ namespace SydaTia.Game
         public int[] orderInWorldArray;
         public long[] costGoldArray;
         public float[] costIncreaseFactorArray;
-        public int[] diamondUnclockArray;
+        public int[] diamondUnlockArray;
         public int[] incomeArray;
-        public int[] shipDmpArray;
-        public int[] shipFreeUpgradArray;
+        public int[] shipDmgArray;
+        public int[] shipFreeUpgradeArray;
 
         EInt m_ShipID = 0;
         string m_ImageAsset;
@@ -53,10 +53,10 @@ namespace SydaTia.Game
             orderInWorldArray = String2IntArray(order);
             costGoldArray = String2LongArray(costGold);
             costIncreaseFactorArray = String2FloatArray(costIncreaseMent);
-            diamondUnclockArray = String2IntArray(diamondUnlock);
+            diamondUnlockArray = String2IntArray(diamondUnlock);
             incomeArray = String2IntArray(income);
-            shipDmpArray = String2IntArray(shipDmg);
-            shipFreeUpgradArray = String2IntArray(shipUpgrade);
+            shipDmgArray = String2IntArray(shipDmg);
+            shipFreeUpgradeArray = String2IntArray(shipUpgrade);
         }
 
         /// <summary>
@@ -77,7 +77,7 @@ namespace SydaTia.Game
             return new T();
         }
 
-        public bool IsShipExsitInThisWorld(int worldIndex)
+        public bool IsShipExistInThisWorld(int worldIndex)
         {
             if( existWorldArray[0]==worldIndex|| existWorldArray[1] == worldIndex)
             {
@@ -520,7 +520,7 @@ namespace SydaTia.Game
         }
 
         /// <summary>
-        /// Same slot pairing as income, using shipDmpArray. Returns -1 when the ship is not in that
+        /// Same slot pairing as income, using shipDmgArray. Returns -1 when the ship is not in that
         /// world.
         /// </summary>
         public static int GetShipDamageInWorld(int world, int ID)
@@ -529,7 +529,7 @@ namespace SydaTia.Game
             {
                 if (GetShipData(ID).existWorldArray[i] == world)
                 {
-                    return GetShipData(ID).shipDmpArray[i];
+                    return GetShipData(ID).shipDmgArray[i];
                 }
             }
             return -1;
@@ -544,7 +544,7 @@ namespace SydaTia.Game
             int firstId = -1;
             foreach (var ship in m_DataList)
             {
-                if (ship.IsShipExsitInThisWorld(worldIndex))
+                if (ship.IsShipExistInThisWorld(worldIndex))
                 {
                     if(firstId == -1)
                     {
@@ -567,36 +567,36 @@ namespace SydaTia.Game
         /// </summary>
         public static int GetLastShipIdInWorld(int worldIndex)
         {
-            int firstId = -1;
+            int lastId = -1;
             foreach (var ship in m_DataList)
             {
-                if (ship.IsShipExsitInThisWorld(worldIndex))
+                if (ship.IsShipExistInThisWorld(worldIndex))
                 {
-                    if (firstId == -1)
+                    if (lastId == -1)
                     {
-                        firstId = ship.shipID;
+                        lastId = ship.shipID;
                     }
                     else
                     {
-                        if (ship.shipID > firstId)
+                        if (ship.shipID > lastId)
                         {
-                            firstId = ship.shipID;
+                            lastId = ship.shipID;
                         }
                     }
                 }
             }
-            return firstId;
+            return lastId;
         }
 
         /// <summary>
-        /// Reads the shipFreeUpgradArray slot for worldId. Returns 0 when the ship is not in that
+        /// Reads the shipFreeUpgradeArray slot for worldId. Returns 0 when the ship is not in that
         /// world, and throws for an unknown unlockedId.
         /// </summary>
         public static int GetCanFreeUpMaxShipId(int unlockedId, int worldId)
         {
             TDShip shipData = GetShipData(unlockedId);
 
-            int maxFreeUpgradeId = shipData.GetDataInWorld(shipData.shipFreeUpgradArray, worldId);
+            int maxFreeUpgradeId = shipData.GetDataInWorld(shipData.shipFreeUpgradeArray, worldId);
             
             return maxFreeUpgradeId;
         }
