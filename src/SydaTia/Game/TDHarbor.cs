@@ -67,10 +67,10 @@ namespace SydaTia.Game
             get{ return m_IsUnlock;}
         }
 
-        private string m_StartPostion;
-        public string startPostion
+        private string m_StartPosition;
+        public string startPosition
         {
-            get{ return m_StartPostion;}
+            get{ return m_StartPosition;}
         }
 
         private string m_EndPosition;
@@ -133,7 +133,7 @@ namespace SydaTia.Game
                         }
                     case 8:
                         {
-                            m_StartPostion = dataR.ReadString();
+                            m_StartPosition = dataR.ReadString();
                             break;
                         }
                     case 9:

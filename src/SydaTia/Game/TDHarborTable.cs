@@ -40,40 +40,40 @@ namespace SydaTia.Game
         /// unknown id makes GetData return null and this line throws. Empty or non-numeric text
         /// makes long.Parse throw.
         /// </summary>
-        public static long GetHarborUnlockCost(int harbodId)
+        public static long GetHarborUnlockCost(int harborId)
         {
-            long cost = long.Parse(GetData(harbodId).unlockCost);
+            long cost = long.Parse(GetData(harborId).unlockCost);
             return cost;
         }
 
-        public static int GetHarborUnlockTPEarning(int harbodId)
+        public static int GetHarborUnlockTPEarning(int harborId)
         {
-            int tpEarning = GetData(harbodId).tpValue;
+            int tpEarning = GetData(harborId).tpValue;
             return tpEarning;
         }
 
-        public static string GetHarborUnlockName(int harbodId)
+        public static string GetHarborUnlockName(int harborId)
         {
-            string harborName = GetData(harbodId).harborName;
+            string harborName = GetData(harborId).harborName;
 
             return harborName;
         }
 
-        public static string GetHarborUnlockDesc(int harbodId)
+        public static string GetHarborUnlockDesc(int harborId)
         {
-            string harborDesc = GetData(harbodId).harborDescription;
+            string harborDesc = GetData(harborId).harborDescription;
 
             return harborDesc;
         }
 
         /// <summary>
-        /// startPostion holds "x,y,z" text, so "1.5,0,-2" gives (1.5, 0, -2). With fewer than three
+        /// startPosition holds "x,y,z" text, so "1.5,0,-2" gives (1.5, 0, -2). With fewer than three
         /// parts the result stays Vector3.zero, and parts after the third are ignored. float.Parse
         /// reads '.' as the decimal separator whatever the current culture.
         /// </summary>
         public static UnityEngine.Vector3 GetHarborStartPos(int harborId)
         {
-            string harborStartPos = GetData(harborId).startPostion;
+            string harborStartPos = GetData(harborId).startPosition;
 
             string[] splitedPosStr = harborStartPos.Split(',');
 
@@ -111,9 +111,9 @@ namespace SydaTia.Game
             return endPos;
         }
 
-        public static int GetHarborUnlockExpEarning(int harbodId)
+        public static int GetHarborUnlockExpEarning(int harborId)
         {
-            int expEarning = GetData(harbodId).discoverExp;
+            int expEarning = GetData(harborId).discoverExp;
             return expEarning;
         }
 
