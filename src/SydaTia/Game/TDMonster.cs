@@ -21,7 +21,7 @@ namespace SydaTia.Game
         string m_HPRatio;
         string m_HPRatioDec;
         string m_MinHPRatio;
-        string m_BaseGoldRewordRatio;
+        string m_BaseGoldRewardRatio;
         EInt m_MonsterStayTime = 0;
         string m_AppearInterval;
         EInt m_ADLeftHP = 0;
@@ -107,11 +107,11 @@ namespace SydaTia.Game
             }
         }
 
-        public string baseGoldRewordRatio
+        public string baseGoldRewardRatio
         { 
             get 
             {
-                return (string)m_BaseGoldRewordRatio;
+                return (string)m_BaseGoldRewardRatio;
             }
         }
 
@@ -186,7 +186,7 @@ namespace SydaTia.Game
                         m_MinHPRatio = (string)dataR.ReadString();
                         break;
                 case 9:
-                        m_BaseGoldRewordRatio = (string)dataR.ReadString();
+                        m_BaseGoldRewardRatio = (string)dataR.ReadString();
                         break;
                 case 10:
                         m_MonsterStayTime = (int)dataR.ReadInt();
@@ -286,7 +286,7 @@ namespace SydaTia.Game
                 MonsterData md = new MonsterData();
 
                 md.atkTime = monster.atkTime;
-                md.baseGoldRewardRatio = float.Parse(monster.baseGoldRewordRatio, CultureInfo.InvariantCulture);
+                md.baseGoldRewardRatio = float.Parse(monster.baseGoldRewardRatio, CultureInfo.InvariantCulture);
                 md.baseGoldRewardTime = monster.baseGoldRewardTime;
                 md.baseHP = monster.baseHP;
                 // diamondReward and appearInterval are '|' separated. Empty or non-numeric parts
