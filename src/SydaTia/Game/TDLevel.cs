@@ -28,7 +28,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (int)m_LevelID;
+                return m_LevelID;
             }
         }
 
@@ -36,7 +36,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (int)m_UpgradeExp;
+                return m_UpgradeExp;
             }
         }
 
@@ -44,7 +44,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (int)m_GoldReward;
+                return m_GoldReward;
             }
         }
 
@@ -52,7 +52,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (string)m_DiamondReward;
+                return m_DiamondReward;
             }
         }
 
@@ -60,7 +60,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (int)m_ShipLimitReward;
+                return m_ShipLimitReward;
             }
         }
 
@@ -68,7 +68,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (int)m_OfflineTimeLimit;
+                return m_OfflineTimeLimit;
             }
         }
 
@@ -94,7 +94,7 @@ namespace SydaTia.Game
                         m_GoldReward = dataR.ReadInt();
                         break;
                 case 3:
-                        m_DiamondReward = (string)dataR.ReadString();
+                        m_DiamondReward = dataR.ReadString();
                         break;
                 case 4:
                         m_ShipLimitReward = dataR.ReadInt();

@@ -39,7 +39,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (int)m_MonsterID;
+                return m_MonsterID;
             }
         }
 
@@ -47,7 +47,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (string)m_MonsterType;
+                return m_MonsterType;
             }
         }
 
@@ -55,7 +55,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (int)m_BaseHP;
+                return m_BaseHP;
             }
         }
 
@@ -63,7 +63,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (int)m_AtkTime;
+                return m_AtkTime;
             }
         }
 
@@ -71,7 +71,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (int)m_BaseGoldRewardTime;
+                return m_BaseGoldRewardTime;
             }
         }
 
@@ -79,7 +79,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (string)m_DiamondReward;
+                return m_DiamondReward;
             }
         }
 
@@ -87,7 +87,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (string)m_HPRatio;
+                return m_HPRatio;
             }
         }
 
@@ -95,7 +95,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (string)m_HPRatioDec;
+                return m_HPRatioDec;
             }
         }
 
@@ -103,7 +103,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (string)m_MinHPRatio;
+                return m_MinHPRatio;
             }
         }
 
@@ -111,7 +111,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (string)m_BaseGoldRewardRatio;
+                return m_BaseGoldRewardRatio;
             }
         }
 
@@ -119,7 +119,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (int)m_MonsterStayTime;
+                return m_MonsterStayTime;
             }
         }
 
@@ -127,7 +127,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (string)m_AppearInterval;
+                return m_AppearInterval;
             }
         }
 
@@ -135,7 +135,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (int)m_ADLeftHP;
+                return m_ADLeftHP;
             }
         }
 
@@ -143,7 +143,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (int)m_ExtraTime;
+                return m_ExtraTime;
             }
         }
 
@@ -159,46 +159,46 @@ namespace SydaTia.Game
                 switch(filedIndex[readIndex])
                 {
                 case 0:
-                        m_MonsterID = (int)dataR.ReadInt();
+                        m_MonsterID = dataR.ReadInt();
                         break;
                 case 1:
-                        m_MonsterType = (string)dataR.ReadString();
+                        m_MonsterType = dataR.ReadString();
                         break;
                 case 2:
-                        m_BaseHP = (int)dataR.ReadInt();
+                        m_BaseHP = dataR.ReadInt();
                         break;
                 case 3:
-                        m_AtkTime = (int)dataR.ReadInt();
+                        m_AtkTime = dataR.ReadInt();
                         break;
                 case 4:
-                        m_BaseGoldRewardTime = (int)dataR.ReadInt();
+                        m_BaseGoldRewardTime = dataR.ReadInt();
                         break;
                 case 5:
-                        m_DiamondReward = (string)dataR.ReadString();
+                        m_DiamondReward = dataR.ReadString();
                         break;
                 case 6:
-                        m_HPRatio = (string)dataR.ReadString();
+                        m_HPRatio = dataR.ReadString();
                         break;
                 case 7:
-                        m_HPRatioDec = (string)dataR.ReadString();
+                        m_HPRatioDec = dataR.ReadString();
                         break;
                 case 8:
-                        m_MinHPRatio = (string)dataR.ReadString();
+                        m_MinHPRatio = dataR.ReadString();
                         break;
                 case 9:
-                        m_BaseGoldRewardRatio = (string)dataR.ReadString();
+                        m_BaseGoldRewardRatio = dataR.ReadString();
                         break;
                 case 10:
-                        m_MonsterStayTime = (int)dataR.ReadInt();
+                        m_MonsterStayTime = dataR.ReadInt();
                         break;
                 case 11:
-                        m_AppearInterval = (string)dataR.ReadString();
+                        m_AppearInterval = dataR.ReadString();
                         break;
                 case 12:
-                        m_ADLeftHP = (int)dataR.ReadInt();
+                        m_ADLeftHP = dataR.ReadInt();
                         break;
                 case 13:
-                        m_ExtraTime = (int)dataR.ReadInt();
+                        m_ExtraTime = dataR.ReadInt();
                         break;
 
                 default:

@@ -141,7 +141,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (int)m_ShipID;
+                return m_ShipID;
             }
         }
 
@@ -149,7 +149,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (string)m_ImageAsset;
+                return m_ImageAsset;
             }
         }
 
@@ -157,7 +157,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (string)m_ShipName;
+                return m_ShipName;
             }
         }
 
@@ -165,7 +165,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (string)m_Era;
+                return m_Era;
             }
         }
 
@@ -173,7 +173,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (string)m_Order;
+                return m_Order;
             }
         }
 
@@ -181,7 +181,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (string)m_CostGold;
+                return m_CostGold;
             }
         }
 
@@ -189,7 +189,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (int)m_CostDiamond;
+                return m_CostDiamond;
             }
         }
 
@@ -197,7 +197,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (string)m_CostIncreaseMent;
+                return m_CostIncreaseMent;
             }
         }
 
@@ -205,7 +205,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (int)m_CountThreshold;
+                return m_CountThreshold;
             }
         }
 
@@ -213,7 +213,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (int)m_MergeExp;
+                return m_MergeExp;
             }
         }
 
@@ -221,7 +221,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (string)m_Income;
+                return m_Income;
             }
         }
 
@@ -229,7 +229,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (string)m_Speed;
+                return m_Speed;
             }
         }
 
@@ -237,7 +237,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (int)m_IncomeDisplayPercent;
+                return m_IncomeDisplayPercent;
             }
         }
 
@@ -245,7 +245,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (int)m_SpeedDisplayPercent;
+                return m_SpeedDisplayPercent;
             }
         }
 
@@ -253,7 +253,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (int)m_BuyUnlock;
+                return m_BuyUnlock;
             }
         }
 
@@ -261,7 +261,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (string)m_DiamondUnlock;
+                return m_DiamondUnlock;
             }
         }
 
@@ -269,7 +269,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (string)m_ShipDmg;
+                return m_ShipDmg;
             }
         }
 
@@ -277,7 +277,7 @@ namespace SydaTia.Game
         { 
             get 
             {
-                return (string)m_ShipUpgrade;
+                return m_ShipUpgrade;
             }
         }
 
@@ -292,25 +292,25 @@ namespace SydaTia.Game
                         m_ShipID = dataR.ReadInt();
                         break;
                 case 1:
-                        m_ImageAsset = (string)dataR.ReadString();
+                        m_ImageAsset = dataR.ReadString();
                         break;
                 case 2:
-                        m_ShipName = (string)dataR.ReadString();
+                        m_ShipName = dataR.ReadString();
                         break;
                 case 3:
-                        m_Era = (string)dataR.ReadString();
+                        m_Era = dataR.ReadString();
                         break;
                 case 4:
-                        m_Order = (string)dataR.ReadString();
+                        m_Order = dataR.ReadString();
                         break;
                 case 5:
-                        m_CostGold = (string)dataR.ReadString();
+                        m_CostGold = dataR.ReadString();
                         break;
                 case 6:
                         m_CostDiamond = dataR.ReadInt();
                         break;
                 case 7:
-                        m_CostIncreaseMent = (string)dataR.ReadString();
+                        m_CostIncreaseMent = dataR.ReadString();
                         break;
                 case 8:
                         m_CountThreshold = dataR.ReadInt();
@@ -319,10 +319,10 @@ namespace SydaTia.Game
                         m_MergeExp = dataR.ReadInt();
                         break;
                 case 10:
-                        m_Income = (string)dataR.ReadString();
+                        m_Income = dataR.ReadString();
                         break;
                 case 11:
-                        m_Speed = (string)dataR.ReadString();
+                        m_Speed = dataR.ReadString();
                         break;
                 case 12:
                         m_IncomeDisplayPercent = dataR.ReadInt();
@@ -334,13 +334,13 @@ namespace SydaTia.Game
                         m_BuyUnlock = dataR.ReadInt();
                         break;
                 case 15:
-                        m_DiamondUnlock = (string)dataR.ReadString();
+                        m_DiamondUnlock = dataR.ReadString();
                         break;
                 case 16:
-                        m_ShipDmg = (string)dataR.ReadString();
+                        m_ShipDmg = dataR.ReadString();
                         break;
                 case 17:
-                        m_ShipUpgrade = (string)dataR.ReadString();
+                        m_ShipUpgrade = dataR.ReadString();
                         break;
 
                 default:

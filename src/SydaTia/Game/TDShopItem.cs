@@ -27,7 +27,7 @@ namespace SydaTia.Game
         {
             get
             {
-                return (int)m_Id;
+                return m_Id;
             }
         }
 

@@ -33,7 +33,7 @@ namespace SydaTia.Game
         {
             get
             {
-                return (int)m_TalentID;
+                return m_TalentID;
             }
         }
 
@@ -81,7 +81,7 @@ namespace SydaTia.Game
         {
             get
             {
-                return (int)m_TalentMaxLv;
+                return m_TalentMaxLv;
             }
         }
 
@@ -89,7 +89,7 @@ namespace SydaTia.Game
         {
             get
             {
-                return (int)m_PrerequisiteTalent;
+                return m_PrerequisiteTalent;
             }
         }
 
@@ -97,7 +97,7 @@ namespace SydaTia.Game
         {
             get
             {
-                return (int)m_PrerequisiteTalentLevel;
+                return m_PrerequisiteTalentLevel;
             }
         }
 

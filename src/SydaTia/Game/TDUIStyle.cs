@@ -26,7 +26,7 @@ namespace SydaTia.Game
         {
             get
             {
-                return (int)m_UIID;
+                return m_UIID;
             }
         }
 
@@ -42,7 +42,7 @@ namespace SydaTia.Game
         {
             get
             {
-                return (int)m_UIType;
+                return m_UIType;
             }
         }
 
