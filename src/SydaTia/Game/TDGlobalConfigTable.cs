@@ -161,7 +161,7 @@ namespace SydaTia.Game
             // 1..max logs an error and returns only the base 5.
             int maxValue = GetInitBoatLimit();
 
-            int curLevelID = (int)GameDataMgr.S.GetPlayerInfoData().m_Level;
+            int curLevelID = GameDataMgr.S.GetPlayerInfoData().m_Level;
             int maxLevelID = TDLevelTable.GetPlayerMaxLevel();
             // Levels are 1-based. Level 0 or any level above the table's maximum gets no reward.
             if (curLevelID >= 1 && curLevelID <= maxLevelID)

@@ -109,7 +109,7 @@ namespace SydaTia.Game
             // example, 10 gold × 51 × 1.5 gives 765.
             var gold = (long)(m_TreasureBoxData.RewardGold * (1L + TMonoSingleton<ShipsMgr>.S.GetTotalIncomePerSec()) * rate);
             // Diamonds are rounded down after scaling.
-            var diamond = (int)Mathf.FloorToInt(m_TreasureBoxData.RewardDiamond * rate);
+            var diamond = Mathf.FloorToInt(m_TreasureBoxData.RewardDiamond * rate);
             var tp = m_TreasureBoxData.RewardTP;
             TMonoSingleton<UIMgr>.S.OpenDependPanel(UIID.MainTopPanel, UIID.TreasureBoxRewardPanel, null, RewardPanelType.TreasureBox, diamond, gold, tp);
             Log.w("=============open treasure box panel !!!==============");

@@ -194,7 +194,7 @@ namespace SydaTia.Game
 				if (ship!=null)
 				{
 					TMonoSingleton<ShipsMgr>.S.RemoveShip(ship);
-					var body = (GravityBody)ship.GetComponent<GravityBody>();
+					var body = ship.GetComponent<GravityBody>();
 					// The ship is removed from the manager and from gravity before it is recycled,
 					// so it is not pulled while in the pool.
 					GravityAttractor.RemoveGravityBody(body);
