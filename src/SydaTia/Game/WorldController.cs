@@ -18,7 +18,7 @@ namespace SydaTia.Game
 
 		//自动旋转到指定位置
 		private bool m_RotateToTargetQuaternion = false;
-		private Quaternion m_RotateTargetQuaterion;
+		private Quaternion m_RotateTargetQuaternion;
 
 		public GravityAttractor GravityAttractor
 		{
@@ -92,8 +92,8 @@ namespace SydaTia.Game
 			{
 				// Eases toward the target and stops within 0.1°. While this runs, drag rotation is
 				// blocked.
-				transform.rotation = Quaternion.Slerp(transform.rotation, m_RotateTargetQuaterion, 10 * Time.deltaTime);
-				if (Quaternion.Angle(transform.rotation,m_RotateTargetQuaterion)<0.1f)
+				transform.rotation = Quaternion.Slerp(transform.rotation, m_RotateTargetQuaternion, 10 * Time.deltaTime);
+				if (Quaternion.Angle(transform.rotation,m_RotateTargetQuaternion)<0.1f)
 				{
 					m_RotateToTargetQuaternion = false;
 				}
@@ -180,10 +180,10 @@ namespace SydaTia.Game
 
 			if (eventId.Equals(EventId.OnSpawnShip))
 			{
-				var uiId =  (int)param[0];
-				var index = (int)param[1];
+				var shipId =  (int)param[0];
+				var shipUid = (int)param[1];
 				var dir = (Vector3)param[2];
-				var ship = TSingleton<WorldLoader>.S.SpawnShip(uiId, index,dir);
+				TSingleton<WorldLoader>.S.SpawnShip(shipId, shipUid,dir);
 			}
 			else if(eventId.Equals(EventId.RemoveShipEvent))
 			{
@@ -209,7 +209,7 @@ namespace SydaTia.Game
 				var shipPos = targetPos - GetWorldCenterPos();
                 {
 					//使用Quaternion中提供的方法直接在A，B两向量之间做插值
-					m_RotateTargetQuaterion = Quaternion.FromToRotation(shipPos, mainCameraPos) * transform.rotation;
+					m_RotateTargetQuaternion = Quaternion.FromToRotation(shipPos, mainCameraPos) * transform.rotation;
 					m_RotateToTargetQuaternion = true;
 				}
 			}
