@@ -23,7 +23,7 @@ public class ToUnlockIslandTrigger : Ixberex.ITrigger
     {
         m_Listener = l;
         Ixberex.TSingleton<Ixberex.EventSystem>.S.Register(EventID.OnAddGoldCount, HandleEvent);
-        Ixberex.TSingleton<Ixberex.EventSystem>.S.Register(EventID.OnHarborUnlockTipInstantiated, OnHarborUnlockTipInstatiated);
+        Ixberex.TSingleton<Ixberex.EventSystem>.S.Register(EventID.OnHarborUnlockTipInstantiated, OnHarborUnlockTipInstantiated);
         // Runs the check once at start, so a player who already has enough gold does not wait for
         // the next gold change.
         HandleEvent(0);
@@ -33,7 +33,7 @@ public class ToUnlockIslandTrigger : Ixberex.ITrigger
     {
         m_Listener = null;
         Ixberex.TSingleton<Ixberex.EventSystem>.S.UnRegister(EventID.OnAddGoldCount, HandleEvent);
-        Ixberex.TSingleton<Ixberex.EventSystem>.S.UnRegister(EventID.OnHarborUnlockTipInstantiated, OnHarborUnlockTipInstatiated);
+        Ixberex.TSingleton<Ixberex.EventSystem>.S.UnRegister(EventID.OnHarborUnlockTipInstantiated, OnHarborUnlockTipInstantiated);
     }
 
     private void HandleEvent(int key, params object[] param)
@@ -69,7 +69,7 @@ public class ToUnlockIslandTrigger : Ixberex.ITrigger
         }
     }
 
-    private void OnHarborUnlockTipInstatiated(int key, params object[] param)
+    private void OnHarborUnlockTipInstantiated(int key, params object[] param)
     {
         // The tip can appear after gold is already enough, so aim at it again once it exists.
         RotateToHarborLockTip();

@@ -11,8 +11,8 @@ public class TpEnoughTrigger : Ixberex.ITrigger
         get
         {
             long tpCount = GameDataMgr.S.GetTalentData().m_TPCount;
-            var ta = TDTalentTable.GetTalentData(TalentData.TalentType.FindTresureBox);
-            int cost = ta.talentCost[0];
+            var talent = TDTalentTable.GetTalentData(TalentData.TalentType.FindTresureBox);
+            int cost = talent.talentCost[0];
             // Ready once points reach the first-level cost of the treasure-box talent; equal
             // counts.
             return tpCount >= cost;

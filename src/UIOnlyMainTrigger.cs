@@ -47,18 +47,18 @@ public class UIOnlyMainTrigger : Ixberex.ITrigger
     public void Start(Action<bool, Ixberex.ITrigger> l)
     {
         m_Listener = l;
-        Ixberex.TSingleton<Ixberex.EventSystem>.S.Register(Ixberex.EngineEventID.OnPanelUpdate, OnPanelUpadte);
+        Ixberex.TSingleton<Ixberex.EventSystem>.S.Register(Ixberex.EngineEventID.OnPanelUpdate, OnPanelUpdate);
         // Schedules one check at start instead of waiting for the first panel change.
-        OnPanelUpadte(0);
+        OnPanelUpdate(0);
     }
 
     public void Stop()
     {
         m_Listener = null;
-        Ixberex.TSingleton<Ixberex.EventSystem>.S.UnRegister(Ixberex.EngineEventID.OnPanelUpdate, OnPanelUpadte);
+        Ixberex.TSingleton<Ixberex.EventSystem>.S.UnRegister(Ixberex.EngineEventID.OnPanelUpdate, OnPanelUpdate);
     }
 
-    private void OnPanelUpadte(int key, params object[] args)
+    private void OnPanelUpdate(int key, params object[] args)
     {
         GetReady();
     }

@@ -35,13 +35,13 @@ namespace SydaTia.Game
                 return;
             }
             var normalizedSwipeVector = gesture.swipeVector.normalized;
-            var screenWith = Screen.width;
+            var screenWidth = Screen.width;
             // A zero deltaTime would divide by zero.
             if (gesture.deltaTime > 0&& !gesture.IsOverUIElement())
             {
                 // Speed is in screen widths per second. For example, 54px in 0.02s on a 1080px
                 // screen gives 2.5.
-                var swipeSpd = Vector2.Distance(gesture.deltaPosition, Vector2.zero) / screenWith  / gesture.deltaTime;
+                var swipeSpd = Vector2.Distance(gesture.deltaPosition, Vector2.zero) / screenWidth  / gesture.deltaTime;
                 WorldController.S.Rotate(normalizedSwipeVector.x, normalizedSwipeVector.y, swipeSpd);   
             }
         }
