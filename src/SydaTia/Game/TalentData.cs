@@ -106,9 +106,9 @@ namespace SydaTia.Game
         /// </summary>
         public float GetFindTreasureTime()
         {
-            // 10001 is TalentType.FindTresureBox. Unlike GetDeltaScale, an unlearned talent
+            // Unlike GetDeltaScale, an unlearned talent
             // returns -1 here, so callers must check the sign. Level n reads talentEffect[n-1].
-            int talentLevel = GetTalentLevel(10001);
+            int talentLevel = GetTalentLevel((int)TalentType.FindTresureBox);
             if (talentLevel <= 0) {
                 return -1;
             }
@@ -121,8 +121,8 @@ namespace SydaTia.Game
         /// </summary>
         public float GetOnlineTPValuePerMinute()
         {
-            // 10002 is TalentType.OnlineTP. Returns -1 when unlearned, as above.
-            int talentLevel = GetTalentLevel(10002);
+            // Returns -1 when unlearned, as above.
+            int talentLevel = GetTalentLevel((int)TalentType.OnlineTP);
             if (talentLevel <= 0) {
                 return -1;
             }
@@ -223,9 +223,9 @@ namespace SydaTia.Game
         /// </summary>
         public float GetNormalOfflineProfitScale()
         {
-            // 10004 is TalentType.OfflineProfit. Returns 0 when unlearned; level n reads
+            // Returns 0 when unlearned; level n reads
             // normalOfflineEffect[n-1].
-            int talentLevel = GetTalentLevel(10004);
+            int talentLevel = GetTalentLevel((int)TalentType.OfflineProfit);
             float scale = 0;
             if (talentLevel <= 0) { return scale; }
             scale = TDTalentTable.GetTalentData(TalentType.OfflineProfit).normalOfflineEffect[talentLevel - 1];
@@ -238,7 +238,7 @@ namespace SydaTia.Game
         public float VideoOfflineProfitScale()
         {
             // Same talent as above, but reads the videoOfflineEffect array.
-            int talentLevel = GetTalentLevel(10004);
+            int talentLevel = GetTalentLevel((int)TalentType.OfflineProfit);
             float scale = 0;
             if (talentLevel <= 0) { return scale; }
             scale = TDTalentTable.GetTalentData(TalentType.OfflineProfit).videoOfflineEffect[talentLevel - 1];

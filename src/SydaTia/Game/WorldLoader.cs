@@ -234,13 +234,13 @@ namespace SydaTia.Game
 			// Only world indices 1 to 3 have prefabs. Any other value falls back to WorldStone.
 			switch (worldUnlockedData.m_NewGameIndex)
 			{
-			case 1:
+			case (int)WorldType.Tropical:
 				name = "WorldStone";
 				break;
-			case 2:
+			case (int)WorldType.Antarctic:
 				name = "WorldBronze";
 				break;
-			case 3:
+			case (int)WorldType.Arctic:
 				name = "WorldViking";
 				break;
 			default:
