@@ -27,11 +27,11 @@ namespace SydaTia.Game
         /// </summary>
         public void ReadRow(DataStreamReader dataR, int[] filedIndex)
         {
-            int fieldCount = 0;
+            int readIndex = 0;
 
-               while ((fieldCount = dataR.MoreFieldOnRow()) != -1)
+               while ((readIndex = dataR.MoreFieldOnRow()) != -1)
             {
-                switch (filedIndex[fieldCount])
+                switch (filedIndex[readIndex])
                 {
                     case 0:
                     {

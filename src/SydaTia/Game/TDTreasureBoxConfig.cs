@@ -55,12 +55,12 @@ namespace SydaTia.Game
 		{
 			while (true)
 			{
-				int filedName = dataR.MoreFieldOnRow();
-				if (filedName == -1)
+				int readIndex = dataR.MoreFieldOnRow();
+				if (readIndex == -1)
 				{
 					break;
 				}
-				switch(filedIndex[filedName])
+				switch(filedIndex[readIndex])
 				{
 					case 0: //Id
 						{
