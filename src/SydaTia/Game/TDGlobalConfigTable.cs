@@ -20,7 +20,6 @@ namespace SydaTia.Game
         /// 数据内存映射<see cref="Dictionary{int, TDGlobalConfig}"/> 
         /// </summary>
         private static Dictionary<int, TDGlobalConfig> m_DataCache = new Dictionary<int, TDGlobalConfig>();
-        static DTableOnParse hl;
 
         /// <summary>
         /// 数据链表<see cref="List{TDGlobalConfig}"/> 
@@ -226,13 +225,13 @@ namespace SydaTia.Game
 
             for (int i = 0; i < rowCount; i++)
             {
-                TDGlobalConfig local = new TDGlobalConfig();
-                local.ReadRow(dataReader, fieldIndex);
-                OnAddRow(local);
+                TDGlobalConfig memberInstance = new TDGlobalConfig();
+                memberInstance.ReadRow(dataReader, fieldIndex);
+                OnAddRow(memberInstance);
                 // Reset runs after the row is cached. The cache holds this same object, so
                 // anything Reset clears would also change the stored entry.
-                local.Reset();
-                CompleteRowAdd(local);
+                memberInstance.Reset();
+                CompleteRowAdd(memberInstance);
             }
             Log.i(string.Format("Parse Success TDGlobalConfig"));
         }
