@@ -188,8 +188,8 @@ namespace SydaTia.Game
 
 		public GameObject SpawnShip(int shipIndex, int shipUid, Vector3 spawnPos)
 		{
-			int monsterIndex = shipIndex % 1000;
-			string shipName = GetShipName(monsterIndex);
+			int shipNameIndex = shipIndex % 1000;
+			string shipName = GetShipName(shipNameIndex);
 
 			GameObject spawnedShipObj = null;
 			// The ship starts on the waypoint nearest spawnPos, not at spawnPos itself. With no
