@@ -15,10 +15,10 @@ namespace Ixberex
 
         protected override void OnComAwake()
         {
-            InitExechuteContainer();
+            InitExecuteContainer();
         }
 
-        protected abstract void InitExechuteContainer();
+        protected abstract void InitExecuteContainer();
 
         protected void Append(ExecuteNode node)
         {

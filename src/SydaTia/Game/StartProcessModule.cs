@@ -8,7 +8,7 @@ namespace SydaTia.Game
         /// <summary>
         /// Order matters: tables load before modules start, because those modules may read them.
         /// </summary>
-        protected override void InitExechuteContainer()
+        protected override void InitExecuteContainer()
         {
             Append(new InitEnvironmentNode());
             Append(new LoadTableNode());
