@@ -20,11 +20,11 @@ namespace SydaTia.Game
             var shipInUseData = GameDataMgr.S.GetShipInUseData();
             var shipInWorldInUse = shipInUseData.m_ShipInWorldList;
             var max = 0;
-            foreach (var kv in shipInWorldInUse)
+            foreach (var item in shipInWorldInUse)
             {
-                if (kv.m_ShipUid > max)
+                if (item.m_ShipUid > max)
                 {
-                    max = kv.m_ShipUid;
+                    max = item.m_ShipUid;
                 }
             }
 
@@ -121,11 +121,11 @@ namespace SydaTia.Game
             }
 
             var maxIndex = -1;
-            foreach (var kv in m_ShipList)
+            foreach (var ship in m_ShipList)
             {
-                if (kv.ShipIndex>maxIndex)
+                if (ship.ShipIndex>maxIndex)
                 {
-                    maxIndex = kv.ShipIndex;
+                    maxIndex = ship.ShipIndex;
                 }
             }
 
