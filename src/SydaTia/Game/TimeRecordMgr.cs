@@ -24,15 +24,15 @@ namespace SydaTia.Game
             }
         }
 
-        private string m_StrCurGameTime = string.Empty;
+        private string m_StrGameRecordTime = string.Empty;
         private string m_StrTimeRecordName= "m_StrTimeRecordName";
 
         private void Awake()
         {
-            m_StrCurGameTime =  PlayerPrefs.HasKey(m_StrTimeRecordName) ? 
+            m_StrGameRecordTime =  PlayerPrefs.HasKey(m_StrTimeRecordName) ? 
                     PlayerPrefs.GetString(m_StrTimeRecordName) : "0";
             // long.Parse throws if the stored string is not a number.
-            m_GameRecordTime = long.Parse(m_StrCurGameTime);
+            m_GameRecordTime = long.Parse(m_StrGameRecordTime);
         }
 
         private void Update()
