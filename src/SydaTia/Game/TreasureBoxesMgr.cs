@@ -88,8 +88,7 @@ namespace SydaTia.Game
             //turn the box to the proper rotation!
             ChangeRotation(treasureObj);
             Debug.Log("TreausreBox position is: "+treasureObj.transform.position);
-            var treasure = treasureObj.GetComponent<TreasureBoxController>();
-            m_CurTreasureBox = treasure;
+            m_CurTreasureBox = treasureObj.GetComponent<TreasureBoxController>();
         }
 
         private void ChangeRotation(GameObject treasureObj)
