@@ -29,11 +29,11 @@ namespace SydaTia.Game
 		//获取任意一个免费的广告金币时间
 		public static int GetAdAddGoldTime()
 		{
-			int[] array = GetFreeAdAddGold();
+			int[] timeRange = GetFreeAdAddGold();
 
 			// Integer Random.Range excludes the upper bound, so "30|60" yields 30 to 59. The row
 			// needs at least two numbers.
-			int secondTime = Random.Range(array[0], array[1]);
+			int secondTime = Random.Range(timeRange[0], timeRange[1]);
 
 			return secondTime;
 		}
