@@ -176,9 +176,9 @@ namespace SydaTia.Game
             var harborCount = TMonoSingleton<HarborMgr>.S.GetHarborUnlockedCountWithoutInitHarbor();
             // Each unlocked harbour, not counting the initial one, adds 10%.
             var addRate = 0.1f * harborCount;
-            var coffeeScale = GameDataMgr.S.GetPlayerInfoData().GetIncomeScale();
-            Log.w("=========income tool scale========="+ coffeeScale);
-            return talentScale + addRate + coffeeScale;
+            var toolScale = GameDataMgr.S.GetPlayerInfoData().GetIncomeScale();
+            Log.w("=========income tool scale========="+ toolScale);
+            return talentScale + addRate + toolScale;
         }
     }
 }
