@@ -20,7 +20,6 @@ namespace SydaTia.Game
         /// 数据内存映射<see cref="Dictionary{int, TDGlobalConfig}"/> 
         /// </summary>
         private static Dictionary<int, TDGlobalConfig> m_DataCache = new Dictionary<int, TDGlobalConfig>();
-        static DTableOnParse hl;
 
         /// <summary>
         /// 数据链表<see cref="List{TDGlobalConfig}"/> 
@@ -161,7 +160,7 @@ namespace SydaTia.Game
             // 1..max logs an error and returns only the base 5.
             int maxValue = GetInitBoatLimit();
 
-            int curLevelID = (int)GameDataMgr.S.GetPlayerInfoData().m_Level;
+            int curLevelID = GameDataMgr.S.GetPlayerInfoData().m_Level;
             int maxLevelID = TDLevelTable.GetPlayerMaxLevel();
             // Levels are 1-based. Level 0 or any level above the table's maximum gets no reward.
             if (curLevelID >= 1 && curLevelID <= maxLevelID)
@@ -226,13 +225,13 @@ namespace SydaTia.Game
 
             for (int i = 0; i < rowCount; i++)
             {
-                TDGlobalConfig local = new TDGlobalConfig();
-                local.ReadRow(dataReader, fieldIndex);
-                OnAddRow(local);
+                TDGlobalConfig memberInstance = new TDGlobalConfig();
+                memberInstance.ReadRow(dataReader, fieldIndex);
+                OnAddRow(memberInstance);
                 // Reset runs after the row is cached. The cache holds this same object, so
                 // anything Reset clears would also change the stored entry.
-                local.Reset();
-                CompleteRowAdd(local);
+                memberInstance.Reset();
+                CompleteRowAdd(memberInstance);
             }
             Log.i(string.Format("Parse Success TDGlobalConfig"));
         }

@@ -67,10 +67,10 @@ namespace SydaTia.Game
             get{ return m_IsUnlock;}
         }
 
-        private string m_StartPostion;
-        public string startPostion
+        private string m_StartPosition;
+        public string startPosition
         {
-            get{ return m_StartPostion;}
+            get{ return m_StartPosition;}
         }
 
         private string m_EndPosition;
@@ -85,11 +85,11 @@ namespace SydaTia.Game
         /// </summary>
         public void ReadRow(DataStreamReader dataR, int[] filedIndex)
         {
-            int fieldCount = 0;
+            int readIndex = 0;
 
-            while ((fieldCount = dataR.MoreFieldOnRow()) != -1)
+            while ((readIndex = dataR.MoreFieldOnRow()) != -1)
             {
-                switch (filedIndex[fieldCount])
+                switch (filedIndex[readIndex])
                 {
                     case 0:
                         {
@@ -133,7 +133,7 @@ namespace SydaTia.Game
                         }
                     case 8:
                         {
-                            m_StartPostion = dataR.ReadString();
+                            m_StartPosition = dataR.ReadString();
                             break;
                         }
                     case 9:

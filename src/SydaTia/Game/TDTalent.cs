@@ -33,7 +33,7 @@ namespace SydaTia.Game
         {
             get
             {
-                return (int)m_TalentID;
+                return m_TalentID;
             }
         }
 
@@ -81,7 +81,7 @@ namespace SydaTia.Game
         {
             get
             {
-                return (int)m_TalentMaxLv;
+                return m_TalentMaxLv;
             }
         }
 
@@ -89,7 +89,7 @@ namespace SydaTia.Game
         {
             get
             {
-                return (int)m_PrerequisiteTalent;
+                return m_PrerequisiteTalent;
             }
         }
 
@@ -97,7 +97,7 @@ namespace SydaTia.Game
         {
             get
             {
-                return (int)m_PrerequisiteTalentLevel;
+                return m_PrerequisiteTalentLevel;
             }
         }
 
@@ -110,12 +110,12 @@ namespace SydaTia.Game
 		{
 			while (true)
 			{
-				int filedName = dataR.MoreFieldOnRow();
-				if (filedName == -1)
+				int readIndex = dataR.MoreFieldOnRow();
+				if (readIndex == -1)
 				{
 					break;
 				}
-				switch(filedIndex[filedName])
+				switch(filedIndex[readIndex])
 				{
 					case 0: //TalentID
 						{

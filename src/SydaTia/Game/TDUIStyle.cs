@@ -26,7 +26,7 @@ namespace SydaTia.Game
         {
             get
             {
-                return (int)m_UIID;
+                return m_UIID;
             }
         }
 
@@ -42,7 +42,7 @@ namespace SydaTia.Game
         {
             get
             {
-                return (int)m_UIType;
+                return m_UIType;
             }
         }
 
@@ -54,12 +54,12 @@ namespace SydaTia.Game
 		{
 			while (true)
 			{
-				int filedName = dataR.MoreFieldOnRow();
-				if (filedName == -1)
+				int readIndex = dataR.MoreFieldOnRow();
+				if (readIndex == -1)
 				{
 					break;
 				}
-				switch(filedIndex[filedName])
+				switch(filedIndex[readIndex])
 				{
 					case 0: //UIID
 						{

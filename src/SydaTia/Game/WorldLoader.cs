@@ -188,8 +188,8 @@ namespace SydaTia.Game
 
 		public GameObject SpawnShip(int shipIndex, int shipUid, Vector3 spawnPos)
 		{
-			int monsterIndex = shipIndex % 1000;
-			string shipName = GetShipName(monsterIndex);
+			int shipNameIndex = shipIndex % 1000;
+			string shipName = GetShipName(shipNameIndex);
 
 			GameObject spawnedShipObj = null;
 			// The ship starts on the waypoint nearest spawnPos, not at spawnPos itself. With no
@@ -234,13 +234,13 @@ namespace SydaTia.Game
 			// Only world indices 1 to 3 have prefabs. Any other value falls back to WorldStone.
 			switch (worldUnlockedData.m_NewGameIndex)
 			{
-			case 1:
+			case (int)WorldType.Tropical:
 				name = "WorldStone";
 				break;
-			case 2:
+			case (int)WorldType.Antarctic:
 				name = "WorldBronze";
 				break;
-			case 3:
+			case (int)WorldType.Arctic:
 				name = "WorldViking";
 				break;
 			default:
