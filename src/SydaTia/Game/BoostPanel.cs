@@ -36,7 +36,7 @@ namespace SydaTia.Game
 		Text m_CloseText;
 
 		[SerializeField]
-		Image m_BtnDisIamge;
+		Image m_BtnDisImage;
 
 		[SerializeField]
 		PopButton m_DiamondPopButton;
@@ -50,7 +50,7 @@ namespace SydaTia.Game
 
 		private int updateProgressTimerId = -1;
 
-		private int boostDianmondCost = -1;
+		private int boostDiamondCost = -1;
 
 		private int boostTime = -1;
 
@@ -63,11 +63,11 @@ namespace SydaTia.Game
 			// The id is kept so OnClose can cancel this one-second progress refresh.
 			updateProgressTimerId = TMonoSingleton<Timer>.S.Post2Really (UpdateBoostProgress, 1.0f, -1);
 
-			// Cost and time must be loaded before HandlwBtn compares against the cost; both stay
+			// Cost and time must be loaded before HandleBtn compares against the cost; both stay
 			// -1 until then.
-			boostDianmondCost = TDGlobalConfigTable.GetBoostDiamondCost ();
+			boostDiamondCost = TDGlobalConfigTable.GetBoostDiamondCost ();
 			boostTime = TDGlobalConfigTable.GetBoostTime ();
-			HandlwBtn ();
+			HandleBtn ();
 			InitWidget ();
 
 		}
@@ -115,10 +115,10 @@ namespace SydaTia.Game
 			{
 				TMonoSingleton<AudioMgr>.S.PlaySoundShoot (TDConstTable.QueryString<ConstType> (ConstType.SOUND_BUTTONCLICK, string.Empty));
 
-				if (GameDataMgr.S.GetPlayerInfoData ().m_DiamondCount >= boostDianmondCost) {
+				if (GameDataMgr.S.GetPlayerInfoData ().m_DiamondCount >= boostDiamondCost) {
 					// Spending is sent as a negative diamond change; this panel also listens for
 					// that event, so the button state is refreshed after a purchase.
-					SendEvent<EventID> (EventID.OnAddDiamondCount, -boostDianmondCost);
+					SendEvent<EventID> (EventID.OnAddDiamondCount, -boostDiamondCost);
 
 					GameDataMgr.S.GetPlayerInfoData ().BoostSeconds += boostTime;
 					Log.w ("++++++++++++boost+++++++++++++");
@@ -138,16 +138,16 @@ namespace SydaTia.Game
 		{
 			EventID eventID = (EventID)eventId;
 			if (eventID == EventID.OnAddDiamondCount) {
-				// Invoke calls the method by name, so renaming HandlwBtn silently stops this
+				// Invoke calls the method by name, so renaming HandleBtn silently stops this
 				// refresh.
-				Invoke ("HandlwBtn", 0.025f);
+				Invoke ("HandleBtn", 0.025f);
 			}
 		}
 
-		void HandlwBtn ()
+		void HandleBtn ()
 		{
-			bool isOK = GameDataMgr.S.GetPlayerInfoData ().m_DiamondCount >= boostDianmondCost;
-			m_BtnDisIamge.enabled = !isOK;
+			bool isOK = GameDataMgr.S.GetPlayerInfoData ().m_DiamondCount >= boostDiamondCost;
+			m_BtnDisImage.enabled = !isOK;
 			m_DiamondPopButton.enabled = isOK;
 			if (isOK) {
 				m_DiamondButton.interactable = true;
@@ -197,7 +197,7 @@ namespace SydaTia.Game
 			int pressCount = boostSeconds / boostTime;
 			// Example: boostTime 600 and BoostSeconds 1500 give pressCount 2 and fill 0.5, so bars
 			// 0 and 1 are full, bar 2 is half full and the rest are empty.
-			float pressFillAmount = (float)(boostSeconds % boostTime) / (float)boostTime;
+			float pressFillAmount = (float)(boostSeconds % boostTime) / boostTime;
 
 			for (int i = 0; i < m_ImageList.Count; ++i)
 			{
