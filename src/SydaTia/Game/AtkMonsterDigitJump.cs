@@ -112,9 +112,9 @@ public class AtkMonsterDigitJump : MonoBehaviour
 
 		// The shared counter alternates the drift direction: even goes right, odd goes left, by
 		// 90-140 units and up by 30-50.
-		DigitJumpMgr.m_RandonSide++;
+		DigitJumpMgr.m_RandomSide++;
 		float offsetX = Random.Range (90, 140);
-		m_RectTrsSelf.DOLocalMove (m_RectTrsSelf.localPosition + new Vector3 (DigitJumpMgr.m_RandonSide % 2 == 0 ? offsetX : -offsetX, Random.Range (30, 50), 0), time).OnComplete (() => {
+		m_RectTrsSelf.DOLocalMove (m_RectTrsSelf.localPosition + new Vector3 (DigitJumpMgr.m_RandomSide % 2 == 0 ? offsetX : -offsetX, Random.Range (30, 50), 0), time).OnComplete (() => {
 			//飘血结束的时候，回收
 			TSingleton<DigitJumpMgr>.S.RecycleObj (gameObject);
 		});

@@ -12,13 +12,13 @@ public class DigitJumpMgr : TSingleton<DigitJumpMgr>
 
 	private List<GameObject> m_Obj = new List<GameObject> ();
 
-	public static int m_RandonSide = 0;
+	public static int m_RandomSide = 0;
 
 	public override void OnSingletonInit ()
 	{
 		m_Obj.Clear ();
 
-		m_RandonSide = 0;
+		m_RandomSide = 0;
 
 	}
 
@@ -31,9 +31,9 @@ public class DigitJumpMgr : TSingleton<DigitJumpMgr>
 
 		m_Obj.Add (digitItem);
 		digitItem.transform.SetParent (TSingleton<TopUIPanelMgr>.S.GetTopUIPanel ().transform);
-		AtkMonsterDigitJump com = digitItem.GetComponent<AtkMonsterDigitJump> ();
+		AtkMonsterDigitJump digitJump = digitItem.GetComponent<AtkMonsterDigitJump> ();
 		Vector3 pos = TSingleton<PosTools>.S.GetUIPosBy3DPosInWorldCam (worldPos);
-		com.SetJumpInfo (pos, jumpSum);
+		digitJump.SetJumpInfo (pos, jumpSum);
 	}
 
 
