@@ -21,12 +21,12 @@ namespace SydaTia.Game
         private Text m_AddBoatBtnText;
         [SerializeField]
         private Button m_AddBoatBtn;
-        private string m_ShipIsonName= string.Empty;
+        private string m_ShipIconName= string.Empty;
         /// <summary>
         /// Placeholder price until Start loads the real ship cost.
         /// </summary>
         private long m_CurAddBoatBtnGoldSum = 20;//default value
-        private bool m_bIsAlph;
+        private bool m_bIsAlpha;
         private int m_CurShipId = 1001;
         
         private float m_AlphaValue= 0.5f;
@@ -85,14 +85,14 @@ namespace SydaTia.Game
         private IEnumerator IESetAlpha()
         {
             yield return new WaitForEndOfFrame();
-            long _Cur = GameDataMgr.S.GetPlayerInfoData().GetGoldCount();
+            long curGold = GameDataMgr.S.GetPlayerInfoData().GetGoldCount();
 
             // Gold equal to the price is enough to buy, so it lights the button.
-            if (m_CurAddBoatBtnGoldSum <= _Cur && m_bIsAlph == true)
+            if (m_CurAddBoatBtnGoldSum <= curGold && m_bIsAlpha == true)
             {
                 SetAlpha(false);
             }
-            else if (m_bIsAlph == false && m_CurAddBoatBtnGoldSum > _Cur)
+            else if (m_bIsAlpha == false && m_CurAddBoatBtnGoldSum > curGold)
             {
                 SetAlpha(true);
             }
@@ -100,8 +100,8 @@ namespace SydaTia.Game
 
         public void SetAddBoatGoldSumShow(int shipId)
         {
-            BuyShipDataHandler.BuyShipItem BuyShipItem = TMonoSingleton<BuyShipDataHandler>.S.GetShipItemByID(shipId);
-            if (BuyShipItem != null)
+            BuyShipDataHandler.BuyShipItem buyShipItem = TMonoSingleton<BuyShipDataHandler>.S.GetShipItemByID(shipId);
+            if (buyShipItem != null)
             {
                 // Looks up m_CurShipId rather than shipId. Every caller passes m_CurShipId, so the
                 // two match.
@@ -115,10 +115,10 @@ namespace SydaTia.Game
 
         public void UpdateShipIcon(string _ShipIconName)
         {
-            if (_ShipIconName != m_ShipIsonName)
+            if (_ShipIconName != m_ShipIconName)
             {
-                m_ShipIsonName = _ShipIconName;
-                m_ShipIcon.sprite = SpriteLoader.S.GetSpriteByName(m_ShipIsonName);
+                m_ShipIconName = _ShipIconName;
+                m_ShipIcon.sprite = SpriteLoader.S.GetSpriteByName(m_ShipIconName);
                 m_ShipIcon.SetNativeSize();
                 // Native sprite size scaled to 35% to fit the button.
                 m_ShipIcon.rectTransform.sizeDelta = m_ShipIcon.rectTransform.sizeDelta * 0.35f;
@@ -130,7 +130,7 @@ namespace SydaTia.Game
         /// </summary>
         public void SetAlpha(bool _isAlpha)
         {
-            m_bIsAlph = _isAlpha;
+            m_bIsAlpha = _isAlpha;
             Color color = new Color(1f, 1f, 1f, _isAlpha ? m_AlphaValue : 1f);
             m_ShipIcon.color = color;
             m_GoldIcon.color = color;
