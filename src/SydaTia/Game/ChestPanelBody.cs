@@ -39,13 +39,13 @@ namespace SydaTia.Game
             // Any type other than Small uses the big chest sprite.
             string sptIcon = (chestType == TreasureBoxController.BoxType.Small) ?"ChestSmall": "ChestBig";
             {
-                SowRewardInfo(DiamondSum,coinsSum , sptIcon,tpSum);
+                ShowRewardInfo(DiamondSum,coinsSum , sptIcon,tpSum);
             }
             // Scales the body to 1.1 and back to 1 over 0.1 s as a pop on open.
             UIAnimExtern.PlayPingpong(m_RectTrsBody, 0f, 0.1f ,new float[] {1.1f, 1f });
         }
 
-        private void SowRewardInfo(int diamondSum, long coinSum, string iconName, int tpSum)
+        private void ShowRewardInfo(int diamondSum, long coinSum, string iconName, int tpSum)
         {
             // The diamond row is always shown, even for 0. The coin and points rows hide
             // themselves at 0.

@@ -59,7 +59,7 @@ namespace SydaTia.Game
             // found the icon turns visible but stays where it was.
             this.CallWithDelay(() =>
             {
-                SetMonsterIocnPos();
+                SetMonsterIconPos();
             }, 0.2f);
 
         }
@@ -154,7 +154,7 @@ namespace SydaTia.Game
         /// <summary>
         /// 設置monster图标的位置
         /// </summary>
-        private void SetMonsterIocnPos()
+        private void SetMonsterIconPos()
         {
             m_MonsterIcon.GetComponent<CanvasRenderer>().SetAlpha(1f);
             Vector2 anchoredPosition;

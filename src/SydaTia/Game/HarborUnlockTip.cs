@@ -37,7 +37,7 @@ namespace SydaTia.Game
             // Touch observer and event listener are tied to enable state, so a hidden tip neither
             // reacts to taps nor handles unlock events.
             TMonoSingleton<InputMgr>.S.AddTouchObserver(this);
-            RegiserEvent();
+            RegisterEvent();
         }
 
         private void OnDisable()
@@ -46,7 +46,7 @@ namespace SydaTia.Game
             UnregisterEvent();
         }
 
-        private void RegiserEvent()
+        private void RegisterEvent()
         {
             TSingleton<EventSystem>.S.Register(EventID.OnHarborUnlocked, HandleEvent);
         }
