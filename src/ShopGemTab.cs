@@ -104,7 +104,7 @@ public class ShopGemTab : TabBase
         if (isShowSuccess && isRewardSuccess)
         {
             TMonoSingleton<AudioMgr>.S.PlaySoundShoot(TDConstTable.QueryString(ConstType.SOUND_BUTTONCLICK));
-            PlayRewardTrailMgr.S.PlayCoinRewDardSumTrail(m_FreeAdDiamondCount, m_AdBtn.transform.GetComponent<RectTransform>().anchoredPosition3D, PlayerCoinRewardTrail.RewardType.Diamond);
+            PlayRewardTrailMgr.S.PlayCoinRewardSumTrail(m_FreeAdDiamondCount, m_AdBtn.transform.GetComponent<RectTransform>().anchoredPosition3D, PlayerCoinRewardTrail.RewardType.Diamond);
             Debug.Log("ad button clicked");
         }
         else

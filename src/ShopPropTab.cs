@@ -94,7 +94,7 @@ public class ShopPropTab : TabBase
             // gold; income is widened to long first so a large product does not overflow.
             long resultGold = (long)income * time;
 
-            TSingleton<PlayRewardTrailMgr>.S.PlayCoinRewDardSumTrail(resultGold,m_AdButton.transform.GetComponent<RectTransform>().anchoredPosition3D,PlayerCoinRewardTrail.RewardType.Gold);
+            TSingleton<PlayRewardTrailMgr>.S.PlayCoinRewardSumTrail(resultGold,m_AdButton.transform.GetComponent<RectTransform>().anchoredPosition3D,PlayerCoinRewardTrail.RewardType.Gold);
         }
         else
         {

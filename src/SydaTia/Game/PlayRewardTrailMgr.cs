@@ -9,19 +9,19 @@ namespace SydaTia.Game
         /// The trail is parented under the top UI panel so that it draws above the other UI. This
         /// overload starts from an anchor view position and a reward type.
         /// </summary>
-        public void PlayCoinRewDardSumTrail(long sum, Vector3 achorViewPos, PlayerCoinRewardTrail.RewardType type)
+        public void PlayCoinRewardSumTrail(long sum, Vector3 anchorViewPos, PlayerCoinRewardTrail.RewardType type)
         {
             GameObject go = TSingleton<UILoader>.S.SpawnCoinRewardTrail();
             go.transform.SetParent(TSingleton<TopUIPanelMgr>.S.GetTopUIPanel().transform);
 
             PlayerCoinRewardTrail cp = go.GetComponent<PlayerCoinRewardTrail>();
-            cp.SetAcPos(sum, achorViewPos, type);
+            cp.SetAcPos(sum, anchorViewPos, type);
         }
 
         /// <summary>
         /// This overload starts the trail from a 3D world position instead of a UI anchor.
         /// </summary>
-        public void PlayCoinRewDardSumTrailByV3Pos(long sum, Vector3 v3WorldPos)
+        public void PlayCoinRewardSumTrailByV3Pos(long sum, Vector3 v3WorldPos)
         {
             GameObject go = TSingleton<UILoader>.S.SpawnCoinRewardTrail();
             go.transform.SetParent(TSingleton<TopUIPanelMgr>.S.GetTopUIPanel().transform);

@@ -188,7 +188,7 @@ namespace SydaTia.Game
             {
                 var menuTempPos = PosTools.S.GetUIPosBy3DPosInWorldCam(transform.position);
                 PlayCoinRewardSumJump(income, menuTempPos);
-                PlayRewardTrailMgr.S.PlayCoinRewDardSumTrail(income, menuTempPos, PlayerCoinRewardTrail.RewardType.Gold);
+                PlayRewardTrailMgr.S.PlayCoinRewardSumTrail(income, menuTempPos, PlayerCoinRewardTrail.RewardType.Gold);
             }
 
             SendEvent(EventID.OnShipReachHarbor);
