@@ -70,10 +70,10 @@ namespace SydaTia.Game
             //加载Texture2D
             UnityEngine.Object texture2D = m_resLoader.LoadSync(_strIconName);
 
-            Texture2D texutre = texture2D as Texture2D;
+            Texture2D texture = texture2D as Texture2D;
             // The sprite covers the whole texture with a centred pivot. The loaded asset must be a
-            // Texture2D, or texutre is null and width throws.
-            Sprite mySprite = Sprite.Create(texutre, new Rect(0, 0, texutre.width, texutre.height), new Vector2(0.5f, 0.5f));
+            // Texture2D, or texture is null and width throws.
+            Sprite mySprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
             return mySprite;
         }
 

@@ -252,16 +252,16 @@ namespace SydaTia.Game
             }
             var curSpeedDisplayPercent = TDShipTable.GetShipData(m_CurShipMergeId).speedDisplayPercent * 0.01f;
             var curIncomeDisplayPercent = TDShipTable.GetShipData(m_CurShipMergeId).incomeDisplayPercent * 0.01f;
-            float tempVlaue = 0;
+            float tempValue = 0;
             WaitForEndOfFrame waitForEndOfFrame = new WaitForEndOfFrame();
             // The bars fill in about 17 frames: 0, 0.06 and so on up to 0.96; the value 1.02 ends
             // the loop, so the fill stops just short of the full percent.
-            while (tempVlaue <= 1.0f)
+            while (tempValue <= 1.0f)
             {
-                m_ImgSpeedBar.fillAmount = Mathf.Lerp(0,curSpeedDisplayPercent,tempVlaue);
-                m_ImgPrifitBar.fillAmount = Mathf.Lerp(0,curIncomeDisplayPercent,tempVlaue);
+                m_ImgSpeedBar.fillAmount = Mathf.Lerp(0,curSpeedDisplayPercent,tempValue);
+                m_ImgPrifitBar.fillAmount = Mathf.Lerp(0,curIncomeDisplayPercent,tempValue);
                 
-                tempVlaue = tempVlaue + 0.06f;
+                tempValue = tempValue + 0.06f;
                 yield return waitForEndOfFrame;
             }
 
