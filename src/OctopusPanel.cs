@@ -60,7 +60,7 @@ public class OctopusPanel : AbstractPanel
     /// Looked up from the table on every read, using the current monster's type, so it only works
     /// once OnPanelOpen has set m_MonsterController.
     /// </summary>
-    private int m_AddTime { get { int addtime = TDMonsterTable.GetExtraAtkTime((int)m_MonsterController.m_MonsterType); return addtime; } }
+    private int m_AddTime { get { return TDMonsterTable.GetExtraAtkTime((int)m_MonsterController.m_MonsterType); } }
     protected override void OnUIInit()
     {
         base.OnUIInit();
@@ -144,12 +144,12 @@ public class OctopusPanel : AbstractPanel
         //When the kill event will send this event.
         TSingleton<EventSystem>.S.Send(EventID.OnMonsterTimePanelOpen);
         // args[0] must be the escape flag (bool) and args[1] the MonsterController. The controller
-        // has to be stored before CalcuteData and m_AddTime read it.
+        // has to be stored before CalculateData and m_AddTime read it.
         m_MonsterController = (MonsterController)args[1];
 
         // Rewards are computed on both paths, even when the monster escaped and they are never
         // shown.
-        CalcuteData();
+        CalculateData();
         bool isEscape = (bool)args[0];
         //show lose panel
         if (isEscape)
@@ -192,15 +192,15 @@ public class OctopusPanel : AbstractPanel
     }
 
     // calculate the reward of killed the monster.
-    private void CalcuteData()
+    private void CalculateData()
     {
         m_GoldReward = m_MonsterController.GetKilledGoldReward();
         m_DiamondReward = m_MonsterController.GetKiledDiamondReward();
-        float talenRewardScale = GameDataMgr.S.GetTalentData().GetMonsterDropScale();
+        float talentRewardScale = GameDataMgr.S.GetTalentData().GetMonsterDropScale();
         // The talent scale is a bonus fraction added to 1. For example, 100 gold with a scale of
         // 0.25 gives 125. The cast truncates, so 0.5 of a coin is dropped.
-        m_GoldReward = (int)(m_GoldReward * (1 + talenRewardScale));
-        m_DiamondReward = (int)(m_DiamondReward * (1 + talenRewardScale));
+        m_GoldReward = (int)(m_GoldReward * (1 + talentRewardScale));
+        m_DiamondReward = (int)(m_DiamondReward * (1 + talentRewardScale));
     }
 
     private void ShowPanel(bool isEscape)
