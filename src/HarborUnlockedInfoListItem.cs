@@ -45,12 +45,12 @@ public class HarborUnlockedInfoListItem : UListItemView
 		}  
 	}
 
-	private void SetMapIcon (int m_harborId)
+	private void SetMapIcon (int harborId)
 	{
 		int area = SydaTia.Game.GameDataMgr.S.GetAreaUnlockedData ().m_NewGameIndex;
 		// The icon name is built from the area and the harbor ID mod 1000, minus one, padded to
 		// two digits. For example, area 3 with harbor 1005 gives "Map3Icon04".
-		string mapIconName = string.Format ("{0}{1}{2}{3:D2}", "Map", area, "Icon", m_harborId % 1000 - 1);
+		string mapIconName = string.Format ("{0}{1}{2}{3:D2}", "Map", area, "Icon", harborId % 1000 - 1);
 		// Rows are reused by the list view. The sprite is loaded and resized only when the name
 		// actually changes.
 		if (m_MapIconName != mapIconName) {

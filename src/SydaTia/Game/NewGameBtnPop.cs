@@ -50,9 +50,9 @@ namespace SydaTia.Game
 
         }
 
-        private void SetPop(bool isScaleChangeop)
+        private void SetPop(bool isScaleChange)
         {
-            if (isScaleChangeop)
+            if (isScaleChange)
             {
                 // No pulse once the new-game index has reached the last world, even when every
                 // harbour is unlocked.
@@ -78,19 +78,19 @@ namespace SydaTia.Game
             switch (e)
             {
                 case EventID.OnUnlockWorldBtnPop:
-                    bool isScaleChangeop = false;
+                    bool isScaleChange = false;
                     // A single bool argument forces the state. Any other count reuses the sums
                     // from the last SetPop call. Both sums are 0 before that call, so they count
                     // as equal.
                     if (param.Length == 1)
                     {
-                        isScaleChangeop = (bool)param[0];
+                        isScaleChange = (bool)param[0];
                     }
                     else
                     {
-                        isScaleChangeop = m_CurUnlockSum == m_AllHarborSum;
+                        isScaleChange = m_CurUnlockSum == m_AllHarborSum;
                     }
-                    SetPop(isScaleChangeop);
+                    SetPop(isScaleChange);
                     break;
                 default:
                     Log.e("(EventID)eventId = " + (EventID)eventId);
