@@ -69,12 +69,12 @@ namespace SydaTia.Game
 		{
 			InitWidgets ();
 			int allHarborCount = TMonoSingleton<HarborMgr>.S.GetAllHarborCount ();
-			int unlockedHabourCount = TMonoSingleton<HarborMgr>.S.GetHarborUnlockedCount ();
-			m_UnlockCount.text = unlockedHabourCount + "/" + allHarborCount;
+			int unlockedHarborCount = TMonoSingleton<HarborMgr>.S.GetHarborUnlockedCount ();
+			m_UnlockCount.text = unlockedHarborCount + "/" + allHarborCount;
 			string unlockstring = string.Empty;
 			// The max-island label appears only when every harbor is unlocked and this is the last
 			// world. Otherwise the normal label is used.
-			if (unlockedHabourCount == allHarborCount && GameDataMgr.S.GetAreaUnlockedData ().m_NewGameIndex == GameDataMgr.S.GetAreaUnlockedData ().MaxWorldIndex) {
+			if (unlockedHarborCount == allHarborCount && GameDataMgr.S.GetAreaUnlockedData ().m_NewGameIndex == GameDataMgr.S.GetAreaUnlockedData ().MaxWorldIndex) {
 				unlockstring = TDLanguageTable.Get ("GoalListPanel_BtnmMaxIsland");
 			} else {
 				unlockstring = TDLanguageTable.Get ("GoalListPanel_BtnText");
@@ -152,8 +152,7 @@ namespace SydaTia.Game
 		{
 			ResLoader loader = ResLoader.Allocate ("HarborUnlockedInfoPanelLoader");
 
-			Object test = loader.LoadSync (name);
-			Texture2D texture2D = test as Texture2D;
+			Texture2D texture2D = loader.LoadSync (name) as Texture2D;
 			Sprite sprite = Sprite.Create (texture2D, new Rect (0, 0, texture2D.width, texture2D.height), new Vector2 (0.5f, 0.5f)); 
 			return sprite;
 		}
