@@ -41,7 +41,7 @@ namespace SydaTia.Game
             if (SpeedCDShowTime > 0)
             {
                 m_BuffContentView.SetShipSpeedCDShow(SpeedCDShowTime);
-                SpeedCDItemTimeID = TMonoSingleton<Timer>.S.Post2Scale(SetSpeedCDItemTimeID, 1, SpeedCDShowTime);
+                SpeedCDItemTimeID = TMonoSingleton<Timer>.S.Post2Scale(SetSpeedCDShow, 1, SpeedCDShowTime);
             }
 
         }
@@ -92,10 +92,10 @@ namespace SydaTia.Game
             TMonoSingleton<Timer>.S.Cancel(SpeedCDItemTimeID);
             SpeedCDShowTime = GameDataMgr.S.GetPlayerInfoData().BoostSeconds;
             m_BuffContentView.SetShipSpeedCDShow(SpeedCDShowTime);
-            SpeedCDItemTimeID = TMonoSingleton<Timer>.S.Post2Scale(SetSpeedCDItemTimeID, 1, SpeedCDShowTime);
+            SpeedCDItemTimeID = TMonoSingleton<Timer>.S.Post2Scale(SetSpeedCDShow, 1, SpeedCDShowTime);
         }
 
-        private void SetSpeedCDItemTimeID(int value)
+        private void SetSpeedCDShow(int value)
         {
             m_BuffContentView.SetShipSpeedCDShow(SpeedCDShowTime - value);
         }
