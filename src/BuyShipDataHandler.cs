@@ -81,9 +81,7 @@ public class BuyShipDataHandler : TMonoSingleton<BuyShipDataHandler>
 
                 // The cast to long truncates, and large powers of the factor overflow float before
                 // the cast.
-                long cost = (long)(ShipData.costGoldArray[InNextWorld] * Mathf.Pow(ShipData.costIncreaseFactorArray[GoldIncreaseChange], BoughtCount));
-
-                return cost;
+                return (long)(ShipData.costGoldArray[InNextWorld] * Mathf.Pow(ShipData.costIncreaseFactorArray[GoldIncreaseChange], BoughtCount));
             }
         }
 
@@ -123,8 +121,7 @@ public class BuyShipDataHandler : TMonoSingleton<BuyShipDataHandler>
         {
             get
             {
-                var id = ShipData.shipID;
-                return id;
+                return ShipData.shipID;
             }
         }
 
@@ -132,8 +129,7 @@ public class BuyShipDataHandler : TMonoSingleton<BuyShipDataHandler>
         {
             get
             {
-                var light = BuyShipDataHandler.S.MaxUnlockedBoughtShipId >= ShipData.shipID;
-                return light;
+                return BuyShipDataHandler.S.MaxUnlockedBoughtShipId >= ShipData.shipID;
             }
         }
 
@@ -232,8 +228,7 @@ public class BuyShipDataHandler : TMonoSingleton<BuyShipDataHandler>
     {
         get
         {
-            int maxShipId = GameDataMgr.S.GetShipBoughtData().GetUnlockedShipIdInWorld();
-            return maxShipId;
+            return GameDataMgr.S.GetShipBoughtData().GetUnlockedShipIdInWorld();
         }
     }
 
@@ -241,8 +236,7 @@ public class BuyShipDataHandler : TMonoSingleton<BuyShipDataHandler>
     {
         get
         {
-            int worldIndex = GameDataMgr.S.GetAreaUnlockedData().m_NewGameIndex;
-            return worldIndex;
+            return GameDataMgr.S.GetAreaUnlockedData().m_NewGameIndex;
         }
     }
 

@@ -33,8 +33,7 @@ namespace SydaTia.Game
                 return true;
             }
 
-            var result = base.CheckIsTouchInTarget();
-            return result;
+            return base.CheckIsTouchInTarget();
         }
     }
 }
