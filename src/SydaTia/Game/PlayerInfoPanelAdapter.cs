@@ -169,10 +169,10 @@ namespace SydaTia.Game
 				case 0:
 					m_Title.GetComponent<AutoTranslation>().SetKey("PlayerInfoPanel_Title");
 					break;
-				case 1:
+				case (int)InfoType.SHIP:
 					m_Title.GetComponent<AutoTranslation>().SetKey("ShipHandbookPanel_Title");
 					break;
-				case 2:
+				case (int)InfoType.SET:
 					m_Title.GetComponent<AutoTranslation>().SetKey("SettingPanel_Title");
 					break;
 			}
