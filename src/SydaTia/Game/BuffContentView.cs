@@ -24,7 +24,7 @@ namespace SydaTia.Game
         /// while it is hidden.
         /// </summary>
         private readonly Vector3[] m_V3ShipSpeedCDLocalPos = { new Vector3(9.3f, 0, 0)};
-        private readonly Vector3[] m_V3GoldX2BuffDLocalPos = { new Vector3(2, -78, 0), new Vector3(9.3f, 0, 0) };
+        private readonly Vector3[] m_V3GoldX2BuffLocalPos = { new Vector3(2, -78, 0), new Vector3(9.3f, 0, 0) };
         
 
         public void SetShipSpeedActive(bool isActive)
@@ -34,7 +34,7 @@ namespace SydaTia.Game
             {
                 m_RectTrsShipSpeed.gameObject.SetActive(isActive);
                 SetShipSpeedLocalPos(m_V3ShipSpeedCDLocalPos[0]);
-                SetGoldX2BuffLocalPos(m_V3GoldX2BuffDLocalPos[isActive ? 0 : 1]);
+                SetGoldX2BuffLocalPos(m_V3GoldX2BuffLocalPos[isActive ? 0 : 1]);
             }
         }
 

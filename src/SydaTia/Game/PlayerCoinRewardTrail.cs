@@ -130,8 +130,8 @@ namespace SydaTia.Game
             // Rotating the direction by -90 degrees gives a perpendicular for the sideways arc.
             normalDir = new Vector3(normalDir.y, -normalDir.x, 0);
 
-            var waitForEndOfFram = new WaitForEndOfFrame();
-            yield return waitForEndOfFram;
+            var waitForEndOfFrame = new WaitForEndOfFrame();
+            yield return waitForEndOfFrame;
             while (TMonoSingleton<Timer>.S.currentScaleTime - ieInitTime < m_ExpEffMoveTime)
             {
                 lerpValue = Mathf.Clamp01((TMonoSingleton<Timer>.S.currentScaleTime - ieInitTime) / m_ExpEffMoveTime);
@@ -142,12 +142,12 @@ namespace SydaTia.Game
                 // 0.5. For lerpValue 0.25, tempValue is 0.5 and the factor is 0.75.
                 curPos = curPos + normalDir * 0.5f * OffsetLength * (1f - Mathf.Pow(tempValue, 2.0f));
                 this.m_trsRectSelf.position = curPos;
-                yield return waitForEndOfFram;
+                yield return waitForEndOfFrame;
             }
 
 
             this.m_trsRectSelf.position = targetPos;
-            yield return waitForEndOfFram;
+            yield return waitForEndOfFrame;
             ExpEffMoveEnd();
         }
 

@@ -103,8 +103,8 @@ namespace SydaTia.Game
             // offset of 1 world unit.
             normalDir = new Vector3(normalDir.y, -normalDir.x, 0);
 
-            var waitForEndOfFram = new WaitForEndOfFrame();
-            yield return waitForEndOfFram;
+            var waitForEndOfFrame = new WaitForEndOfFrame();
+            yield return waitForEndOfFrame;
             while (TMonoSingleton<Timer>.S.currentScaleTime - ieInitTime < m_ExpEffMoveTime)
             {
                 // Clamp01 keeps the lerp within the path even if a frame overshoots the duration.
@@ -114,13 +114,13 @@ namespace SydaTia.Game
                 float tempValue = Mathf.Abs(Mathf.Abs(0.5f - lerpValue) * 2.0f);
                 curPos = curPos + normalDir * 0.5f * OffsetLength * (1f - Mathf.Pow(tempValue, 2.0f));
                 this.m_trsRectSelf.position = curPos;
-                yield return waitForEndOfFram;
+                yield return waitForEndOfFrame;
             }
 
 
             // The icon snaps to the target so the end position is exact despite frame-sized steps.
             this.m_trsRectSelf.position = targetPos;
-            yield return waitForEndOfFram;
+            yield return waitForEndOfFrame;
             ExpEffMoveEnd();
         }
 
