@@ -69,11 +69,7 @@ public class BuyShipPanel : AbstractPanel
             m_resLoader = ResLoader.Allocate("ShipItemResLoader");
         }
 
-        Object obj = m_resLoader.LoadSync(_strIconName);
-
-        Texture tex = obj as Texture;
-
-        return tex;
+        return m_resLoader.LoadSync(_strIconName) as Texture;
     }
 
     /// <summary>

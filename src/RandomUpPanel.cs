@@ -194,8 +194,7 @@ public class RandomUpPanel: AbstractPanel
         {
             // This builds a new Sprite from the loaded Texture2D on every call.
             ResLoader shipItemResLoader = ResLoader.Allocate("ShipItemResLoader");
-            Object textureLoad = shipItemResLoader.LoadSync(_strIconName);
-            Texture2D iconTexture2D = textureLoad as Texture2D;
+            Texture2D iconTexture2D = shipItemResLoader.LoadSync(_strIconName) as Texture2D;
             Sprite tempSprite = Sprite.Create(iconTexture2D,new Rect(0,0,iconTexture2D.width,iconTexture2D.height),new Vector2(0.5f,0.5f));
             return tempSprite;
         }

@@ -68,9 +68,7 @@ namespace SydaTia.Game
                 m_resLoader = ResLoader.Allocate("ShipItemResLoader");
             }
             //加载Texture2D
-            UnityEngine.Object texture2D = m_resLoader.LoadSync(_strIconName);
-
-            Texture2D texture = texture2D as Texture2D;
+            Texture2D texture = m_resLoader.LoadSync(_strIconName) as Texture2D;
             // The sprite covers the whole texture with a centred pivot. The loaded asset must be a
             // Texture2D, or texture is null and width throws.
             Sprite mySprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
