@@ -14,8 +14,8 @@ namespace SydaTia.Game
             GameObject go = TSingleton<UILoader>.S.SpawnCoinRewardTrail();
             go.transform.SetParent(TSingleton<TopUIPanelMgr>.S.GetTopUIPanel().transform);
 
-            PlayerCoinRewardTrail cp = go.GetComponent<PlayerCoinRewardTrail>();
-            cp.SetAcPos(sum, anchorViewPos, type);
+            PlayerCoinRewardTrail trail = go.GetComponent<PlayerCoinRewardTrail>();
+            trail.SetAcPos(sum, anchorViewPos, type);
         }
 
         /// <summary>
@@ -26,8 +26,8 @@ namespace SydaTia.Game
             GameObject go = TSingleton<UILoader>.S.SpawnCoinRewardTrail();
             go.transform.SetParent(TSingleton<TopUIPanelMgr>.S.GetTopUIPanel().transform);
 
-            PlayerCoinRewardTrail cp = go.GetComponent<PlayerCoinRewardTrail>();
-            cp.SetPro(sum, v3WorldPos);
+            PlayerCoinRewardTrail trail = go.GetComponent<PlayerCoinRewardTrail>();
+            trail.SetPro(sum, v3WorldPos);
         }
     }
 }
