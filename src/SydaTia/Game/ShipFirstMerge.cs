@@ -43,7 +43,7 @@ namespace SydaTia.Game
         private Image m_ImgSpeedBar;
 
         [SerializeField]
-        private Image m_ImgPrifitBar;
+        private Image m_ImgProfitBar;
         
         [SerializeField]
         private Image m_NewShipImg;
@@ -259,7 +259,7 @@ namespace SydaTia.Game
             while (tempValue <= 1.0f)
             {
                 m_ImgSpeedBar.fillAmount = Mathf.Lerp(0,curSpeedDisplayPercent,tempValue);
-                m_ImgPrifitBar.fillAmount = Mathf.Lerp(0,curIncomeDisplayPercent,tempValue);
+                m_ImgProfitBar.fillAmount = Mathf.Lerp(0,curIncomeDisplayPercent,tempValue);
                 
                 tempValue = tempValue + 0.06f;
                 yield return waitForEndOfFrame;
