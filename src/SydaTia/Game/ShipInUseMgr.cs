@@ -189,14 +189,14 @@ namespace SydaTia.Game
                 m_lstShipIDInUse[m_lstShipIDInUse.Count - 1].Add(_ShipInUseData.m_ShipInWorldList[i].m_ShipUid);
             }
             // Sorted before the count is pushed so the cells render in final order.
-            ExecateSortShipByID();
+            ExecuteSortShipByID();
             SetScrollItemData(m_lstShipIDInUse.Count);
         }
         private void SetScrollItemData(int shipItemSum)
         {
-            // DateChange runs first so the "more" button and its scroll boundary match the new
+            // DataChange runs first so the "more" button and its scroll boundary match the new
             // count before the list lays out.
-            m_ShipUIListView.DateChange(shipItemSum);
+            m_ShipUIListView.DataChange(shipItemSum);
             m_ShipUIListView.SetDataCount(shipItemSum);          
             // The label reads the list view's count, so it is only right after SetDataCount.
             ShowBoatSumRetio();
@@ -264,7 +264,7 @@ namespace SydaTia.Game
         /// Bubble sort, descending by ship id, swapping both fields so each UUID stays with its id.
         /// Example: ids [3, 7, 5] become [7, 5, 3].
         /// </summary>
-        private void ExecateSortShipByID()
+        private void ExecuteSortShipByID()
         {
             if (m_lstShipIDInUse.Count > 0)
             {
@@ -325,20 +325,20 @@ namespace SydaTia.Game
             }
 
 
-            ExecateSortShipByID();
+            ExecuteSortShipByID();
             SetScrollItemData(m_lstShipIDInUse.Count);
         }
 
         public void RecoverShipInWorldEvent(int key, params object[] param)
         {
             // A pair that is not in the strip (e.g. its spawn was dropped) removes nothing.
-            int _Index = GetCurIndexByIdAndIndwx((int)param[0], (int)param[1]);
+            int _Index = GetCurIndexByIdAndUUId((int)param[0], (int)param[1]);
             if (_Index < 0)
                 return;
             m_lstShipIDInUse.RemoveAt(_Index);
             // Assumes every data entry already has a rendered cell at the same index.
             m_lstShipItem.RemoveAt(_Index);
-            ExecateSortShipByID();
+            ExecuteSortShipByID();
             SetScrollItemData(m_lstShipIDInUse.Count);
             // The save data is told about the change only after the UI lists are updated.
             GameDataMgr.S.GetShipInUseData().OnShipInWorldChange();
@@ -354,7 +354,7 @@ namespace SydaTia.Game
         /// Finds the display index of an id/UUID pair and cross-checks the cell at that index; a
         /// mismatch is logged but the index is still returned.
         /// </summary>
-        private int GetCurIndexByIdAndIndwx(int _wID, int uuId)
+        private int GetCurIndexByIdAndUUId(int _wID, int uuId)
         {
             for (int i = 0; i < m_lstShipIDInUse.Count; i++)
             {

@@ -10,7 +10,7 @@ namespace SydaTia.Game
     /// </summary>
     public class ShipUIListView : USimpleListView
     {
-        private const float SHOW_MAXSUM_INSCROLLL = 5.0f;
+        private const float SHOW_MAXSUM_INSCROLL = 5.0f;
         [SerializeField]
         private MoreShipBtn m_MoreShipBtn;
 
@@ -47,12 +47,12 @@ namespace SydaTia.Game
             m_ScrollRect.onValueChanged.AddListener(ScrollValueChanged);
         }
 
-        public void DateChange(int _DataShowMaxSum)
+        public void DataChange(int _DataShowMaxSum)
         {
 
             // Above five ships the strip can scroll, so the "more" button and its fade boundary
             // are needed.
-            if (_DataShowMaxSum > SHOW_MAXSUM_INSCROLLL)
+            if (_DataShowMaxSum > SHOW_MAXSUM_INSCROLL)
             {
                 SetMoreShipBtnActive(true);
                 CalcuBoundaryValue(_DataShowMaxSum);
@@ -73,7 +73,7 @@ namespace SydaTia.Game
 
         public void ScrollValueChanged(Vector2 pos)
         {
-            if (GetDataCount() > SHOW_MAXSUM_INSCROLLL)
+            if (GetDataCount() > SHOW_MAXSUM_INSCROLL)
             {
                 // Past the boundary, close to the right end, the button's image alpha is switched.
                 if (pos.x > m_BoundaryValue)//左边界
@@ -91,16 +91,16 @@ namespace SydaTia.Game
 
 
 
-        private void CalcuBoundaryValue(int _MaxDateSum)
+        private void CalcuBoundaryValue(int _MaxDataSum)
         {
-            if (_MaxDateSum <= SHOW_MAXSUM_INSCROLLL)
+            if (_MaxDataSum <= SHOW_MAXSUM_INSCROLL)
             {
-                Log.e("_MaxDateSum =" + _MaxDateSum + "   SHOW_MAXSUM_INSCROLLL= " + SHOW_MAXSUM_INSCROLLL);
+                Log.e("_MaxDataSum =" + _MaxDataSum + "   SHOW_MAXSUM_INSCROLL= " + SHOW_MAXSUM_INSCROLL);
                 return;
             }
             // Float maths because the constant is a float. Example: 7 ships give 0.5 * 1/2 = 0.25,
             // so the boundary is 0.75.
-            float absoluteRetio = 0.5f*(1/(_MaxDateSum-SHOW_MAXSUM_INSCROLLL));
+            float absoluteRetio = 0.5f*(1/(_MaxDataSum-SHOW_MAXSUM_INSCROLL));
             m_BoundaryValue = 1-absoluteRetio;
 
         }
