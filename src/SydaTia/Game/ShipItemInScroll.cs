@@ -30,9 +30,9 @@ namespace SydaTia.Game
         private bool m_IsMove;
         protected RectTransform m_BtnRT;
         private RectTransform m_trsRectSelf;
-        private Vector3 m_v3OreginPos;
-        private Canvas m_canvsGamePanelRect;
-        private RectTransform m_canvsRectTrs;
+        private Vector3 m_v3OriginPos;
+        private Canvas m_GamePanelCanvas;
+        private RectTransform m_CanvasRectTrs;
         private Vector2 m_v2PressOffsetValue = new Vector2(0f, 15f);
         private float m_Trs2OriginPosTime = 0.1f;
 
@@ -61,8 +61,8 @@ namespace SydaTia.Game
             SiblingIndex = m_trsRectSelf.GetSiblingIndex();
             // Requires a MainGamePanel with a Canvas in the scene at Awake; touch positions are
             // mapped into that canvas.
-            m_canvsGamePanelRect = GameObject.FindObjectOfType<MainGamePanel>().GetComponent<Canvas>();
-            m_canvsRectTrs = m_canvsGamePanelRect.transform as RectTransform;
+            m_GamePanelCanvas = GameObject.FindObjectOfType<MainGamePanel>().GetComponent<Canvas>();
+            m_CanvasRectTrs = m_GamePanelCanvas.transform as RectTransform;
         }
 
         public string LvlText
@@ -78,7 +78,7 @@ namespace SydaTia.Game
             ShipId = _wShipID;
             ShipUUId = _wShipuuid;
             // The list has just placed the cell; a drag that is not taken returns it here.
-            m_v3OreginPos = m_trsRectSelf.anchoredPosition;
+            m_v3OriginPos = m_trsRectSelf.anchoredPosition;
             UpdateUI();
         }
         protected void UpdateUI()
@@ -125,7 +125,7 @@ namespace SydaTia.Game
         /// <summary>
         /// A visible monster icon means trapped; OnPointerClick returns early when this is true.
         /// </summary>
-        private bool IsCanClick()
+        private bool IsMonsterTrapped()
         {
             return m_imgMonsterIcon.enabled;
         }
@@ -156,9 +156,9 @@ namespace SydaTia.Game
         {
             Vector2 v2Pos = Vector2.zero;
             // Only Screen Space - Camera canvases are mapped; any other render mode returns (0,0).
-            if (m_canvsGamePanelRect.renderMode == RenderMode.ScreenSpaceCamera)
+            if (m_GamePanelCanvas.renderMode == RenderMode.ScreenSpaceCamera)
             {
-                RectTransformUtility.ScreenPointToLocalPointInRectangle(m_canvsRectTrs, _v2Pos, m_canvsGamePanelRect.worldCamera, out v2Pos);
+                RectTransformUtility.ScreenPointToLocalPointInRectangle(m_CanvasRectTrs, _v2Pos, m_GamePanelCanvas.worldCamera, out v2Pos);
             }
             return v2Pos;
         }
@@ -196,17 +196,17 @@ namespace SydaTia.Game
         {
             m_IsMove = true;
             WaitForEndOfFrame m_WaitForEndOfFrame = new WaitForEndOfFrame();
-            float tempTimes = Time.time;
-            float tempTime = 0;
+            float startTime = Time.time;
+            float lerpProgress = 0;
             Vector2 tempAnchorPos = m_trsRectSelf.anchoredPosition;
             
             // Lerps back over m_Trs2OriginPosTime (0.1 s); the clamp keeps a late frame from
             // overshooting the original position.
-            while (Time.time - tempTimes <= m_Trs2OriginPosTime)
+            while (Time.time - startTime <= m_Trs2OriginPosTime)
             {
                 yield return m_WaitForEndOfFrame;
-                tempTime = Mathf.Clamp01((Time.time - tempTimes)/m_Trs2OriginPosTime);
-                m_trsRectSelf.anchoredPosition = Vector2.Lerp(tempAnchorPos, m_v3OreginPos, tempTime);
+                lerpProgress = Mathf.Clamp01((Time.time - startTime)/m_Trs2OriginPosTime);
+                m_trsRectSelf.anchoredPosition = Vector2.Lerp(tempAnchorPos, m_v3OriginPos, lerpProgress);
             }
             m_IsMove = false;
             m_imgShipBgInUse.enabled = true;           
@@ -325,7 +325,7 @@ namespace SydaTia.Game
         #region 点击进入进入 飞到 容器界面当中
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (IsCanClick())
+            if (IsMonsterTrapped())
                 return;
             int nIndex;
             if (TMonoSingleton<ShipMergeBtnContainerMgr>.S.JudgeAndSpawnShipInContainer(ShipId, out nIndex))
