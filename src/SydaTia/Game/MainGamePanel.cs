@@ -202,7 +202,7 @@ namespace SydaTia.Game
                 case EventID.OnNewWorldUnlocked:
                     // On a new world both the merge slots and the fleet scroll are emptied through
                     // their singletons rather than the serialized references.
-                    TMonoSingleton<ShipMergeBtnContainerMgr>.S.ClearShipMergeBtnInContainr();
+                    TMonoSingleton<ShipMergeBtnContainerMgr>.S.ClearShipMergeBtnInContainer();
                     TMonoSingleton<ShipInUseMgr>.S.ClearShipItemInScroll();
                     break;
                 case EventID.OnCameraZoomIn:

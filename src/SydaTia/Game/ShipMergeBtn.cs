@@ -164,8 +164,7 @@ namespace SydaTia.Game
             if (m_IsSelected)
             {
                 SetLvlTxtEnable(false);
-                Vector2 tempPos = gesture.position;
-                FollowTouchMove(tempPos);
+                FollowTouchMove(gesture.position);
             }
         }
         private void FollowTouchMove(Vector3 pos)

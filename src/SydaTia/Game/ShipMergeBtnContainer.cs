@@ -136,8 +136,7 @@ namespace SydaTia.Game
                 }
                 else
                 {
-                    bool m_isInGarBage = TMonoSingleton<ShipMergeBtnContainerMgr>.S.IsInGarbageContent(fingerPos);                   
-                    if (m_isInGarBage)
+                    if (TMonoSingleton<ShipMergeBtnContainerMgr>.S.IsInGarbageContent(fingerPos))
                     {
                         //舍弃该物体对象
                         this.Release();    
@@ -219,7 +218,7 @@ namespace SydaTia.Game
             {
                 shipMergeBtn.ReturnToOriginPos();
                 //提示用户 船舶已满
-                TSingleton<ShipTipsPanelMgr>.S.ShowShipTipsPanel(150, new Vector3 (0f,-130f,0f), 0);
+                TSingleton<ShipTipsPanelMgr>.S.ShowShipTipsPanel(150, new Vector3 (0f,-130f,0f), (byte)TipsType.ShipFullScroll);
             }
         }
 
@@ -282,8 +281,7 @@ namespace SydaTia.Game
                 //射中的是 Wind水面
                 if(hit.collider.gameObject.name.Contains("Water_plan_b"))
                 {
-                    var result = new KeyValuePair<bool, Vector3>(true, hit.point);
-                    return result;
+                    return new KeyValuePair<bool, Vector3>(true, hit.point);
                 }
             }
             return new KeyValuePair<bool, Vector3>(false, Vector3.zero);

@@ -36,11 +36,11 @@ namespace SydaTia.Game
         /// </summary>
         private void Start()
         {
-            InitShipMerg2Containr();
+            InitShipMerge2Container();
         }
 
         //初始化 存储数据中杯子里的物体
-        private void InitShipMerg2Containr()
+        private void InitShipMerge2Container()
         {
             //获取存储数据中的信息 放在界面中    
             var r_shipInUseData =  GameDataMgr.S.GetShipInUseData();
@@ -86,7 +86,7 @@ namespace SydaTia.Game
             return null;
         }
 
-        public void ClearShipMergeBtnInContainr()
+        public void ClearShipMergeBtnInContainer()
         {
             foreach(KeyValuePair<int,ShipMergeBtnContainer> keyAndValue in m_ShipMergeBtnContainerDic)
             {
@@ -99,8 +99,8 @@ namespace SydaTia.Game
 
         public void SetShipMergeTiShiActive(int shipId,int containerIndex, bool isActive)
         {
-            int curwordIndex = GameDataMgr.S.GetAreaUnlockedData().m_NewGameIndex; //获取当前场景下的最大船只Id
-            int lastShipId = TDShipTable.GetLastShipIdInWorld(curwordIndex); 
+            int curWorldIndex = GameDataMgr.S.GetAreaUnlockedData().m_NewGameIndex; //获取当前场景下的最大船只Id
+            int lastShipId = TDShipTable.GetLastShipIdInWorld(curWorldIndex); 
             
 
             foreach (KeyValuePair<int, ShipMergeBtnContainer> keyAndValue in m_ShipMergeBtnContainerDic)
@@ -263,7 +263,7 @@ namespace SydaTia.Game
             containerIndex = JudgeIsCanPutShip();
             if (containerIndex < 0)
             {
-                TSingleton<ShipTipsPanelMgr>.S.ShowShipTipsPanel(150, new Vector3(0f, -250f, 0f), 1);
+                TSingleton<ShipTipsPanelMgr>.S.ShowShipTipsPanel(150, new Vector3(0f, -250f, 0f), (byte)TipsType.ShipFullContain);
                 return false;
             }
             // Fills the lowest empty slot, then hides the new button.

@@ -18,7 +18,7 @@ namespace SydaTia.Game
         /// <summary>
         /// _ShowMSTimes is in hundredths of a second (100 = 1 s); tipsType defaults to 1.
         /// </summary>
-        public void ShowShipTipsPanel(int _ShowMSTimes, Vector3 pos, byte tipsType = 1)
+        public void ShowShipTipsPanel(int _ShowMSTimes, Vector3 pos, byte tipsType = (byte)TipsType.ShipFullContain)
         {
             if (this.m_ShipTipsPanel == null)
             {
