@@ -27,7 +27,7 @@ public class DigitJumpMgr : TSingleton<DigitJumpMgr>
 	/// </summary>
 	public void ShowJumpDigit (Vector3 worldPos, int jumpSum)
 	{
-		var digitItem = TSingleton<UILoader>.S.SpawDigitJump ();
+		var digitItem = TSingleton<UILoader>.S.SpawnDigitJump ();
 
 		m_Obj.Add (digitItem);
 		digitItem.transform.SetParent (TSingleton<TopUIPanelMgr>.S.GetTopUIPanel ().transform);

@@ -133,7 +133,7 @@ namespace SydaTia.Game
             // The exp trail starts at the harbour's position mapped to UI space.
             if (ExpEarning > 0)
             {
-                var item = TSingleton<UILoader>.S.SpawExpTrailEff();
+                var item = TSingleton<UILoader>.S.SpawnExpTrailEff();
                 var trail = item.GetComponent<PlayerRewardTrail>();
                 Vector3 UIpos = TSingleton<PosTools>.S.GetUIPosBy3DPosInWorldCam(this.transform.position);
                 trail.SetAcPos(ExpEarning, UIpos);

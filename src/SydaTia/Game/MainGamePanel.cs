@@ -254,7 +254,7 @@ namespace SydaTia.Game
 
             //生成特效
             ShipMergeEff shipMergeBtnEff = TSingleton<UILoader>.S
-                  .SpawShipMergeEff().GetComponent<ShipMergeEff>();
+                  .SpawnShipMergeEff().GetComponent<ShipMergeEff>();
             // The effect takes a zero-based index, so ship id 3 is passed as 2; it flies to the
             // slot's position.
             shipMergeBtnEff.SetShipMerge(newShipId - 1, container.RectTrsPos, ShipMergeType.BuyNewShip);

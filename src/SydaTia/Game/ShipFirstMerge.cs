@@ -165,7 +165,7 @@ namespace SydaTia.Game
             
             TMonoSingleton<AudioMgr>.S.PlaySound(TDConstTable.QueryString<ConstType>(ConstType.SOUND_BUTTONCLICK));
 
-            GameObject expTrailEffGO = TSingleton<UILoader>.S.SpawExpTrailEff();
+            GameObject expTrailEffGO = TSingleton<UILoader>.S.SpawnExpTrailEff();
             PlayerRewardTrail playerRewardTrail = expTrailEffGO.GetComponent<PlayerRewardTrail>();
             // Experience is taken from the new ship's mergeExp and flies from the merge position.
             int addExp = TDShipTable.GetData(m_CurShipMergeId).mergeExp;

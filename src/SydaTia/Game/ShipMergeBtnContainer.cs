@@ -254,7 +254,7 @@ namespace SydaTia.Game
         //拖动物体合并物体
         public void ShipMergeLevelDect(int _newMergeShipID,bool isFirstMergeNewShip)
         {
-            m_ShipMergeEff = TSingleton<UILoader>.S.SpawShipMergeEff().GetComponent<ShipMergeEff>();
+            m_ShipMergeEff = TSingleton<UILoader>.S.SpawnShipMergeEff().GetComponent<ShipMergeEff>();
             m_ShipMergeEff.m_delegate += CreatShip;
            
             if (isFirstMergeNewShip)

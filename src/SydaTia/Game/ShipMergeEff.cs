@@ -243,7 +243,7 @@ namespace SydaTia.Game
                     break;
 
                 case ShipMergeType.MergeNewShip:
-                    GameObject obj = TSingleton<UILoader>.S.SpawExpTrailEff();
+                    GameObject obj = TSingleton<UILoader>.S.SpawnExpTrailEff();
                     PlayerRewardTrail component = obj.GetComponent<PlayerRewardTrail>();
                     int exp = TDShipTable.GetData(this.m_CurShipId + 1).mergeExp;
                     component.SetPro(exp, this.m_RectTrsSelf.position);

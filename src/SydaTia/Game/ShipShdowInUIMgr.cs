@@ -20,7 +20,7 @@ namespace SydaTia.Game
         public ShipShdowInUI OpenShipShdowPanel()
         {
             this.m_Obj = null;
-            this.m_Obj = TSingleton<UILoader>.S.SpawShipShadow();
+            this.m_Obj = TSingleton<UILoader>.S.SpawnShipShadow();
             if (this.m_Obj == null)
             {
                 Debug.LogError(" m_Obj = null");

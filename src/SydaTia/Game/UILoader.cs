@@ -58,7 +58,7 @@ namespace SydaTia.Game
         /// <summary>
         /// A ShipMergeEff.
         /// </summary>
-        public GameObject SpawShipMergeEff()
+        public GameObject SpawnShipMergeEff()
         {
             return Spawn(Define.SHIP_MERGE_EFF);
         }
@@ -66,7 +66,7 @@ namespace SydaTia.Game
         /// <summary>
         /// A ShipShdowInUI.
         /// </summary>
-        public GameObject SpawShipShadow()
+        public GameObject SpawnShipShadow()
         {
             return Spawn(Define.SHIP_SHDOW_NAME);
         }
@@ -74,7 +74,7 @@ namespace SydaTia.Game
         /// <summary>
         /// A PlayerRewardTrail carrying exp to the level counter.
         /// </summary>
-        public GameObject SpawExpTrailEff()
+        public GameObject SpawnExpTrailEff()
         {
             return Spawn(Define.SHIP_EXP_TRAILEFF);
         }
@@ -90,7 +90,7 @@ namespace SydaTia.Game
         /// <summary>
         /// An AtkMonsterDigitJump damage number.
         /// </summary>
-        public GameObject SpawDigitJump()
+        public GameObject SpawnDigitJump()
         {
             return Spawn(Define.DIGIT_JUMP_ATK_MONSTER);
         }
