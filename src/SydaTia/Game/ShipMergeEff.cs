@@ -162,15 +162,15 @@ namespace SydaTia.Game
         private IEnumerator IEShipMove()
         {
             int moveIndex = 0;
-            this.m_ArrShip[0].localPosition = new Vector3((float)-m_MovePosX[moveIndex], 0f, 0f);
-            this.m_ArrShip[1].localPosition = new Vector3((float)m_MovePosX[moveIndex], 0f, 0f);
+            this.m_ArrShip[0].localPosition = new Vector3(-m_MovePosX[moveIndex], 0f, 0f);
+            this.m_ArrShip[1].localPosition = new Vector3(m_MovePosX[moveIndex], 0f, 0f);
             moveIndex++;
             while (moveIndex < m_MovePosX.Length)
             {
                 this.m_ArrShip[0].DOKill(false);
                 this.m_ArrShip[1].DOKill(false);
-                this.m_ArrShip[0].DOLocalMove(new Vector3((float)-m_MovePosX[moveIndex], 0f, 0f), m_MoveTime[moveIndex], false);
-                this.m_ArrShip[1].DOLocalMove(new Vector3((float)m_MovePosX[moveIndex], 0f, 0f), m_MoveTime[moveIndex], false);
+                this.m_ArrShip[0].DOLocalMove(new Vector3(-m_MovePosX[moveIndex], 0f, 0f), m_MoveTime[moveIndex], false);
+                this.m_ArrShip[1].DOLocalMove(new Vector3(m_MovePosX[moveIndex], 0f, 0f), m_MoveTime[moveIndex], false);
                 yield return new WaitForSeconds(m_MoveTime[moveIndex]);
                 moveIndex++;
             }
@@ -187,8 +187,8 @@ namespace SydaTia.Game
             this.m_ArrShip[0].DOKill(false);
             this.m_ArrShip[1].DOKill(false);
             
-            this.m_ArrShip[0].localPosition = new Vector3((float)-m_MovePosX[this.m_MoveIndex], 0f, 0f);
-            this.m_ArrShip[1].localPosition = new Vector3((float)m_MovePosX[this.m_MoveIndex], 0f, 0f);
+            this.m_ArrShip[0].localPosition = new Vector3(-m_MovePosX[this.m_MoveIndex], 0f, 0f);
+            this.m_ArrShip[1].localPosition = new Vector3(m_MovePosX[this.m_MoveIndex], 0f, 0f);
             this.m_MoveIndex++;
             this.ShipMove();
         }
@@ -203,8 +203,8 @@ namespace SydaTia.Game
                 
                 this.m_ArrShip[0].DOKill(false);
                 this.m_ArrShip[1].DOKill(false);
-                this.m_ArrShip[0].DOLocalMove(new Vector3((float)-m_MovePosX[this.m_MoveIndex], 0f, 0f), m_MoveTime[this.m_MoveIndex], false);
-                this.m_ArrShip[1].DOLocalMove(new Vector3((float)m_MovePosX[this.m_MoveIndex], 0f, 0f), m_MoveTime[this.m_MoveIndex], false).OnComplete(() => {
+                this.m_ArrShip[0].DOLocalMove(new Vector3(-m_MovePosX[this.m_MoveIndex], 0f, 0f), m_MoveTime[this.m_MoveIndex], false);
+                this.m_ArrShip[1].DOLocalMove(new Vector3(m_MovePosX[this.m_MoveIndex], 0f, 0f), m_MoveTime[this.m_MoveIndex], false).OnComplete(() => {
                     this.ShipMove();
                 });
                 // On the last step the build animation starts at 60% of that step's time: 0.2 *
@@ -243,10 +243,9 @@ namespace SydaTia.Game
                     break;
 
                 case ShipMergeType.MergeNewShip:
-                    GameObject obj = TSingleton<UILoader>.S.SpawnExpTrailEff();
-                    PlayerRewardTrail component = obj.GetComponent<PlayerRewardTrail>();
+                    PlayerRewardTrail rewardTrail = TSingleton<UILoader>.S.SpawnExpTrailEff().GetComponent<PlayerRewardTrail>();
                     int exp = TDShipTable.GetData(this.m_CurShipId + 1).mergeExp;
-                    component.SetPro(exp, this.m_RectTrsSelf.position);
+                    rewardTrail.SetPro(exp, this.m_RectTrsSelf.position);
                     EffectMgr.S.PlayEffByPro("Partical_ship-merge", this.m_TrsSelf.position, Quaternion.identity, true, 0f, ShipInUseMgr.S.m_cMainGamePanel.transform);
                     break;
 

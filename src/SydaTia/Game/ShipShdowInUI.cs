@@ -38,7 +38,7 @@ namespace SydaTia.Game
             this.m_RectTrsSelf = this.m_TrsSelf.GetComponent<RectTransform>();
         }
 
-        public void SetContent(int shipID,bool isCanMerge, Vector3 achorPos)
+        public void SetContent(int shipID,bool isCanMerge, Vector3 anchorPos)
         {
             if (this.m_RectTrsSelf == null)
             {
@@ -52,7 +52,7 @@ namespace SydaTia.Game
             this.m_RectTrsSelf.localScale = Vector3.one;
             this.m_ShipId = shipID;
             this.m_IsCanMerge = isCanMerge;
-            this.m_RectTrsSelf.position = achorPos;
+            this.m_RectTrsSelf.position = anchorPos;
             this.SetShipImg();
         }
 

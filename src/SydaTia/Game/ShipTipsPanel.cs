@@ -95,7 +95,7 @@ namespace SydaTia.Game
                     break;
 
                 default:
-                    Log.e("m_LastTipsType = " + this.m_LastTipsType, new object[0]);
+                    Log.e("m_LastTipsType = " + this.m_LastTipsType);
                     break;
             }
         }

@@ -49,7 +49,7 @@ namespace SydaTia.Game
                     break;
 
                 default:
-                    Log.e("tipsType  =" + tipsType, new object[0]);
+                    Log.e("tipsType  =" + tipsType);
                     break;
             }
             return str;
@@ -73,7 +73,7 @@ namespace SydaTia.Game
                     break;
 
                 default:
-                    Log.e("tipsType  =" + tipsType, new object[0]);
+                    Log.e("tipsType  =" + tipsType);
                     break;
             }
             return str;
