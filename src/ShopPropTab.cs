@@ -283,7 +283,7 @@ public class ShopPropTab : TabBase
             // until ReadData runs again.
             m_GetGoldText.text = TSingleton<DigitMgr>.S.GetShowFormatDigitSumSign(m_GetGoldCount);
 
-            m_DiamondCostText.text = TSingleton<DigitMgr>.S.GetShowFormatDigitSumSign((long)m_CostDiamondCount);
+            m_DiamondCostText.text = TSingleton<DigitMgr>.S.GetShowFormatDigitSumSign(m_CostDiamondCount);
 
 
         }

@@ -130,8 +130,7 @@ namespace SydaTia.Game
         {
             // Each call builds a new Sprite from the whole texture with its pivot at the centre.
             ResLoader loader = ResLoader.Allocate("TalentBtnBgLoader");
-            UnityEngine.Object obj = loader.LoadSync(name);
-            Texture2D texture = obj as Texture2D;
+            Texture2D texture = loader.LoadSync(name) as Texture2D;
             Sprite sprite = Sprite.Create(texture,new Rect (0, 0, texture.width, texture.height),new Vector2(0.5f, 0.5f));
             return sprite;
         }

@@ -370,14 +370,14 @@ namespace SydaTia.Game
             yield return null;
             SetTxtGoldTrsScaleChange(m_textDiamond.transform, 1.3f, m_GoldSumScaleChangeTime);
             // Diamonds are held as int here, unlike gold, which is long.
-            int dimondCount = (int) GameDataMgr.S.GetPlayerInfoData().m_DiamondCount;
+            int diamondCount = (int) GameDataMgr.S.GetPlayerInfoData().m_DiamondCount;
 
-            string newDiamondSumSign = DigitMgr.S.GetShowDigitSignByLength(dimondCount.ToString().Length);
+            string newDiamondSumSign = DigitMgr.S.GetShowDigitSignByLength(diamondCount.ToString().Length);
 
-            if (m_LastDiamondSum >= dimondCount)
+            if (m_LastDiamondSum >= diamondCount)
             {
-                m_LastDiamondSum = dimondCount;
-                int diamondShowSum = DigitMgr.S.GetShowDigitSum(dimondCount);
+                m_LastDiamondSum = diamondCount;
+                int diamondShowSum = DigitMgr.S.GetShowDigitSum(diamondCount);
                 SetDiamondShow(diamondShowSum, newDiamondSumSign);
             }
             else
@@ -385,7 +385,7 @@ namespace SydaTia.Game
                 float beginTime = Timer.S.currentScaleTime;
                 string oldDiamondSumSign = DigitMgr.S.GetShowDigitSignByLength(m_LastDiamondSum.ToString().Length);
                 int oldDiamondShowSum = DigitMgr.S.GetShowDigitSum(m_LastDiamondSum);
-                long chaZhi = dimondCount - m_LastDiamondSum;
+                long chaZhi = diamondCount - m_LastDiamondSum;
                 float tempValue = 0;
                 int LastDiamondSum = m_LastDiamondSum;
 
@@ -410,7 +410,7 @@ namespace SydaTia.Game
                     yield return endOfFrame;
                 }
 
-                m_LastDiamondSum = dimondCount;
+                m_LastDiamondSum = diamondCount;
                 oldDiamondShowSum = DigitMgr.S.GetShowDigitSum(m_LastDiamondSum);
                 if (newDiamondSumSign.Equals(oldDiamondSumSign))
                 {
@@ -475,9 +475,9 @@ namespace SydaTia.Game
             PlayerUpgradeEnd();
         }
 
-        public void SetLevelProgress(float _dwPress)
+        public void SetLevelProgress(float progress)
         {
-            m_imgLevelProgress.fillAmount = _dwPress;
+            m_imgLevelProgress.fillAmount = progress;
         }
 
         private void MoveUI2Out()

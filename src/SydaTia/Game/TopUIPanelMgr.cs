@@ -24,8 +24,7 @@ namespace SydaTia.Game
             if (m_TopUIPanel == null)
             {
                 Log.w("m_TopUIPanelMgr==null");
-                AbstractPanel _TopUIPanel = TMonoSingleton<UIMgr>.S.FindPanel(UIID.TopPanal);
-                m_TopUIPanel = (TopUIPanel)_TopUIPanel;
+                m_TopUIPanel = (TopUIPanel)TMonoSingleton<UIMgr>.S.FindPanel(UIID.TopPanal);
             }
             return m_TopUIPanel;
         }

@@ -49,7 +49,7 @@ namespace SydaTia.Game
 		{
 			SetIslandUnLockRatio ();
 			TotalIncome = TMonoSingleton<ShipsMgr>.S.GetTotalIncomePerSec ();
-			SetSetSecShow (TotalIncome);
+			SetSecShow (TotalIncome);
 			LoadShowHarborInfoPanelBtnImage ();
 		}
 
@@ -63,18 +63,18 @@ namespace SydaTia.Game
 			GameDataMgr.S.GetShipInUseData ().OnShipInWorldChange ();
 			GameDataMgr.S.GetShipInUseData ().OnShipInUseChanged ();
 			TotalIncome = TMonoSingleton<ShipsMgr>.S.GetTotalIncomePerSec ();
-			SetSetSecShow (TotalIncome);
+			SetSecShow (TotalIncome);
 		}
 
 		/// <summary>
 		/// The rate is shown as DigitMgr's digit sum, then a unit sign chosen by the digit count of
 		/// the raw value, then "/" and the localized income unit.
 		/// </summary>
-		void SetSetSecShow (long speed)
+		void SetSecShow (long speed)
 		{
 			int showIncome = TSingleton<DigitMgr>.S.GetShowDigitSum (speed);
-			string unitSybol = TSingleton<DigitMgr>.S.GetShowDigitSignByLength (speed.ToString ().Length);
-			m_SecText.text = string.Format ("{0:N0}{1}{2}{3}", showIncome, unitSybol, "/", TDLanguageTable.Get ("MainGamePanel_IncomeUnit"));
+			string unitSymbol = TSingleton<DigitMgr>.S.GetShowDigitSignByLength (speed.ToString ().Length);
+			m_SecText.text = string.Format ("{0:N0}{1}{2}{3}", showIncome, unitSymbol, "/", TDLanguageTable.Get ("MainGamePanel_IncomeUnit"));
 		}
 
 		private System.Collections.IEnumerator IESetIslandUnLockRatio ()
@@ -167,8 +167,7 @@ namespace SydaTia.Game
 		{
 			ResLoader loader = ResLoader.Allocate ("UnlockIslandCtrlLoader");
 
-			Object test = loader.LoadSync (name);
-			Texture2D texture2D = test as Texture2D;
+			Texture2D texture2D = loader.LoadSync (name) as Texture2D;
 			Sprite sprite = Sprite.Create (texture2D, new Rect (0, 0, texture2D.width, texture2D.height), new Vector2 (0.5f, 0.5f)); 
 			return sprite;
 		}

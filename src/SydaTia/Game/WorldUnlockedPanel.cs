@@ -49,9 +49,9 @@ using DG.Tweening;
                });
                m_BtnUnlock.onClick.AddListener(() => {
                    int pTp = 100;
-                   float api_ = GameDataMgr.S.GetTalentData().GetNewGameTPScale();
+                   float tpScale = GameDataMgr.S.GetTalentData().GetNewGameTPScale();
                    // For example, a scale of 0.5 gives 150 TP; the cast truncates any fraction.
-                   pTp =(int) (pTp*(1+ api_));
+                   pTp =(int) (pTp*(1+ tpScale));
                    TSingleton<EventSystem>.S.Send(EventID.OnAddTPCount, pTp);
                    // The index is read fresh at click time rather than taken from m_NewGameIndex
                    // cached at open.
