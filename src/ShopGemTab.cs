@@ -39,9 +39,9 @@ public class ShopGemTab : TabBase
     public void AddEffect(string effectName, Transform parent, Vector3 pos, Quaternion rotation)
     {
         // Each effect is tied to the panel canvas so it sorts with the panel.
-        var btnEffect1 = EffectMgr.S.PlayLoopEffect(effectName, parent, pos, rotation);
-        btnEffect1.AddComponent<SetEffectOrder>().SetCanvas(m_ParentPanel.GetComponent<Canvas>());
-        m_DiamondEffectList.Add(btnEffect1);
+        var diamondEffect = EffectMgr.S.PlayLoopEffect(effectName, parent, pos, rotation);
+        diamondEffect.AddComponent<SetEffectOrder>().SetCanvas(m_ParentPanel.GetComponent<Canvas>());
+        m_DiamondEffectList.Add(diamondEffect);
     }
 
     public override void Init()
