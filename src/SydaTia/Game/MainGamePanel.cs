@@ -202,7 +202,7 @@ namespace SydaTia.Game
                 case EventID.OnNewWorldUnlocked:
                     // On a new world both the merge slots and the fleet scroll are emptied through
                     // their singletons rather than the serialized references.
-                    TMonoSingleton<ShipMergeBtnContainerMgr>.S.ClearShipMergeBtnInContainr();
+                    TMonoSingleton<ShipMergeBtnContainerMgr>.S.ClearShipMergeBtnInContainer();
                     TMonoSingleton<ShipInUseMgr>.S.ClearShipItemInScroll();
                     break;
                 case EventID.OnCameraZoomIn:
@@ -254,7 +254,7 @@ namespace SydaTia.Game
 
             //生成特效
             ShipMergeEff shipMergeBtnEff = TSingleton<UILoader>.S
-                  .SpawShipMergeEff().GetComponent<ShipMergeEff>();
+                  .SpawnShipMergeEff().GetComponent<ShipMergeEff>();
             // The effect takes a zero-based index, so ship id 3 is passed as 2; it flies to the
             // slot's position.
             shipMergeBtnEff.SetShipMerge(newShipId - 1, container.RectTrsPos, ShipMergeType.BuyNewShip);
