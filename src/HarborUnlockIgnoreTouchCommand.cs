@@ -20,7 +20,7 @@ public class HarborUnlockIgnoreTouchCommand : AbstractGuideCommand
             m_HarborUnlockTip.IgnoreTouchFromUI = false;
         }            
         // The tip may not exist when the step starts; this event catches one created later.
-        TSingleton<EventSystem>.S.Register(EventID.OnHarborUnlockTipInstantiated, OnHarborUnlockTipInstatiated);
+        TSingleton<EventSystem>.S.Register(EventID.OnHarborUnlockTipInstantiated, OnHarborUnlockTipInstantiated);
     }
 
     protected override void OnFinish(bool forceClean)
@@ -30,10 +30,10 @@ public class HarborUnlockIgnoreTouchCommand : AbstractGuideCommand
             // Restores ignoring UI touches on finish, forced cleanup included.
             m_HarborUnlockTip.IgnoreTouchFromUI = true;
         }
-        TSingleton<EventSystem>.S.UnRegister(EventID.OnHarborUnlockTipInstantiated, OnHarborUnlockTipInstatiated);
+        TSingleton<EventSystem>.S.UnRegister(EventID.OnHarborUnlockTipInstantiated, OnHarborUnlockTipInstantiated);
     }
 
-    private void OnHarborUnlockTipInstatiated(int key, params object[] param)
+    private void OnHarborUnlockTipInstantiated(int key, params object[] param)
     {
         if (m_HarborUnlockTip == null)
         {

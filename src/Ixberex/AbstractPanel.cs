@@ -7,7 +7,7 @@ namespace Ixberex
     /// <summary>
     /// Base of every panel. UIMgr builds a panel from its view on open and runs OnUIInit once,
     /// then OnPanelOpen(args) and OnOpen. Closing runs OnClose and destroys the panel, which runs
-    /// BeforDestroy, so the next open builds a fresh panel from the view. Opening a panel that is
+    /// BeforeDestroy, so the next open builds a fresh panel from the view. Opening a panel that is
     /// already open runs OnPanelOpen and OnOpen again on the same instance.
     /// </summary>
     public abstract class AbstractPanel : MonoBehaviour
@@ -70,7 +70,7 @@ namespace Ixberex
         {
         }
 
-        protected virtual void BeforDestroy()
+        protected virtual void BeforeDestroy()
         {
         }
 
@@ -97,7 +97,7 @@ namespace Ixberex
 
         protected void OnDestroy()
         {
-            BeforDestroy();
+            BeforeDestroy();
             if (m_EventList != null)
             {
                 for (int i = 0; i < m_EventList.Count; i++)

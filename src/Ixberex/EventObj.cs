@@ -8,18 +8,18 @@ namespace Ixberex
     /// </summary>
     public abstract class EventObj : MonoBehaviour
     {
-        protected int[] m_InteresetEvents;
+        protected int[] m_InterestEvents;
 
         protected virtual void Awake()
         {
             SetInterestEvent();
-            if (m_InteresetEvents == null)
+            if (m_InterestEvents == null)
             {
                 return;
             }
-            for (int i = 0; i < m_InteresetEvents.Length; ++i)
+            for (int i = 0; i < m_InterestEvents.Length; ++i)
             {
-                TSingleton<EventSystem>.S.Register(m_InteresetEvents[i], HandleEvent);
+                TSingleton<EventSystem>.S.Register(m_InterestEvents[i], HandleEvent);
             }
         }
 
@@ -33,13 +33,13 @@ namespace Ixberex
 
         protected virtual void OnDestroy()
         {
-            if (m_InteresetEvents == null)
+            if (m_InterestEvents == null)
             {
                 return;
             }
-            for (int i = 0; i < m_InteresetEvents.Length; ++i)
+            for (int i = 0; i < m_InterestEvents.Length; ++i)
             {
-                TSingleton<EventSystem>.S.UnRegister(m_InteresetEvents[i], HandleEvent);
+                TSingleton<EventSystem>.S.UnRegister(m_InterestEvents[i], HandleEvent);
             }
         }
 

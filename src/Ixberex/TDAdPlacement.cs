@@ -26,12 +26,12 @@ namespace Ixberex
             get { return m_UnitIDAndroid; }
         }
 
-        public void ReadRow(DataStreamReader dataR, int[] filedIndex)
+        public void ReadRow(DataStreamReader dataR, int[] fieldIndex)
         {
             int field;
             while ((field = dataR.MoreFieldOnRow()) != -1)
             {
-                switch (filedIndex[field])
+                switch (fieldIndex[field])
                 {
                     case 0:
                         m_PlacementID = dataR.ReadString();

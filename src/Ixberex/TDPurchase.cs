@@ -33,12 +33,12 @@ namespace Ixberex
             get { return m_ItemNum; }
         }
 
-        public void ReadRow(DataStreamReader dataR, int[] filedIndex)
+        public void ReadRow(DataStreamReader dataR, int[] fieldIndex)
         {
             int field;
             while ((field = dataR.MoreFieldOnRow()) != -1)
             {
-                switch (filedIndex[field])
+                switch (fieldIndex[field])
                 {
                     case 0:
                         m_Key = dataR.ReadString();

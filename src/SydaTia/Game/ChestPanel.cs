@@ -141,9 +141,9 @@ namespace SydaTia.Game
             m_ChestPanelBody.OnShow(m_BoxType, m_AddDiamondSum, m_AddCoinSum, m_AddTpSum);
         }
 
-        protected override void BeforDestroy()
+        protected override void BeforeDestroy()
         {
-            base.BeforDestroy();
+            base.BeforeDestroy();
             m_BtnClose.onClick.RemoveAllListeners();
             m_BtnMask.onClick.RemoveAllListeners();
             m_BtnAD.onClick.RemoveAllListeners();

@@ -146,7 +146,7 @@ namespace SydaTia.Game
             TMonoSingleton<Timer>.S.Cancel(TimeItemId);
         }
 
-        protected override void BeforDestroy()
+        protected override void BeforeDestroy()
         {
 
         }

@@ -19,7 +19,7 @@ namespace SydaTia.Game
 
 		protected override void SetInterestEvent()
 		{
-			m_InteresetEvents = new int[]
+			m_InterestEvents = new int[]
 			{
 				(int)EventID.OnNewShipBought,
 				(int)EventID.OnAddGoldCount,

@@ -280,7 +280,7 @@ namespace SydaTia.Game
             // The monster button on the right panel starts hidden every time the UI is built.
             m_GamePanelRightCtrl.SetGuaiWuBtnActive(false);
 
-            // Events are registered here at UI init and removed in BeforDestroy, so the panel
+            // Events are registered here at UI init and removed in BeforeDestroy, so the panel
             // reacts while closed but not after destruction.
             TSingleton<EventSystem>.S.Register(
                 EventID.OnNewShipBought, HandleEvent);
@@ -301,10 +301,10 @@ namespace SydaTia.Game
         /// <summary>
         /// Befor destroy  取消按钮监听
         /// </summary>
-        protected override void BeforDestroy()
+        protected override void BeforeDestroy()
         {
-            // base.BeforDestroy runs twice, here and at the end.
-            base.BeforDestroy();
+            // base.BeforeDestroy runs twice, here and at the end.
+            base.BeforeDestroy();
             m_BoatListBtn.onClick.RemoveAllListeners();
             m_BoostBtn.onClick.RemoveAllListeners();
             m_ShopBtn.onClick.RemoveAllListeners();
@@ -326,7 +326,7 @@ namespace SydaTia.Game
                EventID.OnShowGuideBtn,
                HandleEvent);
 
-            base.BeforDestroy();
+            base.BeforeDestroy();
         }
 
 

@@ -160,7 +160,7 @@ namespace SydaTia.Game
 
         protected override void SetInterestEvent()
         {
-            m_InteresetEvents = new[]
+            m_InterestEvents = new[]
             {
                 (int)EventID.OnMonsterBeAttacked
             };

@@ -321,9 +321,9 @@ namespace SydaTia.Game
         }
 
 
-        protected override void BeforDestroy()
+        protected override void BeforeDestroy()
         {
-            base.BeforDestroy();
+            base.BeforeDestroy();
             UnregisterEvent();
         }
     }

@@ -27,7 +27,7 @@ namespace SydaTia.Game
         {
             get
             {
-                return (int)TDGlobalConfigTable.GetTribleOfflineIncomeDiamond();
+                return (int)TDGlobalConfigTable.GetTripleOfflineIncomeDiamond();
             }
         }
         long m_Reward;

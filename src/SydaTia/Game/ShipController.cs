@@ -97,7 +97,7 @@ namespace SydaTia.Game
 
         protected override void SetInterestEvent()
         {
-            m_InteresetEvents = new int[]
+            m_InterestEvents = new int[]
             {
                 (int)EventID.OnMonsterAttackFinish,
                 (int)EventID.OnMonsterDisappear,

@@ -138,9 +138,9 @@ namespace SydaTia.Game
         
         
 
-        protected override void BeforDestroy()
+        protected override void BeforeDestroy()
         {
-            base.BeforDestroy();
+            base.BeforeDestroy();
             this.m_CloseUIPanelBtn.onClick.RemoveListener(CloseShipFirstMerge);
         }
 

@@ -188,11 +188,11 @@ namespace SydaTia.Game
         {
             // Stopping by name first means a second return never runs two lerps on the same
             // transform.
-            StopCoroutine("IEAnchoredosPMove");
-            StartCoroutine("IEAnchoredosPMove");
+            StopCoroutine("IEAnchoredPosMove");
+            StartCoroutine("IEAnchoredPosMove");
         }
 
-        private IEnumerator IEAnchoredosPMove()
+        private IEnumerator IEAnchoredPosMove()
         {
             m_IsMove = true;
             WaitForEndOfFrame m_WaitForEndOfFrame = new WaitForEndOfFrame();

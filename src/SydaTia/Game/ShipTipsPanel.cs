@@ -22,9 +22,9 @@ namespace SydaTia.Game
         [SerializeField]
         private Text m_TxtShowContent;
 
-        protected override void BeforDestroy()
+        protected override void BeforeDestroy()
         {
-            base.BeforDestroy();
+            base.BeforeDestroy();
         }
         private void CancleTipShow()
         {

@@ -22,16 +22,16 @@ namespace SydaTia.Game
         }
 
         /// <summary>
-        /// filedIndex maps each file column to a case label below. Columns with no mapping fall to
+        /// fieldIndex maps each file column to a case label below. Columns with no mapping fall to
         /// default and are not stored. A missing column leaves its field at 0 or null.
         /// </summary>
-        public void ReadRow(DataStreamReader dataR, int[] filedIndex)
+        public void ReadRow(DataStreamReader dataR, int[] fieldIndex)
         {
             int readIndex = 0;
 
                while ((readIndex = dataR.MoreFieldOnRow()) != -1)
             {
-                switch (filedIndex[readIndex])
+                switch (fieldIndex[readIndex])
                 {
                     case 0:
                     {

@@ -47,13 +47,13 @@ namespace SydaTia.Game
         /// A column missing from the file leaves its field at the default: id 0, key and value
         /// null.
         /// </summary>
-        public void ReadRow(DataStreamReader dataR, int[] filedIndex)
+        public void ReadRow(DataStreamReader dataR, int[] fieldIndex)
         {
             int readIndex = 0;
 
                while ((readIndex = dataR.MoreFieldOnRow()) != -1)
             {
-                switch (filedIndex[readIndex])
+                switch (fieldIndex[readIndex])
                 {
                     case 0:
                     {

@@ -69,7 +69,7 @@ namespace SydaTia.Game
         /// 获取看广告钻石获取离线收益的系数。
         /// </summary>
         /// <returns>看广告钻石获取离线收益的系数.</returns>
-        public static float GetTribleOfflineIncomeDiamond()
+        public static float GetTripleOfflineIncomeDiamond()
         {
             float result =  float.Parse(GetValue(1004), CultureInfo.InvariantCulture);
             return result;

@@ -83,13 +83,13 @@ namespace SydaTia.Game
         /// Columns absent from the file leave their fields at defaults: ints 0, strings null, bool
         /// false.
         /// </summary>
-        public void ReadRow(DataStreamReader dataR, int[] filedIndex)
+        public void ReadRow(DataStreamReader dataR, int[] fieldIndex)
         {
             int readIndex = 0;
 
             while ((readIndex = dataR.MoreFieldOnRow()) != -1)
             {
-                switch (filedIndex[readIndex])
+                switch (fieldIndex[readIndex])
                 {
                     case 0:
                         {

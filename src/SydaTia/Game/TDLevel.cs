@@ -73,16 +73,16 @@ namespace SydaTia.Game
         }
 
         /// <summary>
-        /// MoreFieldOnRow yields the column position, and filedIndex maps it to the header number
+        /// MoreFieldOnRow yields the column position, and fieldIndex maps it to the header number
         /// used by the cases. Columns with no matching case are skipped. Columns absent from the
         /// file leave their field at 0 or null.
         /// </summary>
-        public void ReadRow(DataStreamReader dataR, int[] filedIndex)
+        public void ReadRow(DataStreamReader dataR, int[] fieldIndex)
         {
             int readIndex = 0;
             while((readIndex = dataR.MoreFieldOnRow()) != -1)
             {
-                switch(filedIndex[readIndex])
+                switch(fieldIndex[readIndex])
                 {
                 case 0:
                         m_LevelID = dataR.ReadInt();

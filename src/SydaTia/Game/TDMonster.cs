@@ -151,12 +151,12 @@ namespace SydaTia.Game
         /// Same column mapping as the other rows: columns with no case are skipped, and absent
         /// columns keep 0 or null.
         /// </summary>
-        public void ReadRow(DataStreamReader dataR, int[] filedIndex)
+        public void ReadRow(DataStreamReader dataR, int[] fieldIndex)
         {
             int readIndex = 0;
             while((readIndex = dataR.MoreFieldOnRow()) != -1)
             {
-                switch(filedIndex[readIndex])
+                switch(fieldIndex[readIndex])
                 {
                 case 0:
                         m_MonsterID = dataR.ReadInt();

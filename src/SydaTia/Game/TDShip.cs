@@ -281,12 +281,12 @@ namespace SydaTia.Game
             }
         }
 
-        public void ReadRow(DataStreamReader dataR, int[] filedIndex)
+        public void ReadRow(DataStreamReader dataR, int[] fieldIndex)
         {
             int readIndex = 0;
             while((readIndex = dataR.MoreFieldOnRow()) != -1)
             {
-                switch(filedIndex[readIndex])
+                switch(fieldIndex[readIndex])
                 {
                 case 0:
                         m_ShipID = dataR.ReadInt();

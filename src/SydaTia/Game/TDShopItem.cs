@@ -56,10 +56,10 @@ namespace SydaTia.Game
         }
 
         /// <summary>
-        /// Reads fields until MoreFieldOnRow returns -1. filedIndex turns the file's column
+        /// Reads fields until MoreFieldOnRow returns -1. fieldIndex turns the file's column
         /// position into the case number set in GetFieldHeadIndex, so the two must stay in step.
         /// </summary>
-        public void ReadRow(DataStreamReader dataR, int[] filedIndex)
+        public void ReadRow(DataStreamReader dataR, int[] fieldIndex)
 		{
 			while (true)
 			{
@@ -68,7 +68,7 @@ namespace SydaTia.Game
 				{
 					break;
 				}
-				switch(filedIndex[readIndex])
+				switch(fieldIndex[readIndex])
 				{
 					case 0: //Id
 						{

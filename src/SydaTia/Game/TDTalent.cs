@@ -102,11 +102,11 @@ namespace SydaTia.Game
         }
 
         /// <summary>
-        /// Reads fields until MoreFieldOnRow returns -1. filedIndex maps the file's column position
+        /// Reads fields until MoreFieldOnRow returns -1. fieldIndex maps the file's column position
         /// to the case numbers from GetFieldHeadIndex. Integer columns go through ReadInt into EInt
         /// and string columns through ReadString.
         /// </summary>
-        public void ReadRow(DataStreamReader dataR, int[] filedIndex)
+        public void ReadRow(DataStreamReader dataR, int[] fieldIndex)
 		{
 			while (true)
 			{
@@ -115,7 +115,7 @@ namespace SydaTia.Game
 				{
 					break;
 				}
-				switch(filedIndex[readIndex])
+				switch(fieldIndex[readIndex])
 				{
 					case 0: //TalentID
 						{

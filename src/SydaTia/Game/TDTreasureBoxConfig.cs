@@ -49,9 +49,9 @@ namespace SydaTia.Game
 
         /// <summary>
         /// Reads fields until MoreFieldOnRow returns -1. Case numbers come from GetFieldHeadIndex
-        /// through filedIndex.
+        /// through fieldIndex.
         /// </summary>
-        public void ReadRow(DataStreamReader dataR, int[] filedIndex)
+        public void ReadRow(DataStreamReader dataR, int[] fieldIndex)
 		{
 			while (true)
 			{
@@ -60,7 +60,7 @@ namespace SydaTia.Game
 				{
 					break;
 				}
-				switch(filedIndex[readIndex])
+				switch(fieldIndex[readIndex])
 				{
 					case 0: //Id
 						{

@@ -18,7 +18,7 @@ namespace SydaTia.Game
 
         protected override void SetInterestEvent()
         {
-            m_InteresetEvents = new int[] { (int)EventID.OnTalentUnlocked };
+            m_InterestEvents = new int[] { (int)EventID.OnTalentUnlocked };
         }
 
         public override void HandleEvent(int eventId, params object[] param)

@@ -137,7 +137,7 @@ namespace SydaTia.Game
 
         protected override void SetInterestEvent()
         {
-            m_InteresetEvents = new int[] { (int)EventID.OnAddTalentLevel };
+            m_InterestEvents = new int[] { (int)EventID.OnAddTalentLevel };
         }
 
         public override void HandleEvent(int eventId, params object[] param)

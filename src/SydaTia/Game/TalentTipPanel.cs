@@ -133,7 +133,7 @@ namespace SydaTia.Game
 
         protected override void SetInterestEvent ()
         {
-            m_InteresetEvents = new int[] { (int)EventID.OnBtnMaskClick };
+            m_InterestEvents = new int[] { (int)EventID.OnBtnMaskClick };
         }
         #endregion
 

@@ -51,7 +51,7 @@ namespace SydaTia.Game
             m_RectTrsSelf = GetComponent<RectTransform>();
 
             base.OnUIInit();
-            // Every handler and button listener added here is removed in BeforDestroy through
+            // Every handler and button listener added here is removed in BeforeDestroy through
             // UnregisterEvent.
             RegisterEvent();
         }
@@ -103,9 +103,9 @@ namespace SydaTia.Game
         }
 
         #region 基础
-        protected override void BeforDestroy()
+        protected override void BeforeDestroy()
         {
-            base.BeforDestroy();
+            base.BeforeDestroy();
             UnregisterEvent();
         }
         #endregion

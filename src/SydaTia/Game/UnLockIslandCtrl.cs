@@ -86,13 +86,13 @@ namespace SydaTia.Game
 		void SetIslandUnLockRatio ()
 		{
 			int allHarborCount = TMonoSingleton<HarborMgr>.S.GetAllHarborCount ();
-			int unlockedHabourCount = TMonoSingleton<HarborMgr>.S.GetHarborUnlockedCount ();
+			int unlockedHarborCount = TMonoSingleton<HarborMgr>.S.GetHarborUnlockedCount ();
 			// Clamp01 keeps the fill between 0 and 1 even if the unlocked count is larger than the
 			// total.
-			m_IslandProgress.fillAmount = Mathf.Clamp01 ((float)unlockedHabourCount / (float)allHarborCount);
-			m_IslandText.text = unlockedHabourCount + " / " + allHarborCount;
+			m_IslandProgress.fillAmount = Mathf.Clamp01 ((float)unlockedHarborCount / (float)allHarborCount);
+			m_IslandText.text = unlockedHarborCount + " / " + allHarborCount;
 			// Gets both counts so the pop button can decide for itself whether to show.
-			m_cNewGameBtnPop.SetPop (allHarborCount, unlockedHabourCount);
+			m_cNewGameBtnPop.SetPop (allHarborCount, unlockedHarborCount);
 		}
 
 		public void HandleEvent (int eventId, params object[] param)

@@ -30,7 +30,7 @@ namespace SydaTia.Game
 
         protected override void SetInterestEvent()
         {
-            m_InteresetEvents = new int[] { EventId.InitFinishWhenSceneShow };
+            m_InterestEvents = new int[] { EventId.InitFinishWhenSceneShow };
         }
 
         public override void HandleEvent(int eventId, params object[] param)

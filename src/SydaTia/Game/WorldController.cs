@@ -171,7 +171,7 @@ namespace SydaTia.Game
 
         protected override void SetInterestEvent()
         {
-			m_InteresetEvents = new int[] { EventId.OnSpawnShip, EventId.RemoveShipEvent, EventId.OnRotateShip };
+			m_InterestEvents = new int[] { EventId.OnSpawnShip, EventId.RemoveShipEvent, EventId.OnRotateShip };
 		}
 
         public override void HandleEvent(int eventId, params object[] param)
